@@ -1,0 +1,6 @@
+/// <summary>
+/// Behaves exactly as UI_ChangeMenuButton.
+/// </summary>
+public class UI_SelectTeamButton : UI_ChangeMenuButton
+{
+}

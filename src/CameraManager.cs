@@ -213,7 +213,7 @@ public class CameraManager : SingletonBehaviour<CameraManager>
 		var matchState = SingletonBehaviour<MatchLogic>.Instance.GetState();
 		// Outside these states the camera snaps to originalPos. Shake is added afterwards in both
 		// cases.
-		if (Targets.Count > 0 && AllowFollow && matchState != MatchLogic.MatchState.PowerOn &&
+		if (Targets.Count > 0 && AllowFollow && matchState != MatchLogic.MatchState.Initializing &&
 		    matchState != MatchLogic.MatchState.Warmup)
 		{
 			FollowTarget();

@@ -3,7 +3,6 @@ using CydeVik.Utils;
 using UnityEngine;
 using System.Text;
 using System.Collections.Generic;
-using MoreMountains.NiceVibrations;
 using Random = UnityEngine.Random;
 
 [ExecuteInEditMode]

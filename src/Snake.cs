@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Prime31;
-using RuleEngine;
 using UnityEngine;
 
 public class Snake : Enemy

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Grid;
 using Rewired;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -32,7 +31,7 @@ public class UI_Ingame : SingletonBehaviour<UI_Ingame>
 
     private void OnMatchStateChange(MatchLogic.MatchState newState)
     {
-        if (newState == MatchLogic.MatchState.RoundStartCountdown)
+        if (newState == MatchLogic.MatchState.Warmup)
         {
             SingletonBehaviour<UI_Global>.Instance.BeginOverlaySequenceIn();
         }

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using Rewired;
-using MapbuildTool;
 using Utils;
 
 public class UI_Mainmenu : SingletonBehaviour<UI_Mainmenu>

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Grid;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

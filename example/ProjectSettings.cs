@@ -1,0 +1,64 @@
+// Unity's project settings for the game: the layer table and the Rewired input actions, players and keyboard maps.
+using Rewired;
+using UnityEngine;
+
+namespace Example
+{
+    public static class ProjectSettings
+    {
+        public static readonly string[] Layers =
+        {
+            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Player Immune",
+            "Player_1", "Player_2", "Player_3", "Player_4", "Floor", "Baseball", "LevelLimits", "EnemyHead",
+            "EnemyDamageArea", "EnemyAwakeRadius", "EnemyAttackRadius"
+        };
+
+        // The action ids the game's enums (ButtonsMap, CONTROLS, PlayerAction) and literal ids 10-13 stand for.
+        private static readonly string[] Actions =
+        {
+            "Horizontal", "Vertical", "Jump", "Kick", "Block", "TargetUp", "TargetDown", "Pause", "UIHorizontal",
+            "UIVertical", "UISubmit", "UICancel", "UIRight", "UILeft"
+        };
+
+        private static readonly KeyCode[,] Keys =
+        {
+            // Player 0, Player 1: positive key then negative key for axes.
+            { KeyCode.D, KeyCode.A, KeyCode.RightArrow, KeyCode.LeftArrow },
+            { KeyCode.W, KeyCode.S, KeyCode.UpArrow, KeyCode.DownArrow },
+            { KeyCode.Space, KeyCode.None, KeyCode.Return, KeyCode.None },
+            { KeyCode.F, KeyCode.None, KeyCode.K, KeyCode.None },
+            { KeyCode.G, KeyCode.None, KeyCode.L, KeyCode.None },
+            { KeyCode.R, KeyCode.None, KeyCode.O, KeyCode.None },
+            { KeyCode.V, KeyCode.None, KeyCode.Period, KeyCode.None },
+            { KeyCode.Escape, KeyCode.None, KeyCode.P, KeyCode.None },
+            { KeyCode.D, KeyCode.A, KeyCode.RightArrow, KeyCode.LeftArrow },
+            { KeyCode.W, KeyCode.S, KeyCode.UpArrow, KeyCode.DownArrow },
+            { KeyCode.Space, KeyCode.None, KeyCode.Return, KeyCode.None },
+            { KeyCode.Backspace, KeyCode.None, KeyCode.M, KeyCode.None },
+            { KeyCode.D, KeyCode.None, KeyCode.RightArrow, KeyCode.None },
+            { KeyCode.A, KeyCode.None, KeyCode.LeftArrow, KeyCode.None }
+        };
+
+        public static void Apply()
+        {
+            LayerMask.HostSetLayers(Layers);
+            for (var id = 0; id < Actions.Length; id++)
+            {
+                ReInput.HostAddAction(id, Actions[id], Actions[id]);
+            }
+
+            for (var player = 0; player < 2; player++)
+            {
+                ReInput.HostAddPlayer(player, "Player" + player, true);
+                for (var action = 0; action < Actions.Length; action++)
+                {
+                    ReInput.HostMapKey(player, Keys[action, player * 2], action);
+                    if (Keys[action, player * 2 + 1] != KeyCode.None)
+                    {
+                        ReInput.HostMapKey(player, Keys[action, player * 2 + 1], action, false);
+                    }
+                }
+            }
+        }
+    }
+}

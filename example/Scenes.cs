@@ -1,0 +1,65 @@
+// The scenes and prefabs, built in code with the plainest objects their scripts need (Unity's scene assets).
+using System.Linq;
+using UltimateReplay;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static class Scenes
+    {
+        public const string First = "MainMenu";
+
+        public static void Register()
+        {
+            Engine.RegisterScene(First, BuildMainMenu);
+        }
+
+        private static void BuildMainMenu()
+        {
+            BuildServices();
+        }
+
+        // The persistent services: each on its own root object, kept across scene loads; a later copy destroys itself.
+        private static void BuildServices()
+        {
+            Service<Save>();
+            Service<StatManager>();
+            Service<HolidayEventManager>();
+            Service<MatchSettingsCache>();
+            Service<TimeManager>();
+
+            var audioManager = Service<AudioManager>();
+            audioManager.AudioMixer = new AudioMixer { name = "Master" };
+            audioManager.AudioMixer.HostAddGroup("Master/Sound");
+            audioManager.AudioMixer.HostAddGroup("Master/Music");
+            foreach (var field in typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioClipData)))
+            {
+                field.SetValue(audioManager, Placeholders.Sound(field.Name));
+            }
+
+            audioManager.Steps = new[] { Placeholders.Sound("Step") };
+            audioManager.gameObject.AddComponent<ReplayedAudioManager>();
+            audioManager.gameObject.AddComponent<ReplayObject>();
+
+            var musicPlayer = Service<MusicPlayer>();
+            musicPlayer.m_source = musicPlayer.gameObject.AddComponent<AudioSource>();
+
+            var global = Service<UI_Global>();
+            global.Animator = global.gameObject.AddComponent<Animator>();
+            global.OverlayImage = global.gameObject.AddComponent<Image>();
+
+            Service<PlayerControllerActivityManager>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+        }
+
+        private static T Service<T>() where T : SingletonBehaviour<T>
+        {
+            var service = new GameObject(typeof(T).Name).AddComponent<T>();
+            service.DontDestroyOnLoad = true;
+            return service;
+        }
+    }
+}

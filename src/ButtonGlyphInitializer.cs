@@ -1,0 +1,33 @@
+using Rewired;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows on a button which input triggers ActionName for a player: the controller glyph in
+/// GlyphImage and, for keyboards, the key name in KeyText.
+/// </summary>
+public class ButtonGlyphInitializer : MonoBehaviour
+{
+    public string ActionName;
+    public Image GlyphImage;
+    public Text KeyText;
+
+    public void Initialize(Player player)
+    {
+        var glyphManager = SingletonBehaviour<RewiredControllerGlyphManager>.Instance;
+        if (glyphManager == null || string.IsNullOrEmpty(ActionName))
+        {
+            return;
+        }
+
+        if (GlyphImage != null)
+        {
+            GlyphImage.sprite = glyphManager.GetCurrentGlyphForAction(player, ActionName);
+        }
+
+        if (KeyText != null)
+        {
+            KeyText.text = glyphManager.GetCurrentKeyboardButtonForAction(player, ActionName);
+        }
+    }
+}

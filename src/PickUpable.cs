@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// An item a player can carry and throw (bombs, trap projectiles). While carried it follows its
+/// holder with physics off; when released it goes back under its original parent.
+/// </summary>
+public class PickUpable : MonoBehaviour
+{
+    /// <summary>
+    /// Shown only in frames in which HighlightOn was called.
+    /// </summary>
+    public GameObject Highlight;
+
+    private Rigidbody2D body;
+    private Transform originalParent;
+    private bool highlighted;
+
+    private void Awake()
+    {
+        body = GetComponent<Rigidbody2D>();
+        originalParent = transform.parent;
+    }
+
+    public void SetOriginalParent(Transform parent)
+    {
+        originalParent = parent;
+    }
+
+    public void PickUp(Transform holder)
+    {
+        transform.SetParent(holder, true);
+        if (body != null)
+        {
+            body.simulated = false;
+        }
+    }
+
+    public void Throw(Vector2 force)
+    {
+        Release();
+        if (body != null)
+        {
+            body.velocity = Vector2.zero;
+            body.AddForce(force, ForceMode2D.Impulse);
+        }
+    }
+
+    public void Dropped()
+    {
+        Release();
+    }
+
+    public void HighlightOn()
+    {
+        highlighted = true;
+    }
+
+    private void LateUpdate()
+    {
+        if (Highlight != null)
+        {
+            Highlight.SetActive(highlighted);
+        }
+
+        highlighted = false;
+    }
+
+    private void Release()
+    {
+        transform.SetParent(originalParent, true);
+        if (body != null)
+        {
+            body.simulated = true;
+        }
+    }
+}

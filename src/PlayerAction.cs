@@ -1,0 +1,7 @@
+/// <summary>
+/// Rewired action ids read by UI_Ingame.
+/// </summary>
+public enum PlayerAction
+{
+    Pause = 7
+}

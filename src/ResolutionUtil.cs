@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Utils
+{
+    /// <summary>
+    /// Reads the screen resolution saved as text, such as "1920x1080".
+    /// </summary>
+    public static class ResolutionUtil
+    {
+        /// <summary>
+        /// A missing or malformed value gives the last entry of Screen.resolutions (the largest, as
+        /// Unity lists them in ascending order), so a game with nothing saved still finds its size.
+        /// </summary>
+        public static Resolution ResolutionFromString(string value)
+        {
+            if (value != null)
+            {
+                var parts = value.Split('x', 'X');
+                if (parts.Length == 2 && int.TryParse(parts[0].Trim(), out var width) && int.TryParse(parts[1].Trim(), out var height))
+                {
+                    return new Resolution { width = width, height = height };
+                }
+            }
+
+            var resolutions = Screen.resolutions;
+            return resolutions.Length > 0 ? resolutions[resolutions.Length - 1] : new Resolution();
+        }
+    }
+}

@@ -1,0 +1,137 @@
+// Stand-in for UnityEngine.Animator and AnimatorStateInfo (Unity engine): parameters, and clips that triggers start as the controller asset would.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private sealed class Binding
+        {
+            public int trigger;
+            public AnimationClip clip;
+            public string state;
+        }
+
+        // What plays and what was set.
+        private sealed class Runtime
+        {
+            public readonly HashSet<int> triggers = new HashSet<int>();
+            public readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+            public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+            public string state;
+            public AnimationClip clip;
+            public AnimationEvent[] events;
+            public float time;
+            public int nextEvent;
+        }
+
+        // The controller, copied to clones.
+        private List<Binding> bindings = new List<Binding>();
+        // Readonly, so a clone is not given a copy: it starts afresh, as a new animator does.
+        private readonly Runtime current = new Runtime();
+
+        // A stable hash (FNV-1a), the same on every run; never 0, which stands for "no state".
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                uint hash = 2166136261;
+                foreach (char c in name)
+                    hash = (hash ^ c) * 16777619;
+                return hash == 0 ? 1 : (int)hash;
+            }
+        }
+
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+
+        public void SetTrigger(int id) => current.triggers.Add(id);
+
+        public void ResetTrigger(int id) => current.triggers.Remove(id);
+
+        public void SetBool(string name, bool value) => current.bools[StringToHash(name)] = value;
+
+        public bool GetBool(string name) => current.bools.TryGetValue(StringToHash(name), out var value) && value;
+
+        public void SetFloat(string name, float value) => current.floats[StringToHash(name)] = value;
+
+        public float GetFloat(string name) => current.floats.TryGetValue(StringToHash(name), out var value) ? value : 0f;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            new AnimatorStateInfo(current.state == null ? 0 : StringToHash(current.state));
+
+        // Enters the state at once; a clip bound to that state plays from normalizedTime. The layer is ignored (one layer).
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            var binding = bindings.FirstOrDefault(b => StateOf(b) == stateName);
+            Enter(current, stateName, binding?.clip, binding == null ? 0f : normalizedTime * binding.clip.length);
+        }
+
+        // Back to the default state with parameters and triggers cleared.
+        public void Rebind()
+        {
+            current.triggers.Clear();
+            current.bools.Clear();
+            current.floats.Clear();
+            Enter(current, null, null, 0f);
+        }
+
+        // Takes set triggers (a bound one enters its state and starts its clip; others have no transition and are dropped),
+        // then advances the clip, sending each event whose time is passed to this GameObject.
+        public void Update(float deltaTime)
+        {
+            var run = current;
+            var started = bindings.FirstOrDefault(b => run.triggers.Contains(b.trigger));
+            run.triggers.Clear();
+            if (started != null)
+                Enter(run, StateOf(started), started.clip, 0f);
+
+            var clip = run.clip;
+            if (clip == null)
+                return;
+            run.time += deltaTime;
+            // A message may re-enter this animator (a new Enter replaces the events array); then this pass stops.
+            var events = run.events;
+            while (run.events == events && run.nextEvent < events.Length && events[run.nextEvent].time <= run.time)
+            {
+                var animationEvent = events[run.nextEvent++];
+                gameObject.SendMessage(animationEvent.functionName, animationEvent.floatParameter);
+            }
+            if (run.events == events && run.time >= clip.length)
+                run.clip = null;
+        }
+
+        // Host only: as the controller asset would, lets the trigger enter a state (default: the clip's name) that plays the clip.
+        public void HostBindClip(string trigger, AnimationClip clip, string stateName = null) =>
+            bindings.Add(new Binding { trigger = StringToHash(trigger), clip = clip, state = stateName });
+
+        internal static void HostUpdateAll(float deltaTime)
+        {
+            foreach (var animator in Object.FindObjectsOfType<Animator>())
+            {
+                if (animator.isActiveAndEnabled)
+                    animator.Update(deltaTime);
+            }
+        }
+
+        private static string StateOf(Binding binding) => binding.state ?? binding.clip.name;
+
+        private static void Enter(Runtime run, string state, AnimationClip clip, float time)
+        {
+            run.state = state;
+            run.clip = clip;
+            run.time = time;
+            run.events = clip == null ? null : clip.events.OrderBy(e => e.time).ToArray();
+            run.nextEvent = clip == null ? 0 : run.events.Count(e => e.time < time);
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly int stateHash;
+
+        internal AnimatorStateInfo(int stateHash) => this.stateHash = stateHash;
+
+        public bool IsName(string name) => stateHash != 0 && Animator.StringToHash(name) == stateHash;
+    }
+}

@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine.Input (Unity engine): keyboard state the host sets, with per-frame down/up edges; no mouse.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> hostHeld = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> pressedSinceFrame = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+
+        // Host only: press (held = true) or release a key; the change shows from the next frame on.
+        public static void HostSetKey(KeyCode key, bool held)
+        {
+            if (held && hostHeld.Add(key))
+            {
+                pressedSinceFrame.Add(key);
+            }
+            else if (!held)
+            {
+                hostHeld.Remove(key);
+            }
+        }
+
+        // A key pressed and released between two frames still counts as held for one frame.
+        internal static void HostBeginFrame()
+        {
+            var previous = held;
+            held = new HashSet<KeyCode>(hostHeld);
+            held.UnionWith(pressedSinceFrame);
+            pressedSinceFrame.Clear();
+            down.Clear();
+            down.UnionWith(held);
+            down.ExceptWith(previous);
+            up.Clear();
+            up.UnionWith(previous);
+            up.ExceptWith(held);
+        }
+
+        internal static void HostReset()
+        {
+            hostHeld.Clear();
+            pressedSinceFrame.Clear();
+            held.Clear();
+            down.Clear();
+            up.Clear();
+        }
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+
+        public static bool GetMouseButtonDown(int button) => false;
+
+        public static Vector3 mousePosition => Vector3.zero;
+    }
+}

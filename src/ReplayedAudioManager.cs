@@ -1,3 +1,4 @@
+using UltimateReplay;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,7 @@ public class ReplayedAudioManager : MonoBehaviour
 {
     public void RecordPlayEvent(AudioClipData clipData)
     {
-        // Recording into the replay comes with the replay issue.
+        // A replay passing this moment plays the clip again, without recording it a second time.
+        GetComponent<ReplayObject>().RecordEvent(() => SingletonBehaviour<AudioManager>.Instance.PlaySFX(clipData));
     }
 }

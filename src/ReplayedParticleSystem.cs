@@ -1,8 +1,9 @@
+using UltimateReplay;
 using UnityEngine;
 
 /// <summary>
 /// Wraps a ParticleSystem so that gameplay plays and stops it through one place, at a given
-/// position.
+/// position, and a replay plays it again at the same moment.
 /// </summary>
 public class ReplayedParticleSystem : MonoBehaviour
 {
@@ -18,7 +19,12 @@ public class ReplayedParticleSystem : MonoBehaviour
 
     public void PlayWithReplay(Vector3 position)
     {
-        // Recording the play into the replay comes with the replay issue.
+        Play(position);
+        GetComponentInParent<ReplayObject>()?.RecordEvent(() => Play(position));
+    }
+
+    private void Play(Vector3 position)
+    {
         transform.position = position;
         Particles.Play();
     }

@@ -8,8 +8,8 @@ namespace Utils
     public static class ResolutionUtil
     {
         /// <summary>
-        /// A missing or malformed value gives the last entry of Screen.resolutions (the largest, as
-        /// Unity lists them in ascending order), so a game with nothing saved still finds its size.
+        /// A missing or malformed value gives the screen's current resolution, so a game with nothing
+        /// saved still finds its size.
         /// </summary>
         public static Resolution ResolutionFromString(string value)
         {
@@ -22,8 +22,7 @@ namespace Utils
                 }
             }
 
-            var resolutions = Screen.resolutions;
-            return resolutions.Length > 0 ? resolutions[resolutions.Length - 1] : new Resolution();
+            return Screen.currentResolution;
         }
     }
 }

@@ -669,7 +669,7 @@ namespace UnityEngine
         }
 
         private static bool IsSerialized(FieldInfo field) =>
-            !field.IsInitOnly && !field.IsNotSerialized &&
+            !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute)) &&
             (field.IsPublic || field.IsDefined(typeof(SerializeField))) && IsSerializable(field.FieldType);
 
         private static bool IsSerializable(Type type)

@@ -44,21 +44,29 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
             Cast(point, radius, Vector2.zero, 0f, -1).Select(hit => hit.collider).ToArray();
 
-        // Colliders that take part: enabled, on active objects, and not on a body whose simulation is off.
-        private static List<Collider2D> LiveColliders() =>
-            Object.FindObjectsOfType<Collider2D>()
-                .Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated))
-                .ToList();
+        // Colliders that take part, with their bodies: enabled, on active objects, in the mask, and not on a body whose
+        // simulation is off.
+        private static List<(Collider2D collider, Rigidbody2D body)> LiveColliders(int layerMask = -1)
+        {
+            var live = new List<(Collider2D, Rigidbody2D)>();
+            foreach (var collider in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+                    continue;
+                var body = collider.attachedRigidbody;
+                if (body == null || body.simulated)
+                    live.Add((collider, body));
+            }
+            return live;
+        }
 
         // A circle of the given radius (0: a ray) swept from origin; hits nearest first. Triggers are hit too, as queriesHitTriggers is on by default.
         private static IEnumerable<RaycastHit2D> Cast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
             var dir = direction.magnitude > 0f ? direction / direction.magnitude : Vector2.zero;
             var hits = new List<RaycastHit2D>();
-            foreach (var collider in LiveColliders())
+            foreach (var (collider, _) in LiveColliders(layerMask))
             {
-                if ((layerMask & (1 << collider.gameObject.layer)) == 0)
-                    continue;
                 var shape = collider.WorldShape();
                 var grown = new Shape2D(shape.center, shape.half + new Vector2(radius, radius), shape.radius + radius, shape.circle);
                 if (grown.Contains(origin))
@@ -139,17 +147,20 @@ namespace UnityEngine
             var messages = new List<(Collider2D to, string name, object arg)>();
             for (int i = 0; i < colliders.Count; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                // A contact needs a body: each pair is taken from the side of its first collider that has one.
+                var (a, bodyA) = colliders[i];
+                if (bodyA == null)
+                    continue;
+                for (int j = 0; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    // A contact needs a body; colliders of one body never touch each other.
-                    if (bodyA == null && bodyB == null || bodyA == bodyB)
+                    var (b, bodyB) = colliders[j];
+                    // Colliders of one body never touch each other; pairs of two bodies are taken once.
+                    if (ReferenceEquals(bodyB, bodyA) || bodyB is not null && j < i)
                         continue;
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
                         continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    bool dynamicA = bodyA != null && bodyA.IsDynamic, dynamicB = bodyB != null && bodyB.IsDynamic;
+                    bool dynamicA = bodyA.IsDynamic, dynamicB = bodyB is not null && bodyB.IsDynamic;
                     // As in Unity, solid contacts need a dynamic body.
                     if (!trigger && !dynamicA && !dynamicB)
                         continue;
@@ -168,11 +179,13 @@ namespace UnityEngine
                         continue;
                     }
 
+                    // One contact point for both: the middle of where the two bounding boxes overlap.
+                    var point = (shapeB.Closest(shapeA.Closest(shapeB.center)) + shapeA.Closest(shapeB.Closest(shapeA.center))) * 0.5f;
                     var normal = Separate(shapeA, shapeB, bodyA, bodyB, dynamicA, dynamicB);
                     if (entered)
                     {
-                        messages.Add((a, "OnCollisionEnter2D", new Collision2D(b, new ContactPoint2D(shapeB.Closest(shapeA.center), normal))));
-                        messages.Add((b, "OnCollisionEnter2D", new Collision2D(a, new ContactPoint2D(shapeA.Closest(shapeB.center), -normal))));
+                        messages.Add((a, "OnCollisionEnter2D", new Collision2D(b, new ContactPoint2D(point, normal))));
+                        messages.Add((b, "OnCollisionEnter2D", new Collision2D(a, new ContactPoint2D(point, -normal))));
                     }
                 }
             }

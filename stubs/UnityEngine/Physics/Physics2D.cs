@@ -44,20 +44,11 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
             Cast(point, radius, Vector2.zero, 0f, -1).Select(hit => hit.collider).ToArray();
 
-        // Colliders that take part, with their bodies: enabled, on active objects, in the mask, and not on a body whose
-        // simulation is off.
-        private static List<(Collider2D collider, Rigidbody2D body)> LiveColliders(int layerMask = -1)
+        // Colliders that take part: enabled, on active objects, and not on a body whose simulation is off.
+        private static bool Live(Collider2D collider, out Rigidbody2D body)
         {
-            var live = new List<(Collider2D, Rigidbody2D)>();
-            foreach (var collider in Object.FindObjectsOfType<Collider2D>())
-            {
-                if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
-                    continue;
-                var body = collider.attachedRigidbody;
-                if (body == null || body.simulated)
-                    live.Add((collider, body));
-            }
-            return live;
+            body = collider.enabled ? collider.attachedRigidbody : null;
+            return collider.enabled && (body == null || body.simulated);
         }
 
         // A circle of the given radius (0: a ray) swept from origin; hits nearest first. Triggers are hit too, as queriesHitTriggers is on by default.
@@ -65,16 +56,19 @@ namespace UnityEngine
         {
             var dir = direction.magnitude > 0f ? direction / direction.magnitude : Vector2.zero;
             var hits = new List<RaycastHit2D>();
-            foreach (var (collider, _) in LiveColliders(layerMask))
+            foreach (var collider in Object.FindObjectsOfType<Collider2D>())
             {
+                if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+                    continue;
                 var shape = collider.WorldShape();
                 var grown = new Shape2D(shape.center, shape.half + new Vector2(radius, radius), shape.radius + radius, shape.circle);
                 if (grown.Contains(origin))
                 {
-                    hits.Add(new RaycastHit2D(collider, shape.Closest(origin), -dir, 0f));
+                    if (Live(collider, out _))
+                        hits.Add(new RaycastHit2D(collider, shape.Closest(origin), -dir, 0f));
                     continue;
                 }
-                if (dir == Vector2.zero || !RayEntry(grown, origin, dir, out float t, out var normal) || t > distance)
+                if (dir == Vector2.zero || !RayEntry(grown, origin, dir, out float t, out var normal) || t > distance || !Live(collider, out _))
                     continue;
                 var centre = origin + dir * t;
                 hits.Add(new RaycastHit2D(collider, centre - normal * radius, normal, t));
@@ -142,7 +136,12 @@ namespace UnityEngine
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
                 body.Integrate(deltaTime);
 
-            var colliders = LiveColliders();
+            var colliders = new List<(Collider2D collider, Rigidbody2D body)>();
+            foreach (var collider in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (Live(collider, out var body))
+                    colliders.Add((collider, body));
+            }
             var current = new Dictionary<(int, int), Contact>();
             var messages = new List<(Collider2D to, string name, object arg)>();
             for (int i = 0; i < colliders.Count; i++)

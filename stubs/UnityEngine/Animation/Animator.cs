@@ -51,11 +51,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => current.bools[StringToHash(name)] = value;
 
-        public bool GetBool(string name) => current.bools.TryGetValue(StringToHash(name), out var value) && value;
-
         public void SetFloat(string name, float value) => current.floats[StringToHash(name)] = value;
-
-        public float GetFloat(string name) => current.floats.TryGetValue(StringToHash(name), out var value) ? value : 0f;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo(current.state == null ? 0 : StringToHash(current.state));

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input (Unity engine): keyboard state the host sets, with per-frame down/up edges; no mouse.
+// Stand-in for UnityEngine.Input (Unity engine): keyboard state the host sets, with per-frame down edges; no mouse.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> pressedSinceFrame = new HashSet<KeyCode>();
         private static HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 
         // Host only: press (held = true) or release a key; the change shows from the next frame on.
         public static void HostSetKey(KeyCode key, bool held)
@@ -34,9 +33,6 @@ namespace UnityEngine
             down.Clear();
             down.UnionWith(held);
             down.ExceptWith(previous);
-            up.Clear();
-            up.UnionWith(previous);
-            up.ExceptWith(held);
         }
 
         internal static void HostReset()
@@ -45,14 +41,11 @@ namespace UnityEngine
             pressedSinceFrame.Clear();
             held.Clear();
             down.Clear();
-            up.Clear();
         }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
         public static bool GetMouseButtonDown(int button) => false;
 

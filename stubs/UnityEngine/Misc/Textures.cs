@@ -24,11 +24,6 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class RenderTexture : Texture
@@ -66,9 +61,5 @@ namespace UnityEngine
         public Rect textureRect => rect;
 
         public Vector2 pivot { get; private set; }
-
-        // pivot is in pixels from the rect's lower-left corner, as Sprite.pivot reports it.
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
     }
 }

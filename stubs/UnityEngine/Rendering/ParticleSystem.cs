@@ -8,8 +8,6 @@ namespace UnityEngine
 
         public bool isPlaying => playing;
 
-        public bool isStopped => !playing;
-
         public MainModule main => new MainModule(this);
 
         public void Play() => playing = true;

@@ -39,7 +39,5 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 }

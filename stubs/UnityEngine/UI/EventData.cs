@@ -9,14 +9,9 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
         }
-
-        public GameObject selectedObject => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
     }
 
     public enum MoveDirection

@@ -42,18 +42,6 @@ namespace UnityEngine.UI
             set { m_Spacing = value; SetDirty(); }
         }
 
-        public Constraint constraint
-        {
-            get => m_Constraint;
-            set { m_Constraint = value; SetDirty(); }
-        }
-
-        public int constraintCount
-        {
-            get => m_ConstraintCount;
-            set { m_ConstraintCount = System.Math.Max(1, value); SetDirty(); }
-        }
-
         // The horizontal pass gives every child upper-left anchors and the cell size.
         public override void SetLayoutHorizontal()
         {

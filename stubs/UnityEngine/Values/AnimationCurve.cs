@@ -36,11 +36,6 @@ namespace UnityEngine
             m_Keys = keys;
         }
 
-        public Keyframe[] keys => (Keyframe[])m_Keys.Clone();
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
         // Linear between neighbouring keys (Unity's tangents are not modelled); 0 with no keys.
         public float Evaluate(float time)
         {

@@ -43,10 +43,6 @@ namespace UnityEngine
             return Array.IndexOf(layerNames, layerName);
         }
 
-        // Empty for an unnamed layer.
-        public static string LayerToName(int layer) =>
-            layer >= 0 && layer < layerNames.Length ? layerNames[layer] ?? "" : "";
-
         public static int GetMask(params string[] layerNames)
         {
             var mask = 0;

@@ -1,13 +1,11 @@
-// Stand-in for UnityEngine.Random (Unity engine): seeded random numbers; float Range includes both ends, int Range excludes max.
+// Stand-in for UnityEngine.Random (Unity engine): random numbers; float Range includes both ends, int Range excludes max.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed) => generator = new System.Random(seed);
+        private static readonly System.Random generator = new System.Random();
 
         // In [0, 1], both ends included.
         public static float value => generator.Next(0, (1 << 24) + 1) / (float)(1 << 24);

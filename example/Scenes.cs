@@ -8,18 +8,21 @@ using UnityEngine.UI;
 
 namespace Example
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string First = "MainMenu";
 
         public static void Register()
         {
             Engine.RegisterScene(First, BuildMainMenu);
+            RegisterMatchScenes();
+            RegisterLevelGenerator();
         }
 
         private static void BuildMainMenu()
         {
             BuildServices();
+            BuildMenus();
         }
 
         // The persistent services: each on its own root object, kept across scene loads; a later copy destroys itself.

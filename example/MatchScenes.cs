@@ -1,10 +1,145 @@
 // The match scenes: Level_<n>, HowToPlay and TargetPractice_<n> (Unity's match scenes).
+using System.Linq;
+using UltimateReplay;
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace Example
 {
     public static partial class Scenes
     {
         private static void RegisterMatchScenes()
         {
+            for (var n = 1; n <= 4; n++)
+            {
+                var swing = n == 4;
+                Engine.RegisterScene("Level_" + n, () => BuildMatch<MatchLogic>(false, swing));
+            }
+
+            Engine.RegisterScene("HowToPlay", () => BuildMatch<MatchLogic>(true, false));
+            for (var n = 1; n <= 5; n++)
+            {
+                Engine.RegisterScene("TargetPractice_" + n, () => BuildMatch<MatchLogicTargetPractice>(false, false));
+            }
+        }
+
+        // One match scene: the services, the match logic, the camera with its parallax layers, the in-game UI and the arena.
+        private static void BuildMatch<T>(bool tutorial, bool cameraSwing) where T : MatchLogic
+        {
+            BuildServices();
+
+            var matchLogic = new GameObject("MatchLogic").AddComponent<T>();
+            matchLogic.IsTutorialMatch = tutorial;
+            // The countdown shows 5..1 and GO!: the first whole second is taken before the timer drops.
+            matchLogic.WarmupTimeSeconds = 6;
+
+            var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
+            cameraObject.transform.position = new Vector3(0f, 1f, -10f);
+            var cameraManager = cameraObject.AddComponent<CameraManager>();
+            cameraManager.MainCamera = cameraObject.AddComponent<Camera>();
+            cameraManager.AllowFollow = true;
+            cameraManager.CameraFollowSpeed = 2f;
+            cameraManager.EnableOrthoSizeSetup = true;
+            cameraManager.OrthoSizeCRT = 9f;
+            cameraManager.OrthoSizeFullHD = 7f;
+            cameraManager.OrthoSizeMonitor = 7.5f;
+            cameraManager.OrthoSizeOther = 8f;
+            cameraManager.minX = -5f;
+            cameraManager.maxX = 5f;
+            cameraManager.ConstantCameraSwing = cameraSwing;
+            cameraObject.AddComponent<ReplayObject>();
+
+            foreach (var factor in new[] { 2f, 4f })
+            {
+                var layer = new GameObject("Parallax" + factor).AddComponent<ParallaxTowardsCamera>();
+                layer.transform.position = new Vector3(0f, 2f, 10f);
+                layer.ParallaxFactor = factor;
+            }
+
+            BuildIngameUi();
+            BuildArena(typeof(T) == typeof(MatchLogicTargetPractice));
+        }
+
+        private static void BuildIngameUi()
+        {
+            var ingame = UiObject("UI_Ingame", null).AddComponent<UI_Ingame>();
+            ingame.Hud = BuildHud(ingame.transform);
+
+            ingame.PauseMenu = MatchMenu("PauseMenu", ingame.transform);
+            MatchButton<UI_ResumeGameButton>("Resume", ingame.PauseMenu);
+            MatchButton<UI_LevelButton>("Quit", ingame.PauseMenu).ResumeGameAndResetTimeScale = true;
+
+            ingame.ReplayMenu = UiObject("ReplayMenu", ingame.transform).AddComponent<UI_Replay>();
+            ingame.ReplayMenu.ReplayObject = UiObject("ReplayLabel", ingame.ReplayMenu.transform);
+            ingame.ReplayMenu.gameObject.SetActive(false);
+
+            var winMenu = MatchMenu("WinMenu", ingame.transform);
+            ingame.WinMenu = winMenu.gameObject.AddComponent<UI_WinMenu>();
+            ingame.WinMenu.WinnerText = UiObject("WinnerText", winMenu.transform).AddComponent<Text>();
+            MatchButton<UI_RematchButton>("Rematch", winMenu);
+            MatchButton<UI_LevelButton>("Quit", winMenu).ResumeGameAndResetTimeScale = true;
+        }
+
+        private static UI_HUD BuildHud(Transform parent)
+        {
+            var hud = UiObject("HUD", parent).AddComponent<UI_HUD>();
+            hud.PlayerColorRed = new Color(0.9f, 0.2f, 0.2f);
+            hud.PlayerColorBlue = new Color(0.2f, 0.4f, 0.9f);
+            hud.PlayerScoresRed = BuildScores("ScoresRed", hud.transform);
+            hud.PlayerScoresBlue = BuildScores("ScoresBlue", hud.transform);
+
+            var widget = UiObject("RoundStatus", hud.transform).AddComponent<RoundStatusWidget>();
+            hud.RoundStatusWidget = widget;
+            widget.Text = UiObject("Text", widget.transform).AddComponent<Text>();
+            widget.AdditionalText = UiObject("AdditionalText", widget.transform).AddComponent<Text>();
+            widget.AudioSource = widget.gameObject.AddComponent<AudioSource>();
+            widget.MaleVoiceAudioClips = Enumerable.Range(0, 6).Select(i => Placeholders.Silence("Voice" + i)).ToArray();
+            widget.Animator = widget.gameObject.AddComponent<Animator>();
+            // The "Count" clip speaks the stored voice clip as it starts.
+            var count = new AnimationClip { name = "RoundStatus_Count", length = 0.5f };
+            count.AddEvent(new AnimationEvent { functionName = nameof(RoundStatusWidget.PlayCurrentSound) });
+            widget.Animator.HostBindClip("Count", count);
+
+            hud.TimerText = UiObject("TimerText", hud.transform).AddComponent<Text>();
+            hud.TimerTextAnimator = hud.TimerText.gameObject.AddComponent<Animator>();
+            return hud;
+        }
+
+        private static PlayerScores BuildScores(string name, Transform parent)
+        {
+            var scores = UiObject(name, parent).AddComponent<PlayerScores>();
+            scores.ScoreImages = Enumerable.Range(0, 7).Select(i => UiObject("Score" + i, scores.transform).AddComponent<Image>()).ToArray();
+            return scores;
+        }
+
+        // An inactive menu whose buttons are its children.
+        private static UI_MenuParent MatchMenu(string name, Transform parent)
+        {
+            var menu = UiObject(name, parent).AddComponent<UI_MenuParent>();
+            menu.MenuItemParents = new[] { menu.transform };
+            menu.gameObject.SetActive(false);
+            return menu;
+        }
+
+        private static T MatchButton<T>(string name, UI_MenuParent menu) where T : UI_MenuItem
+        {
+            var item = UiObject(name, menu.transform);
+            item.AddComponent<Image>();
+            item.AddComponent<Button>();
+            var button = item.AddComponent<T>();
+            if (button is UI_LevelButton levelButton)
+            {
+                levelButton.SceneName = First;
+            }
+
+            return button;
+        }
+
+        private static GameObject UiObject(string name, Transform parent)
+        {
+            var uiObject = new GameObject(name, typeof(RectTransform));
+            uiObject.transform.SetParent(parent, false);
+            return uiObject;
         }
     }
 }

@@ -124,6 +124,8 @@ namespace Example
         private static T MatchButton<T>(string name, UI_MenuParent menu) where T : UI_MenuItem
         {
             var item = UiObject(name, menu.transform);
+            // Stacked downwards, so the input module moves between them.
+            item.transform.localPosition = new Vector3(0f, -60f * menu.GetComponentsInChildren<UI_MenuItem>(true).Length, 0f);
             item.AddComponent<Image>();
             item.AddComponent<Button>();
             var button = item.AddComponent<T>();

@@ -31,7 +31,6 @@ namespace Program.Tests
             }
         }
 
-
         private static void Press(KeyCode key)
         {
             Input.HostSetKey(key, true);
@@ -45,12 +44,6 @@ namespace Program.Tests
         // Whether a pooled sound source plays the clip now.
         private static bool Playing(AudioClipData sound) =>
             UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == sound.Clip && s.isPlaying);
-
-        private static void StartLevel()
-        {
-            StartScene("Level_1");
-            StepUntil(() => Match.GetState() == State.StartRound);
-        }
 
         // A goal in a live round, its replay skipped with button 11 (Backspace for player 0).
         private static void ScoreAndSkip(Team team, bool ownGoal = false)
@@ -139,7 +132,7 @@ namespace Program.Tests
         [Fact]
         public void WinningGoalEndsTheMatchWithReplayBannerAndStats()
         {
-            StartLevel();
+            StartScene("Level_1");
             ScoreAndSkip(Team.TeamBlue, true);
             Assert.Equal("<color=#3366E6>Blue</color> GOAL!", Status);
             Assert.Equal("<color=#E63333>P1</color> OWN GOAL!", Hud.RoundStatusWidget.AdditionalText.text);

@@ -239,6 +239,9 @@ namespace Program.Tests
             Steps(30);
             Assert.Equal(new Vector3(0f, 1f, -10f), camera.transform.position);
             StepUntil(() => Match.GetState() == State.StartRound);
+            // Only this test's targets: the arena's spawners add their players and balls.
+            cameraManager.Targets.RemoveAll(t => t != target);
+            cameraManager.PredictedTargets.Clear();
             Steps(180);
             Assert.Equal(3f, camera.transform.position.x, 1);
             Assert.Equal(1f, camera.transform.position.y);

@@ -103,6 +103,11 @@ namespace Program.Tests
                 return Hud.TimerText.text.StartsWith("00:22");
             });
             audio.PlaySFX(audio.SoccerBounce, true);
+            var dust = new GameObject("Dust").AddComponent<ReplayedParticleSystem>();
+            dust.Particles = dust.gameObject.AddComponent<ParticleSystem>();
+            dust.transform.SetParent(ball.transform, false);
+            dust.PlayWithReplay(new Vector3(7f, 1f, 0f));
+            dust.StopWithReplay();
             var goalX = ball.transform.position.x;
             Assert.True(Match.OnScore(Team.TeamRed, 1, false));
             Assert.Equal("<color=#E63333>Red</color> GOAL!", Status);
@@ -122,6 +127,7 @@ namespace Program.Tests
                 return !Replaying;
             }, 1000);
             Assert.Equal(new[] { "SoccerBounce" }, replayed.Distinct());
+            Assert.True(dust.IsPlaying());
             Assert.True(Hud.gameObject.activeSelf);
             Assert.Equal(goalX, ball.transform.position.x);
             Steps(2);

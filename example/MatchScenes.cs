@@ -12,6 +12,7 @@ namespace Example
         {
             for (var n = 1; n <= 4; n++)
             {
+                // The last arena's camera swings constantly.
                 var swing = n == 4;
                 Engine.RegisterScene("Level_" + n, () => BuildMatch<MatchLogic>(false, swing));
             }

@@ -14,5 +14,12 @@ namespace Example
             data.Initialize(Silence(name, seconds));
             return data;
         }
+
+        public static Sprite Sprite(string name)
+        {
+            var sprite = UnityEngine.Sprite.Create(new Texture2D { width = 16, height = 16 }, new Rect(0f, 0f, 16f, 16f), new Vector2(0.5f, 0.5f));
+            sprite.name = name;
+            return sprite;
+        }
     }
 }

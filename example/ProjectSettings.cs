@@ -35,8 +35,9 @@ namespace Example
             { KeyCode.W, KeyCode.S, KeyCode.UpArrow, KeyCode.DownArrow },
             { KeyCode.Space, KeyCode.None, KeyCode.Return, KeyCode.None },
             { KeyCode.Backspace, KeyCode.None, KeyCode.M, KeyCode.None },
-            { KeyCode.D, KeyCode.None, KeyCode.RightArrow, KeyCode.None },
-            { KeyCode.A, KeyCode.None, KeyCode.LeftArrow, KeyCode.None }
+            // UIRight and UILeft pick hats on the team-selection menu, where UIHorizontal moves between the teams.
+            { KeyCode.E, KeyCode.None, KeyCode.I, KeyCode.None },
+            { KeyCode.Q, KeyCode.None, KeyCode.U, KeyCode.None }
         };
 
         public static void Apply()

@@ -24,6 +24,8 @@ public class UI_ApplySettingsButton : UI_MenuItem
         CachedRes = ResolutionConfigButton.GetSelectedResolution();
         CachedFullscreenMode = DisplayModeSettingsButton.GetSelectedFullscreenMode();
         Screen.SetResolution(CachedRes.width, CachedRes.height, CachedFullscreenMode);
+        Save.SetString("resolution", CachedRes.width + "x" + CachedRes.height);
+        Save.SetInt("fullscreen_mode", (int)CachedFullscreenMode);
 
 		CachedVsyncCount = VsyncSettingsButton.GetVsyncCount();
 		QualitySettings.vSyncCount = CachedVsyncCount;

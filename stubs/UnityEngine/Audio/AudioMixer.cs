@@ -15,6 +15,8 @@ namespace UnityEngine.Audio
             return true;
         }
 
+        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
+
         public AudioMixerGroup[] FindMatchingGroups(string subPath) => groups.Where(g => g.path.Contains(subPath)).ToArray();
 
         // Host only: adds a group at a path such as "Master/Sound", as the mixer asset would hold it.

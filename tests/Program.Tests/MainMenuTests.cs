@@ -127,9 +127,15 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void MenuItemsPlayTheirSoundsVibrateAndShowTheirItemGroups()
+        public void MenuItemsSlideInPlayTheirSoundsVibrateAndShowTheirItemGroups()
         {
-            StartMenu();
+            // The items slide in from the right one after another.
+            StartScene(Scenes.First);
+            Steps(4);
+            var x = new[] { "Local Play", "Audio" }.Select(n => Find<Transform>(n).localPosition.x).ToArray();
+            Assert.True(0f < x[0] && x[0] < x[1], string.Join(",", x));
+            Steps(40);
+            Assert.Equal(0f, Find<Transform>("Audio").localPosition.x);
             var player = ReInput.players.GetPlayer(0);
             Assert.Equal(0, Playing("ButtonHighlight"));
 

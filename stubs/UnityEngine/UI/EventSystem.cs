@@ -107,33 +107,29 @@ namespace UnityEngine.EventSystems
                 next.Select();
         }
 
-        // The nearest active interactable Selectable on the side of direction: the least distance along
-        // the direction's axis, ties (level within Level) broken by the least distance across it.
+        // As Unity's Selectable.FindSelectable: of the active interactable Selectables on the side of direction, the one
+        // with the highest (offset along the direction) / (squared distance), so near and aligned wins.
         private static Selectable FindSelectable(Selectable from, MoveDirection direction)
         {
             Vector3 origin = from.transform.position;
-            bool vertical = direction == MoveDirection.Up || direction == MoveDirection.Down;
-            float sign = direction == MoveDirection.Up || direction == MoveDirection.Right ? 1f : -1f;
+            Vector3 dir = direction == MoveDirection.Up ? Vector3.up : direction == MoveDirection.Down ? Vector3.down
+                : direction == MoveDirection.Right ? Vector3.right : Vector3.left;
 
             Selectable best = null;
-            float bestAlong = 0f, bestAcross = 0f;
+            float bestScore = 0f;
             foreach (Selectable candidate in FindObjectsOfType<Selectable>())
             {
                 if (candidate == from || !candidate.isActiveAndEnabled || !candidate.interactable)
                     continue;
                 Vector3 offset = candidate.transform.position - origin;
-                float along = sign * (vertical ? offset.y : offset.x);
-                float across = System.Math.Abs(vertical ? offset.x : offset.y);
+                float along = Vector3.Dot(dir, offset);
                 if (along <= Level)
                     continue;
-                bool better = best == null
-                    || along < bestAlong - Level
-                    || (along <= bestAlong + Level && across < bestAcross);
-                if (better)
+                float score = along / offset.sqrMagnitude;
+                if (score > bestScore)
                 {
                     best = candidate;
-                    bestAlong = along;
-                    bestAcross = across;
+                    bestScore = score;
                 }
             }
             return best;

@@ -32,7 +32,6 @@ namespace Example
             Service<StatManager>();
             Service<HolidayEventManager>();
             Service<MatchSettingsCache>();
-            Service<TimeManager>();
 
             var audioManager = Service<AudioManager>();
             audioManager.AudioMixer = new AudioMixer { name = "Master" };

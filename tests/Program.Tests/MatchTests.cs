@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Example;
 using UltimateReplay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -277,7 +278,11 @@ namespace Program.Tests
         [Fact]
         public void TutorialWarmsUpAtOnceWithControlsOnAndCountsGoalsInAnyState()
         {
+            // Entering the tutorial resets the modifiers chosen in the menu.
+            StartScene(Scenes.First);
+            MatchSettingsCache.Instance.MatchSettings.BallSize = BallSize.Twice;
             StartScene("HowToPlay");
+            Assert.Equal(BallSize.Default, MatchSettingsCache.Instance.MatchSettings.BallSize);
             Assert.True(Match.IsControlsEnabled());
             Steps(22);
             Assert.Equal(State.Initializing, Match.GetState());
@@ -288,22 +293,15 @@ namespace Program.Tests
             Assert.True(Match.OnScore(Team.TeamBlue, 0, false));
             Press(KeyCode.Escape);
             Assert.True(Match.Paused);
-
-            // Entering the tutorial resets the modifiers.
-            MatchSettingsCache.Instance.MatchSettings.BallSize = BallSize.Twice;
-            Match.enabled = false;
-            Match.enabled = true;
-            Assert.Equal(BallSize.Default, MatchSettingsCache.Instance.MatchSettings.BallSize);
             Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
         public void GoalSlowMotionRecoversToTheModifiersTimeScale()
         {
-            StartScene("Level_1");
+            StartScene(Scenes.First);
             MatchSettingsCache.Instance.MatchSettings.TimeScale = TimeScale.Twice;
-            Match.enabled = false;
-            Match.enabled = true;
+            StartScene("Level_1");
             StepUntil(() => Match.GetState() == State.StartRound);
             Assert.True(Match.OnScore(Team.TeamRed, 0, false));
             Assert.Equal(0.05f, Time.timeScale);

@@ -77,7 +77,7 @@ namespace Example
             var arenaGrid = Grid(arenas);
             for (var n = 1; n <= 4; n++)
             {
-                Cell(Level(arenaGrid, "Level_" + n), n - 1);
+                Level(arenaGrid, "Level_" + n).Animate = false;
             }
 
             Change(arenas, "Modifiers", MenuType.ModifiersMenu);
@@ -88,7 +88,7 @@ namespace Example
             for (var n = 1; n <= 5; n++)
             {
                 var button = Level(targetGrid, "TargetPractice_" + n);
-                Cell(button, n - 1);
+                button.Animate = false;
                 var bestTime = Ui("BestTime", button.transform).gameObject.AddComponent<UI_BestTimeText>();
                 bestTime.BestTimeText = bestTime.gameObject.AddComponent<Text>();
                 bestTime.StatKey = "STAT_TIME_BEST_TARGETPRACTICE_" + n;
@@ -243,7 +243,7 @@ namespace Example
             return button;
         }
 
-        // A grid of arena buttons above the menu's other items: two 100 x 60 cells a row.
+        // A grid of arena buttons above the menu's other items: two 100 x 60 cells a row; its buttons do not slide in.
         private static Transform Grid(Transform menu)
         {
             var grid = Ui("Arenas", menu);
@@ -253,13 +253,6 @@ namespace Example
             layout.cellSize = new Vector2(100f, 60f);
             layout.spacing = new Vector2(10f, 10f);
             return grid;
-        }
-
-        // A grid button stays where the layout puts it (no slide-in), saved at its cell as the scene file holds it.
-        private static void Cell(UI_MenuItem button, int index)
-        {
-            button.Animate = false;
-            button.transform.localPosition = new Vector3(50f + 110f * (index % 2), -30f - 70f * (index / 2), 0f);
         }
 
         // A child showing the button's value: the component that writes it and its Text.

@@ -72,6 +72,26 @@ namespace DG.Tweening
             t.snapping = snapping;
             return t;
         }
+
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false) =>
+            DOAnchorPosAxis(target, 0, endValue, duration, snapping);
+
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false) =>
+            DOAnchorPosAxis(target, 1, endValue, duration, snapping);
+
+        // Tweens one axis of the anchored position and leaves the other to whatever else moves it.
+        private static Tweener DOAnchorPosAxis(RectTransform target, int axis, float endValue, float duration, bool snapping)
+        {
+            var t = DOTween.To(() => new Vector3(target.anchoredPosition[axis], 0f, 0f), v =>
+            {
+                var p = target.anchoredPosition;
+                p[axis] = v.x;
+                target.anchoredPosition = p;
+            }, new Vector3(endValue, 0f, 0f), duration);
+            t.target = target;
+            t.snapping = snapping;
+            return t;
+        }
     }
 
     public static class TweenSettingsExtensions

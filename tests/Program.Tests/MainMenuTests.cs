@@ -301,6 +301,10 @@ namespace Program.Tests
 
             new GameObject("MatchLogic").AddComponent<MatchLogic>().enabled = false;
             Open(MenuType.SelectArenaMenu);
+            // The arena grid tweens its cells into place, two a row.
+            var cells = new[] { "Level_1", "Level_2", "Level_3" }
+                .Select(n => ((RectTransform)Find<UI_LevelButton>(n).transform).anchoredPosition).ToArray();
+            Assert.Equal(new[] { 50f, -30f, 160f, -30f, 50f, -100f }, cells.SelectMany(c => new[] { c.x, c.y }));
             Time.timeScale = 0f;
             var log = Log(() => Click(Find<UI_LevelButton>("Level_1")));
             Assert.Contains("Analytics event 'StartMatch' {Scene=Level_1, BallOption=", log);

@@ -72,6 +72,10 @@ namespace Example
             slot.ReadyMessage = Ui("ReadyMessage", transform).gameObject;
             slot.ReadyMessage.AddComponent<ReadyMessage>();
             slot.ReadyMessage.AddComponent<Text>().text = "READY!";
+            // The ready message's entry clip cheers as it appears.
+            var appear = new AnimationClip { name = "ReadyMessage_Appear", length = 0.5f };
+            appear.AddEvent(new AnimationEvent { functionName = nameof(ReadyMessage.PlaySound) });
+            slot.ReadyMessage.AddComponent<Animator>().HostBindClip(null, appear);
             slot.ReadyMessage.SetActive(false);
 
             var character = Ui("Character", transform).gameObject;

@@ -52,6 +52,7 @@ namespace Program.Tests
             // No advance while a player on a team is not ready.
             Press(KeyCode.Space);
             Assert.True(red.IsReady() && red.ReadyMessage.activeSelf);
+            Assert.Equal(1, Playing("Cheer"));
             Assert.Equal(new[] { MenuType.SelectTeamMenu }, Shown);
             Press(KeyCode.Return);
             Assert.Equal(new[] { MenuType.SelectArenaMenu }, Shown);

@@ -30,6 +30,8 @@ namespace UnityEngine
         private List<Binding> bindings = new List<Binding>();
         // Readonly, so a clone is not given a copy: it starts afresh, as a new animator does.
         private readonly Runtime current = new Runtime();
+        // Whether it was updated last frame.
+        private bool running;
 
         // A stable hash (FNV-1a), the same on every run; never 0, which stands for "no state".
         public static int StringToHash(string name)
@@ -97,16 +99,27 @@ namespace UnityEngine
                 run.clip = null;
         }
 
-        // Host only: as the controller asset would, lets the trigger enter a state (default: the clip's name) that plays the clip.
+        // Host only: as the controller asset would, lets the trigger (null: the entry state) enter a state
+        // (default: the clip's name) that plays the clip.
         public void HostBindClip(string trigger, AnimationClip clip, string stateName = null) =>
-            bindings.Add(new Binding { trigger = StringToHash(trigger), clip = clip, state = stateName });
+            bindings.Add(new Binding { trigger = trigger == null ? 0 : StringToHash(trigger), clip = clip, state = stateName });
 
         internal static void HostUpdateAll(float deltaTime)
         {
             foreach (var animator in Object.FindObjectsOfType<Animator>())
             {
-                if (animator.isActiveAndEnabled)
-                    animator.Update(deltaTime);
+                if (!animator.isActiveAndEnabled)
+                {
+                    animator.running = false;
+                    continue;
+                }
+
+                // As Unity does when the object is enabled: an entry state (a clip bound to no trigger) starts over.
+                var entry = animator.running ? null : animator.bindings.FirstOrDefault(b => b.trigger == 0);
+                if (entry != null)
+                    Enter(animator.current, StateOf(entry), entry.clip, 0f);
+                animator.running = true;
+                animator.Update(deltaTime);
             }
         }
 

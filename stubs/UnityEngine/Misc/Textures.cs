@@ -61,5 +61,8 @@ namespace UnityEngine
         public Rect textureRect => rect;
 
         public Vector2 pivot { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
+            new Sprite { texture = texture, rect = rect, pivot = pivot };
     }
 }

@@ -11,12 +11,12 @@ namespace UnityEngine
             this.contact = contact;
         }
 
-        // The other collider, its GameObject and Transform.
+        // The other collider; GameObject and Transform are its body's when it has one, as in Unity.
         public Collider2D collider { get; }
 
-        public GameObject gameObject => collider.gameObject;
+        public GameObject gameObject => transform.gameObject;
 
-        public Transform transform => collider.transform;
+        public Transform transform => collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
 
         // Only one contact is modelled.
         public ContactPoint2D GetContact(int index) =>

@@ -12,9 +12,6 @@ namespace Example
     {
         private static void BuildArena(bool targetPractice)
         {
-            // Unity's Physics 2D layer matrix: the kick trigger meets the ball's kick collider, not its body.
-            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), LayerMask.NameToLayer("Baseball"));
-
             // The team sprite sheets that PlayerLogic reskins its frames from (Resources/human<team>[_skeleton]).
             if (Resources.LoadAll<Sprite>("human1").Length == 0)
             {

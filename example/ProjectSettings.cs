@@ -42,6 +42,16 @@ namespace Example
         public static void Apply()
         {
             LayerMask.HostSetLayers(Layers);
+            // Physics 2D layer matrix: only bodies meet the level limits; the kick trigger meets the ball's kick collider only.
+            for (var layer = 0; layer < 32; layer++)
+            {
+                if (layer != LayerMask.NameToLayer("Player") && layer != LayerMask.NameToLayer("Player Immune") && layer != LayerMask.NameToLayer("Baseball"))
+                {
+                    Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("LevelLimits"), layer);
+                }
+            }
+
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), LayerMask.NameToLayer("Baseball"));
             for (var id = 0; id < Actions.Length; id++)
             {
                 ReInput.HostAddAction(id, Actions[id], Actions[id]);

@@ -1,0 +1,413 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = MatchLogic.MatchState;
+using Team = UI_SelectTeamMenu.PlayerTeam;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Players, ball and goals in the Level_1 scene as the start builds it.
+    /// </summary>
+    public class ArenaTests : GameTest
+    {
+        public ArenaTests() => Save.Delete();
+
+        private static MatchSettings Settings => MatchSettingsCache.Instance.MatchSettings;
+
+        private static PlayerLogic[] Players => UnityEngine.Object.FindObjectsOfType<PlayerLogic>().OrderBy(p => p.RewiredPlayerId).ToArray();
+
+        private static Baseball Ball => UnityEngine.Object.FindObjectsOfType<Baseball>().Single();
+
+
+        private static Vector2 Velocity(PlayerLogic player) => player.GetVelocity();
+
+        private static void StepUntil(Func<bool> condition, int maxFrames = 1500)
+        {
+            for (var i = 0; !condition(); i++)
+            {
+                Assert.True(i < maxFrames, "condition not reached");
+                Engine.Step(Frame);
+            }
+        }
+
+        // Starts Level_1 with the settings changed before the players spawn and steps until the round is live.
+        private static void StartRound(Action<MatchSettings> settings = null)
+        {
+            StartScene("Level_1");
+            settings?.Invoke(Settings);
+            StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound && Players.Length > 0 && Players.All(p => p.IsGrounded()));
+        }
+
+        private static void Hold(KeyCode key, int frames)
+        {
+            Input.HostSetKey(key, true);
+            Steps(frames);
+            Input.HostSetKey(key, false);
+            Steps(1);
+        }
+
+        private static void Place(Component component, float x, float y, Vector2 velocity = default)
+        {
+            component.transform.position = new Vector3(x, y, 0f);
+            component.GetComponent<Rigidbody2D>().velocity = velocity;
+        }
+
+        // The ball option is read when the spawner is enabled (as the scene loads); then a warm-up respawns the ball.
+        private static void UseBall(BallOption option)
+        {
+            var spawner = UnityEngine.Object.FindObjectsOfType<BallObjectSpawner>().First();
+            Settings.BallOption = option;
+            spawner.gameObject.SetActive(false);
+            spawner.gameObject.SetActive(true);
+            spawner.RespawnObject();
+            spawner.DropBall();
+            Steps(1);
+            StepUntil(() => !Ball.Body.isKinematic);
+        }
+
+        // Over the left wall and down into the level limits (a jump there would stop at the floor).
+        private static void ThrowOut(Component component)
+        {
+            foreach (var (x, y) in new[] { (component.transform.position.x, 20f), (-20f, 20f), (-20f, -12f) })
+            {
+                Place(component, x, y);
+                Steps(2);
+            }
+        }
+
+        [Fact]
+        public void PlayersSpawnOneAfterAnotherOnTheirTeamsWithHatsIndicatorsAndGravity()
+        {
+            StartScene("Level_1");
+            Settings.GravityScale = GravityScale.Half;
+            StepUntil(() => Players.Length > 0);
+            Assert.Equal(Team.TeamRed, Players.Single().PlayerTeam);
+            StepUntil(() => Players.Length == 2, 30);
+
+            var spawners = UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>();
+            Steps(1);
+            foreach (var player in Players)
+            {
+                var red = player.RewiredPlayerId == 0;
+                Assert.Equal(red ? Team.TeamRed : Team.TeamBlue, player.PlayerTeam);
+                Assert.Same(spawners[0].HatSprites[0], player.HatSpriteRenderer.sprite);
+                Assert.Same((red ? player.IndicatorsRed : player.IndicatorsBlue)[player.RewiredPlayerId], player.PlayerIndicatorImage.sprite);
+                Assert.Equal(red ? "human1_0" : "human2_0", player.sprite.sprite.name);
+                Assert.Equal(LayerMask.NameToLayer(red ? "Player_1" : "Player_2"), player.PlayerHitEachOtherCollider.layer);
+                Assert.Equal(-15f, player.gravity);
+            }
+
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ATeamWithoutASlotDisablesItsSpawner()
+        {
+            StartScene("Level_1");
+            Settings.PlayerSlots.Add(new UI_SelectTeamMenu.PlayerSlot { PlayerTeam = Team.TeamRed, RewiredPlayerId = 1, SelectedHatIndex = 3 });
+            Steps(300);
+
+            var player = Players.Single();
+            Assert.Equal(1, player.RewiredPlayerId);
+            Assert.Equal(Team.TeamRed, player.PlayerTeam);
+            Assert.Equal("hat_3", player.HatSpriteRenderer.sprite.name);
+            Assert.Same(player.IndicatorsRed[1], player.PlayerIndicatorImage.sprite);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void RunningAcceleratesTheNewerDirectionWinsBlockingSlowsAndDistanceIsCounted()
+        {
+            StartRound();
+            var player = Players[0];
+            Input.HostSetKey(KeyCode.D, true);
+            Steps(1);
+            var first = Velocity(player).x;
+            Steps(5);
+            var later = Velocity(player).x;
+            Steps(60);
+            Assert.InRange(first, 0.1f, 1f);
+            Assert.InRange(later, first + 0.5f, 4.5f);
+            Assert.Equal(player.runSpeed, Velocity(player).x, 1);
+
+            // Turning restarts both curves: the old speed fades while the new direction builds up.
+            Input.HostSetKey(KeyCode.D, false);
+            Input.HostSetKey(KeyCode.A, true);
+            Steps(1);
+            Assert.True(player.IsFacingLeft());
+            Assert.InRange(Velocity(player).x, 3f, 4.5f);
+            Steps(60);
+            Assert.Equal(-player.runSpeed, Velocity(player).x, 1);
+            Input.HostSetKey(KeyCode.G, true);
+            Steps(60);
+            Assert.Equal(-player.RunSpeedBlocking, Velocity(player).x, 1);
+            Input.HostSetKey(KeyCode.A, false);
+            Input.HostSetKey(KeyCode.G, false);
+
+            player.gameObject.SetActive(false);
+            Assert.NotEqual("0.00km", StatManager.Instance.GetDistanceStat("STAT_DISTANCE_WALK"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        // Highest point reached within the given frames.
+        private static float Apex(PlayerLogic player, int frames)
+        {
+            var top = player.transform.position.y;
+            for (var i = 0; i < frames; i++)
+            {
+                Steps(1);
+                top = Mathf.Max(top, player.transform.position.y);
+            }
+
+            return top;
+        }
+
+        [Fact]
+        public void JumpHeightVariesCoyoteJumpCountsAsGroundJumpAndOneDoubleJump()
+        {
+            StartRound();
+            var player = Players[0];
+            var ground = player.transform.position.y;
+            Input.HostSetKey(KeyCode.Space, true);
+            Steps(1);
+            Input.HostSetKey(KeyCode.Space, false);
+            var tap = Apex(player, 60) - ground;
+            Input.HostSetKey(KeyCode.Space, true);
+            var held = Apex(player, 60) - ground;
+            Input.HostSetKey(KeyCode.Space, false);
+            Assert.InRange(tap, 0.3f, held - 0.5f);
+            StepUntil(() => player.IsGrounded() && !player.JumpAudioSource.isPlaying);
+
+            // Just after leaving the ground a jump is still a ground jump, so a double jump remains.
+            player.transform.position += new Vector3(0f, 3f, 0f);
+            Steps(3);
+            Hold(KeyCode.Space, 1);
+            Assert.True(Velocity(player).y > 0f);
+            Assert.True(player.JumpAudioSource.isPlaying);
+            Assert.False(player.DoubleJumpAudioSource.isPlaying);
+            Steps(20);
+            Hold(KeyCode.Space, 1);
+            Assert.True(Velocity(player).y > 5f);
+            Assert.True(player.DoubleJumpAudioSource.isPlaying);
+            Steps(10);
+            Hold(KeyCode.Space, 1);
+            Assert.True(Velocity(player).y < 5f);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void WallGrabThenWallJumpAwayFromTheWall()
+        {
+            StartRound();
+            var player = Players[0];
+            player.transform.position = new Vector3(14f, 3f, 0f);
+            Input.HostSetKey(KeyCode.D, true);
+            StepUntil(() => player.state == PlayerLogic.PlayerState.WALL_CLIMBING, 60);
+            Assert.Equal(-20f, player.gravity);
+            Assert.Equal(15f - player.WallClimbDistance, player.transform.position.x, 1);
+
+            Hold(KeyCode.Space, 1);
+            Input.HostSetKey(KeyCode.D, false);
+            Steps(5);
+            Assert.Equal(PlayerLogic.PlayerState.ALIVE, player.state);
+            Assert.Equal(-30f, player.gravity);
+            Assert.True(player.IsFacingLeft());
+            Assert.True(Velocity(player).x < -5f && Velocity(player).y > 5f);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ChargeCancelsAfterThreeSecondsAndAKickSendsTheBallByChargeAlongTheIndicator()
+        {
+            StartRound();
+            var player = Players[0];
+            var gauge = player.BallHit.ChargeIndicator.Image;
+            Input.HostSetKey(KeyCode.F, true);
+            Steps(60);
+            Assert.True(gauge.fillAmount > 0.4f);
+            Steps(170);
+            Assert.Equal(0f, gauge.fillAmount);
+            Input.HostSetKey(KeyCode.F, false);
+            Steps(40);
+            StepUntil(() => Ball.transform.position.y < -4f && Ball.Body.velocity.y == 0f);
+
+            Vector2 Kick(int chargeFrames)
+            {
+                Place(Ball, 0f, -4.2f);
+                player.transform.position = new Vector3(-0.9f, -3.9f, 0f);
+                Steps(30);
+                Hold(KeyCode.F, chargeFrames);
+                StepUntil(() => Ball.Body.simulated && Ball.Body.velocity.magnitude > 1f, 30);
+                return Ball.Body.velocity;
+            }
+
+            var tap = Kick(1);
+            Assert.Equal(0.75f, tap.y / tap.x, 1);
+            Assert.InRange(tap.magnitude, 11f, 13f);
+            Assert.Same(player, Ball.LastTouchedPlayer);
+
+            Steps(30);
+            Hold(KeyCode.R, 1);
+            var charged = Kick(30);
+            Assert.Equal(1f, charged.y / charged.x, 1);
+            Assert.Equal(20f, charged.magnitude, 1);
+            Assert.Equal("2", StatManager.Instance.GetCountStat("STAT_COUNT_KICKS"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void AHeadStompStunsAndAHeaderPushesTheBallAway()
+        {
+            StartRound();
+            var (stomper, stomped) = (Players[0], Players[1]);
+            stomper.transform.position = stomped.transform.position + new Vector3(0f, 2.5f, 0f);
+            StepUntil(() => stomped.state == PlayerLogic.PlayerState.PASSED_OUT, 60);
+            Assert.Equal("1", StatManager.Instance.GetCountStat("STAT_COUNT_STUNS"));
+            Steps(130);
+            Assert.Equal(PlayerLogic.PlayerState.ALIVE, stomped.state);
+
+            Place(Ball, stomped.transform.position.x, 0f);
+            StepUntil(() => Ball.Body.velocity.y > 5f, 90);
+            Assert.True(Ball.transform.position.y > stomped.transform.position.y + 0.8f);
+            Assert.Same(stomped, Ball.LastTouchedPlayer);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void OutOfBoundsRespawnsPlayersAfterTwoSecondsAndTheBallAtOnce()
+        {
+            StartRound();
+            var player = Players[0];
+            ThrowOut(player);
+            Assert.Equal(PlayerLogic.PlayerState.OUT_OF_BOUNDS, player.state);
+            Assert.Equal("1", StatManager.Instance.GetCountStat("STAT_COUNT_FALLS"));
+            Steps(110);
+            Assert.Equal(-12f, player.transform.position.y, 1);
+            StepUntil(() => player.state == PlayerLogic.PlayerState.ALIVE, 60);
+            Assert.True(player.transform.position.y > -4f);
+
+            ThrowOut(Ball);
+            Assert.Equal(new Vector3(0f, 1f, 0f), Ball.transform.position);
+            Assert.True(Ball.Body.isKinematic);
+            StepUntil(() => Ball.transform.position.y < 0f, 60);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ModifiersMakeTheBallBiggerHeavierAndMore()
+        {
+            StartRound(settings =>
+            {
+                settings.BallSize = BallSize.Thrice;
+                settings.GravityScale = GravityScale.Twice;
+                settings.NumberOfBalls = NumberOfBalls.Three;
+            });
+            Steps(30);
+            var balls = UnityEngine.Object.FindObjectsOfType<Baseball>();
+            Assert.Equal(3, balls.Length);
+            Assert.All(balls, ball => Assert.Equal(new Vector3(2f, 2f, 2f), ball.transform.localScale));
+            Assert.All(balls, ball => Assert.Equal(2f, ball.Body.gravityScale));
+            Assert.Equal(-60f, Players[0].gravity);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void RandomBallPicksOnceAndRandomEachRoundPicksOnEveryRespawn()
+        {
+            StartRound();
+            UseBall(BallOption.Random);
+            var picked = Ball.name;
+            for (var i = 0; i < 3; i++)
+            {
+                ThrowOut(Ball);
+                Assert.Equal(picked, Ball.name);
+            }
+
+            UseBall(BallOption.RandomEachRound);
+            var names = Enumerable.Range(0, 5).Select(i =>
+            {
+                ThrowOut(Ball);
+                return Ball.name;
+            }).ToList();
+            // Fair picks: any five in a row hold at least three kinds.
+            Assert.True(names.Distinct().Count() >= 3);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void BallSpeedAndSpinAreCappedBoomerangsLiftAndSpritesTurnAlongTheVelocity()
+        {
+            StartRound();
+            UseBall((BallOption)2);
+            Ball.IsKicked(Players[0], 0f);
+            Steps(10);
+            Place(Ball, 0f, 4f, new Vector2(30f, 40f));
+            Ball.Body.angularVelocity = -5000f;
+            Steps(2);
+            Assert.Equal(20f, Ball.Body.velocity.magnitude, 1);
+            Assert.Equal(0.75f, Ball.Body.velocity.x / Ball.Body.velocity.y, 1);
+            Assert.Equal(-1200f, Ball.Body.angularVelocity);
+            Place(Ball, -5f, 4f, new Vector2(12f, 0f));
+            Steps(10);
+            Assert.True(Ball.Body.velocity.y > 0f);
+            Place(Ball, -5f, 4f, new Vector2(6f, 0f));
+            Steps(10);
+            Assert.True(Ball.Body.velocity.y < 0f);
+
+            foreach (var (kind, expected) in new[] { (3, 180f), (4, 270f) })
+            {
+                UseBall((BallOption)kind);
+                Ball.IsKicked(Players[0], 0f);
+                Steps(10);
+                Place(Ball, -5f, 4f, new Vector2(8f, 0f));
+                Steps(1);
+                Assert.InRange(Ball.GetComponentInChildren<SpriteRenderer>().transform.eulerAngles.z, expected - 3f, expected + 3f);
+            }
+
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ABallInAGoalScoresForItsTeamWithTheLastToucherAndOwnGoals()
+        {
+            StartRound();
+            var blue = Players[1];
+            Place(Ball, blue.transform.position.x, -2f);
+            StepUntil(() => Ball.LastTouchedPlayer == blue, 60);
+            Place(Ball, 14f, -3f);
+            Steps(2);
+            Assert.Equal(State.RoundEndScore, MatchLogic.Instance.GetState());
+            var status = UI_Ingame.Instance.Hud.RoundStatusWidget;
+            Assert.Contains("Red</color> GOAL!", status.Text.text);
+            Assert.Contains("P2</color> OWN GOAL!", status.AdditionalText.text);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip == AudioManager.Instance.Goal.Clip);
+
+            StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound, 3000);
+            var red = Players[0];
+            Place(Ball, red.transform.position.x, -2f);
+            StepUntil(() => Ball.LastTouchedPlayer == red, 60);
+            Place(Ball, 14f, -3f);
+            Steps(2);
+            Assert.Contains("Red</color> GOAL!", status.Text.text);
+            Assert.Contains("P1</color> SCORED!", status.AdditionalText.text);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void APointerShowsAPlayerFartherThanElevenUnitsFromTheCamera()
+        {
+            StartRound();
+            var pointers = UnityEngine.Object.FindObjectsOfType<PlayerPointer>();
+            Players[0].transform.position = new Vector3(-14f, -3.9f, 0f);
+            Players[1].transform.position = new Vector3(14f, -3.9f, 0f);
+            Steps(120);
+            Assert.All(pointers, pointer => Assert.True(pointer.IsVisible()));
+            Players[1].transform.position = new Vector3(0f, -3.9f, 0f);
+            Steps(120);
+            Assert.DoesNotContain(pointers, pointer => pointer.IsVisible());
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using State = MatchLogic.MatchState;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Target practice in the TargetPractice_1 scene as the start builds it.
+    /// </summary>
+    public class TargetPracticeTests : GameTest
+    {
+        private const string BestTime = "STAT_TIME_BEST_TARGETPRACTICE_1";
+
+        // The store is static: a value an earlier test left would be written to this test's file.
+        public TargetPracticeTests() => Save.Delete();
+
+        private static MatchLogic Match => MatchLogic.Instance;
+
+        private static void StepUntil(Func<bool> condition, int maxFrames = 1500)
+        {
+            for (var i = 0; !condition(); i++)
+            {
+                Assert.True(i < maxFrames, "condition not reached");
+                Engine.Step(Frame);
+            }
+        }
+
+        private static bool Playing(AudioClipData sound) =>
+            UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip == sound.Clip);
+
+        // Waits the given frames into the live round, then puts the ball into each target in turn.
+        private static Target[] PlayRound(int framesBeforeHits)
+        {
+            StepUntil(() => Match.GetState() == State.StartRound);
+            Steps(framesBeforeHits);
+            var ball = UnityEngine.Object.FindObjectsOfType<Baseball>().Single();
+            var targets = UnityEngine.Object.FindObjectsOfType<Target>();
+            foreach (var target in targets)
+            {
+                Assert.Equal(State.StartRound, Match.GetState());
+                ball.transform.position = target.transform.position;
+                Steps(3);
+                Assert.True(target.IsFulfilled());
+            }
+
+            return targets;
+        }
+
+        [Fact]
+        public void TheMatchEndsWithCompleteOnlyWhenTheLastTargetIsHit()
+        {
+            StartScene("TargetPractice_1");
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>());
+            StepUntil(() => Match.GetState() == State.StartRound);
+            var hud = UI_Ingame.Instance.Hud;
+            Steps(90);
+            Assert.Contains("00:01:", hud.TimerText.text);
+
+            var ball = UnityEngine.Object.FindObjectsOfType<Baseball>().Single();
+            var targets = UnityEngine.Object.FindObjectsOfType<Target>();
+            Assert.Equal(3, targets.Length);
+            ball.transform.position = targets[0].transform.position;
+            Steps(3);
+            Assert.True(Playing(AudioManager.Instance.TargetHit));
+            ball.transform.position = targets[1].transform.position;
+            Steps(60);
+            Assert.Equal(State.StartRound, Match.GetState());
+            Assert.False(targets[2].IsFulfilled());
+
+            ball.transform.position = targets[2].transform.position;
+            Steps(3);
+            Assert.Equal(State.MatchEnd, Match.GetState());
+            var time = Save.GetFloat(BestTime, 0f);
+            Steps(20);
+            Assert.Equal("COMPLETE!", hud.RoundStatusWidget.Text.text);
+            Assert.True(Playing(AudioManager.Instance.TargetComplete));
+            Assert.Equal("1", StatManager.Instance.GetCountStat("STAT_COUNT_MATCHES_TARGETPRACTICE_TOTAL"));
+            Assert.InRange(Save.GetFloat(BestTime, 0f), 2.5f, 2.7f);
+            Assert.Equal(0f, time);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void TheBestTimeKeepsTheLowestAndTargetPracticeResetsTheModifiers()
+        {
+            StartScene("TargetPractice_1");
+            PlayRound(30);
+            Steps(30);
+            var fast = Save.GetFloat(BestTime, 0f);
+            Assert.True(fast > 0f);
+
+            StartScene("Level_1");
+            MatchSettingsCache.Instance.MatchSettings.BallSize = BallSize.Thrice;
+            MatchSettingsCache.Instance.MatchSettings.GravityScale = GravityScale.Twice;
+            StartScene("TargetPractice_1");
+            Assert.Equal(BallSize.Default, MatchSettingsCache.Instance.MatchSettings.BallSize);
+            Assert.Equal(GravityScale.Default, MatchSettingsCache.Instance.MatchSettings.GravityScale);
+            PlayRound(120);
+            Steps(30);
+            Assert.Equal(State.MatchEnd, Match.GetState());
+            Assert.Equal(Vector3.one, UnityEngine.Object.FindObjectsOfType<Baseball>().Single().transform.localScale);
+            Assert.Equal(fast, Save.GetFloat(BestTime, 0f));
+            Assert.Equal("2", StatManager.Instance.GetCountStat("STAT_COUNT_MATCHES_TARGETPRACTICE_TOTAL"));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}

@@ -32,6 +32,7 @@ public class ReplayedParticleSystem : MonoBehaviour
     public void StopWithReplay()
     {
         Particles.Stop();
+        GetComponentInParent<ReplayObject>()?.RecordEvent(() => Particles.Stop());
     }
 
     public bool IsPlaying()

@@ -99,6 +99,14 @@ namespace Program.Tests
                 Assert.Equal(-15f, player.gravity);
             }
 
+            // The master hand holds the ball through the countdown and drops it at "GO!".
+            var status = UI_Ingame.Instance.Hud.RoundStatusWidget.Text;
+            StepUntil(() => status.text == "1");
+            Assert.True(Ball.Body.isKinematic);
+            StepUntil(() => !Ball.Body.isKinematic);
+            Assert.Equal("GO!", status.text);
+            Assert.Equal(new Vector3(0f, 1f, 0f), Ball.transform.position);
+
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -32,7 +32,6 @@ public class ReplayedParticleSystem : MonoBehaviour
     public void StopWithReplay()
     {
         Particles.Stop();
-        GetComponentInParent<ReplayObject>()?.RecordEvent(() => Particles.Stop());
     }
 
     public bool IsPlaying()

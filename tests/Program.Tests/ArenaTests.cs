@@ -20,7 +20,6 @@ namespace Program.Tests
 
         private static Baseball Ball => UnityEngine.Object.FindObjectsOfType<Baseball>().Single();
 
-
         private static Vector2 Velocity(PlayerLogic player) => player.GetVelocity();
 
         private static void StepUntil(Func<bool> condition, int maxFrames = 1500)
@@ -67,7 +66,7 @@ namespace Program.Tests
             StepUntil(() => !Ball.Body.isKinematic);
         }
 
-        // Over the left wall and down into the level limits (a jump there would stop at the floor).
+        // Over the left wall and down into the level limits: a move straight through the floor is undone by PenetrationPreventor.
         private static void ThrowOut(Component component)
         {
             foreach (var (x, y) in new[] { (component.transform.position.x, 20f), (-20f, 20f), (-20f, -12f) })

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Example;
 using UnityEngine;
 using Xunit;
 using State = MatchLogic.MatchState;
@@ -12,8 +13,6 @@ namespace Program.Tests
     /// </summary>
     public class ArenaTests : GameTest
     {
-        public ArenaTests() => Save.Delete();
-
         private static MatchSettings Settings => MatchSettingsCache.Instance.MatchSettings;
 
         private static PlayerLogic[] Players => UnityEngine.Object.FindObjectsOfType<PlayerLogic>().OrderBy(p => p.RewiredPlayerId).ToArray();
@@ -34,8 +33,10 @@ namespace Program.Tests
         // Starts Level_1 with the settings changed before the players spawn and steps until the round is live.
         private static void StartRound(Action<MatchSettings> settings = null)
         {
-            StartScene("Level_1");
+            // The choices are made in the menu, before the match loads.
+            StartScene(Scenes.First);
             settings?.Invoke(Settings);
+            StartScene("Level_1");
             StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound && Players.Length > 0 && Players.All(p => p.IsGrounded()));
         }
 
@@ -53,16 +54,10 @@ namespace Program.Tests
             component.GetComponent<Rigidbody2D>().velocity = velocity;
         }
 
-        // The ball option is read when the spawner is enabled (as the scene loads); then a warm-up respawns the ball.
+        // The ball is chosen in the menu; the round starts with it dropped.
         private static void UseBall(BallOption option)
         {
-            var spawner = UnityEngine.Object.FindObjectsOfType<BallObjectSpawner>().First();
-            Settings.BallOption = option;
-            spawner.gameObject.SetActive(false);
-            spawner.gameObject.SetActive(true);
-            spawner.RespawnObject();
-            spawner.DropBall();
-            Steps(1);
+            StartRound(settings => settings.BallOption = option);
             StepUntil(() => !Ball.Body.isKinematic);
         }
 
@@ -323,7 +318,6 @@ namespace Program.Tests
         [Fact]
         public void RandomBallPicksOnceAndRandomEachRoundPicksOnEveryRespawn()
         {
-            StartRound();
             UseBall(BallOption.Random);
             var picked = Ball.name;
             for (var i = 0; i < 3; i++)
@@ -346,7 +340,6 @@ namespace Program.Tests
         [Fact]
         public void BallSpeedAndSpinAreCappedBoomerangsLiftAndSpritesTurnAlongTheVelocity()
         {
-            StartRound();
             UseBall((BallOption)2);
             Ball.IsKicked(Players[0], 0f);
             Steps(10);

@@ -23,6 +23,8 @@ namespace Program.Tests
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset();
             Application.persistentDataPath = DataPath;
+            // Save's store is static, as in the game: an earlier test's values must not reach this test's file.
+            Save.Delete();
             ProjectSettings.Apply();
             Scenes.Register();
         }

@@ -13,9 +13,6 @@ namespace Program.Tests
 {
     public class MatchTests : GameTest
     {
-        // Save keeps its values in a static dictionary: an earlier test's stats must not leak in.
-        public MatchTests() => Save.Delete();
-
         private static MatchLogic Match => MatchLogic.Instance;
 
         private static UI_HUD Hud => UI_Ingame.Instance.Hud;

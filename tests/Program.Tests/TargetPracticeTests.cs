@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using MenuType = UI_Mainmenu.MenuType;
 using State = MatchLogic.MatchState;
 
 namespace Program.Tests
@@ -10,12 +12,9 @@ namespace Program.Tests
     /// <summary>
     /// Target practice in the TargetPractice_1 scene as the start builds it.
     /// </summary>
-    public class TargetPracticeTests : GameTest
+    public class TargetPracticeTests : MenuTest
     {
         private const string BestTime = "STAT_TIME_BEST_TARGETPRACTICE_1";
-
-        // The store is static: a value an earlier test left would be written to this test's file.
-        public TargetPracticeTests() => Save.Delete();
 
         private static MatchLogic Match => MatchLogic.Instance;
 
@@ -52,7 +51,10 @@ namespace Program.Tests
         [Fact]
         public void TheMatchEndsWithCompleteOnlyWhenTheLastTargetIsHit()
         {
-            StartScene("TargetPractice_1");
+            StartMenu();
+            Open(MenuType.SelectArenaMenuTargetPractice);
+            Click(Find<UI_LevelButton>("TargetPractice_1"));
+            StepUntil(() => SceneManager.GetActiveScene().name == "TargetPractice_1");
             Assert.Single(UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>());
             StepUntil(() => Match.GetState() == State.StartRound);
             var hud = UI_Ingame.Instance.Hud;
@@ -80,6 +82,11 @@ namespace Program.Tests
             Assert.Equal("1", StatManager.Instance.GetCountStat("STAT_COUNT_MATCHES_TARGETPRACTICE_TOTAL"));
             Assert.InRange(Save.GetFloat(BestTime, 0f), 2.5f, 2.7f);
             Assert.Equal(0f, time);
+
+            // The arena button shows the best time.
+            StartMenu();
+            Open(MenuType.SelectArenaMenuTargetPractice);
+            Assert.StartsWith("BEST: 02:", Text(Find<UI_LevelButton>("TargetPractice_1")));
             Assert.Empty(Engine.Exceptions);
         }
 

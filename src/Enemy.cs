@@ -39,6 +39,8 @@ public class Enemy : BaseCharacterLogic
 	/// </summary>
 	protected void Awake()
 	{
+		_controller = GetComponent<Prime31.CharacterController2D>();
+		_animator = GetComponent<Animator>();
 		normalizedHorizontalSpeed = -1f;
         health = startingHealth;
 

@@ -49,7 +49,7 @@ public class LevelGenerator : MonoBehaviour
 
     public Room[,] levelObjects;
 
-    private LevelData levelData;
+    public LevelData levelData;
 
 	void Awake()
     {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An item a player can carry and throw (bombs, trap projectiles). While carried it follows its
-/// holder with physics off; when released it goes back under its original parent.
+/// An item a player can carry and throw (rocks, bombs, trap projectiles). While carried it is a
+/// child of its holder with physics off; when released it goes back under its original parent.
 /// </summary>
 public class PickUpable : MonoBehaviour
 {
@@ -18,7 +18,6 @@ public class PickUpable : MonoBehaviour
     private void Awake()
     {
         body = GetComponent<Rigidbody2D>();
-        originalParent = transform.parent;
     }
 
     public void SetOriginalParent(Transform parent)
@@ -26,8 +25,17 @@ public class PickUpable : MonoBehaviour
         originalParent = parent;
     }
 
+    /// <summary>
+    /// An item lying somewhere remembers that place; one made in the holder's hands (a bomb) keeps
+    /// its original parent, the top level unless set.
+    /// </summary>
     public void PickUp(Transform holder)
     {
+        if (transform.parent != holder)
+        {
+            originalParent = transform.parent;
+        }
+
         transform.SetParent(holder, true);
         if (body != null)
         {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PlayerStartPosition : MonoBehaviour 
 {
-    GameLogic gameLogic;
+    public GameLogic gameLogic;
 
     bool goal;
 

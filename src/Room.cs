@@ -54,7 +54,7 @@ public class Room : MonoBehaviour
 
     public int width = 10;
     public int height = 8;
-    private LevelData levelData;
+    public LevelData levelData;
 
     private Tile[,] tileObjects;
 

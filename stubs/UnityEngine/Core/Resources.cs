@@ -5,8 +5,12 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static T[] LoadAll<T>(string path) where T : Object =>
-            Engine.resources.Where(r => r.path == path || r.path.StartsWith(path + "/"))
+        // A folder path may end in '/', as in "Rooms/0/".
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            path = path.TrimEnd('/');
+            return Engine.resources.Where(r => r.path == path || r.path.StartsWith(path + "/"))
                 .Select(r => r.asset).OfType<T>().ToArray();
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Example
 
         // Room layouts per RoomType folder (Rooms/0 .. Rooms/8), 10 by 8, top row first. The sides stay open so
         // neighbouring rooms of the path join; DROP and OPEN_BOTH have a hole below, OPEN_ABOVE, OPEN_BOTH and
-        // EXIT_OPEN one above, at the same columns.
+        // EXIT_OPEN one above, at the same columns. Each entrance has a pocket in its ceiling, where a web goes.
         private static readonly string[][] RoomLayouts =
         {
             new[] { "1111111111", "1111111111", "1100000011", "1100000011", "1104110011", "1100000011", "1111111111", "1111111111" },
@@ -24,8 +24,8 @@ namespace Example
             new[] { "1111111111", "0000000000", "0001011000", "0001111000", "0000000000", "0000000000", "0000000000", "1111000111" },
             new[] { "1111000111", "0000000000", "0000000000", "0000000000", "0005000000", "0010000100", "0000000000", "1111111111" },
             new[] { "1111000111", "0000000000", "0000000000", "0110000110", "0000000000", "0000000000", "0000000000", "1111000111" },
-            new[] { "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0000000000", "0000900000", "1111111111" },
-            new[] { "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0000000000", "0900000000", "1111000111" },
+            new[] { "1101111111", "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0000900000", "1111111111" },
+            new[] { "1101111111", "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0900000000", "1111000111" },
             new[] { "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0000000000", "0000900000", "1111111111" },
             new[] { "1111000111", "0000000000", "0000000000", "0000000000", "0000000000", "0000000000", "0000090000", "1111111111" },
         };
@@ -58,7 +58,7 @@ namespace Example
                 boundary.layer = LayerMask.NameToLayer("Floor");
                 var box = boundary.AddComponent<BoxCollider2D>();
                 box.size = generator.size;
-                box.offset = generator.size * 0.5f - new Vector2(0.5f, 0.5f);
+                box.offset = generator.size * 0.5f - new Vector2(0.5f, 1f);
             });
 
             var gameLogic = new GameObject("GameLogic").AddComponent<GameLogic>();
@@ -85,7 +85,7 @@ namespace Example
                 generatorStartTile = TilePrefab("StartEnd", false, tile =>
                 {
                     tile.AddComponent<PlayerStartPosition>();
-                    Trigger(tile, new Vector2(1f, 1f));
+                    TileBox(tile, new Vector2(1f, 1f), true);
                 });
                 data.TilePrefabs = new[]
                 {
@@ -96,12 +96,12 @@ namespace Example
                     TilePrefab("Spikes", false, tile =>
                     {
                         tile.AddComponent<Spikes>().deadlyVelocity = new Vector2(0f, 8f);
-                        Trigger(tile, new Vector2(1f, 0.5f)).offset = new Vector2(0f, -0.25f);
+                        TileBox(tile, new Vector2(1f, 0.5f), true);
                     }),
                     TilePrefab("Trap", true, tile =>
                     {
                         var trap = tile.AddComponent<Trap>();
-                        var shoot = Child(tile, "ShootPosition", new Vector3(0.6f, 0f));
+                        var shoot = Part(tile, "ShootPosition", new Vector3(0.6f, -0.5f));
                         trap.projectileShootPosition = shoot.transform;
                         trap.raycast = shoot.AddComponent<RaycastTarget>();
                         trap.raycast.length = 8f;
@@ -117,7 +117,7 @@ namespace Example
                 data.TreasurePrefab = Engine.CreatePrefab("Treasure", treasure =>
                 {
                     treasure.AddComponent<Treasure>().treasureCollectEffect = effect;
-                    Trigger(treasure, new Vector2(0.5f, 0.5f));
+                    TileBox(treasure, new Vector2(0.5f, 0.5f), true);
                 });
                 data.TreasureChance = 10;
                 data.RockPrefab = Item("Rock", new Vector2(1f, 1f));
@@ -127,23 +127,25 @@ namespace Example
                 data.RockChance = 5;
                 data.FloorEnemyPrefab = EnemyPrefab<Snake>("Snake", effect, snake =>
                 {
-                    snake.cornerDetector = Child(snake.gameObject, "CornerDetector", new Vector3(0.55f, 0f)).transform;
+                    snake.cornerDetector = Part(snake.gameObject, "CornerDetector", new Vector3(0.55f, 0f)).transform;
                     snake.runSpeed = 2f;
+                    // Walking left at the start, so facing left: the corner probe looks where it goes.
+                    snake.scale = new Vector3(-1f, 1f, 1f);
                 });
-                data.FloorEnemyChance = 2;
+                data.FloorEnemyChance = 1;
                 data.CeilingEnemyPrefab = EnemyPrefab<Spider>("Spider", effect, spider =>
                 {
-                    Trigger(Child(spider.gameObject, "AwakeRadius", Vector3.zero, "EnemyAwakeRadius"), new Vector2(6f, 6f));
-                    Trigger(Child(spider.gameObject, "AttackRadius", Vector3.zero, "EnemyAttackRadius"), new Vector2(4f, 4f));
+                    Collider<BoxCollider2D>(Part(spider.gameObject, "AwakeRadius", Vector3.zero, "EnemyAwakeRadius"), true).size = new Vector2(6f, 6f);
+                    Collider<BoxCollider2D>(Part(spider.gameObject, "AttackRadius", Vector3.zero, "EnemyAttackRadius"), true).size = new Vector2(4f, 4f);
                     spider.jumpHeight = 2f;
                     spider.runSpeed = 3f;
                 });
-                data.CeilingEnemyChance = 5;
+                data.CeilingEnemyChance = 3;
                 data.WebPrefab = Engine.CreatePrefab("Web", web =>
                 {
-                    web.AddComponent<SpriteRenderer>().sprite = BlankSprite("Web");
+                    web.AddComponent<SpriteRenderer>().sprite = Placeholders.Sprite("Web");
                     web.AddComponent<SpiderWeb>();
-                    Trigger(web, new Vector2(1f, 1f));
+                    TileBox(web, new Vector2(1f, 1f), true);
                 });
             });
             return data;
@@ -161,12 +163,12 @@ namespace Example
         private static GameObject TilePrefab(string name, bool solid, Action<GameObject> build) =>
             Engine.CreatePrefab(name, tile =>
             {
-                tile.AddComponent<SpriteRenderer>().sprite = BlankSprite(name);
-                tile.AddComponent<Tile>().type1 = BlankSprite(name + "Top");
+                tile.AddComponent<SpriteRenderer>().sprite = Placeholders.Sprite(name);
+                tile.AddComponent<Tile>().type1 = Placeholders.Sprite(name + "Top");
                 if (solid)
                 {
                     tile.layer = LayerMask.NameToLayer("Floor");
-                    tile.AddComponent<BoxCollider2D>();
+                    TileBox(tile, new Vector2(1f, 1f), false);
                 }
 
                 build?.Invoke(tile);
@@ -178,7 +180,9 @@ namespace Example
             {
                 item.AddComponent<Rigidbody2D>();
                 item.AddComponent<BoxCollider2D>().size = size;
-                item.AddComponent<PickUpable>();
+                var pickUpable = item.AddComponent<PickUpable>();
+                pickUpable.Highlight = Part(item, "Highlight", Vector3.zero);
+                pickUpable.Highlight.SetActive(false);
             });
 
         // An enemy: moved by a CharacterController2D over Floor, its box hurts the player.
@@ -186,7 +190,7 @@ namespace Example
             Engine.CreatePrefab(name, enemy =>
             {
                 enemy.layer = LayerMask.NameToLayer("EnemyDamageArea");
-                Trigger(enemy, new Vector2(0.9f, 0.9f));
+                Collider<BoxCollider2D>(enemy, true).size = new Vector2(0.9f, 0.9f);
                 enemy.AddComponent<CharacterController2D>().platformMask = LayerMask.GetMask("Floor");
                 enemy.AddComponent<Animator>();
                 var logic = enemy.AddComponent<T>();
@@ -194,33 +198,28 @@ namespace Example
                 build(logic);
             });
 
-        private static BoxCollider2D Trigger(GameObject owner, Vector2 size)
+        // A box standing on the floor of the cell: a tile's pivot is the top centre of its cell, so the player
+        // spawned at a start tile stands clear of the floor below it.
+        private static BoxCollider2D TileBox(GameObject owner, Vector2 size, bool trigger)
         {
-            var box = owner.AddComponent<BoxCollider2D>();
+            var box = Collider<BoxCollider2D>(owner, trigger);
             box.size = size;
-            box.isTrigger = true;
+            box.offset = new Vector2(0f, size.y * 0.5f - 1f);
             return box;
         }
 
-        private static GameObject Child(GameObject parent, string name, Vector3 localPosition, string layer = null)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            child.transform.localPosition = localPosition;
-            child.layer = layer == null ? parent.layer : LayerMask.NameToLayer(layer);
-            return child;
-        }
-
-        private static Sprite BlankSprite(string name)
-        {
-            var sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
-            sprite.name = name;
-            return sprite;
-        }
-
-        // The player: until the match's player prefab is merged in, the scene has none.
+        // The match's player, brought to each level's entrance by its spawner: PlayerLogic reads a MatchLogic (here a
+        // tutorial one, whose controls are always on), the in-game UI's win menu, and a free pointer under a camera.
         private static void BuildGeneratorPlayer(GameLogic gameLogic)
         {
+            new GameObject("MatchLogic").AddComponent<MatchLogic>().IsTutorialMatch = true;
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            BuildIngameUi();
+            var player = PlayerPrefab();
+            player.GetComponent<PlayerLogic>().bombPrefab = Item("Bomb", new Vector2(0.5f, 0.5f));
+            PlayerSpawner(UI_SelectTeamMenu.PlayerTeam.TeamRed, Vector3.zero, player, Blanks("hat_", 8));
+            gameLogic.playerSpawner = UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>()[0];
+            PlayerPointers(1);
         }
     }
 }

@@ -59,6 +59,19 @@ namespace Prime31
 
         public void move(Vector3 deltaMovement)
         {
+            Physics2D.Snapshot();
+            try
+            {
+                Move(deltaMovement);
+            }
+            finally
+            {
+                Physics2D.EndSnapshot();
+            }
+        }
+
+        private void Move(Vector3 deltaMovement)
+        {
             collisionState.wasGroundedLastFrame = collisionState.below;
             collisionState.reset();
 

@@ -44,6 +44,16 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
             Cast(point, radius, Vector2.zero, 0f, -1).Select(hit => hit.collider).ToArray();
 
+        // While set, queries use these colliders and shapes instead of finding them again (see Snapshot).
+        private static Dictionary<Collider2D, Shape2D> snapshot;
+
+        // For a mover's burst of rays (CharacterController2D.move): nothing else moves meanwhile, so one look at the
+        // colliders serves them all. Ends with EndSnapshot.
+        internal static void Snapshot() =>
+            snapshot = Object.FindObjectsOfType<Collider2D>().ToDictionary(c => c, c => c.WorldShape());
+
+        internal static void EndSnapshot() => snapshot = null;
+
         // Colliders that take part: enabled, on active objects, and not on a body whose simulation is off.
         private static bool Live(Collider2D collider, out Rigidbody2D body)
         {
@@ -56,11 +66,11 @@ namespace UnityEngine
         {
             var dir = direction.magnitude > 0f ? direction / direction.magnitude : Vector2.zero;
             var hits = new List<RaycastHit2D>();
-            foreach (var collider in Object.FindObjectsOfType<Collider2D>())
+            foreach (var collider in snapshot?.Keys ?? (IEnumerable<Collider2D>)Object.FindObjectsOfType<Collider2D>())
             {
                 if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
                     continue;
-                var shape = collider.WorldShape();
+                var shape = snapshot != null ? snapshot[collider] : collider.WorldShape();
                 var grown = new Shape2D(shape.center, shape.half + new Vector2(radius, radius), shape.radius + radius, shape.circle);
                 if (grown.Contains(origin))
                 {

@@ -1,0 +1,352 @@
+using System;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+using RoomType = LevelGenerator.RoomType;
+
+namespace Program.Tests
+{
+    public class LevelGeneratorTests : GameTest
+    {
+        private const float Ground = -29.3f;
+
+        private static LevelGenerator Generator => Object.FindObjectsOfType<LevelGenerator>()[0];
+
+        private static LevelData Data => Generator.levelData;
+
+        // The scene with its first level, once the tutorial warm-up has respawned the player at the entrance; then a
+        // row of bricks far from the level (tops at y -30) for the player to stand on.
+        private static PlayerLogic StartLevel(bool platform = true)
+        {
+            StartScene(Scenes.Generator);
+            Steps(60);
+            var player = Object.FindObjectsOfType<PlayerLogic>().Single();
+            if (platform)
+            {
+                for (var x = -60; x <= -40; x++)
+                {
+                    Place(Data.GetTilePrefab('1'), x, -30f);
+                }
+
+                Teleport(player, -55f, Ground);
+            }
+
+            return player;
+        }
+
+        private static GameObject Place(GameObject prefab, float x, float y) =>
+            Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
+
+        private static void Teleport(Component player, float x, float y)
+        {
+            player.transform.position = new Vector3(x, y, 0f);
+            player.GetComponent<PenetrationPreventor>().Reset();
+            Steps(10);
+        }
+
+        private static void Hold(KeyCode key, int frames)
+        {
+            Input.HostSetKey(key, true);
+            Steps(frames);
+            Input.HostSetKey(key, false);
+            Steps(1);
+        }
+
+        private static int Boundaries(LevelGenerator generator) =>
+            generator.GetComponentsInChildren<Transform>().Count(t => t.name == "Boundary(Clone)");
+
+        [Fact]
+        public void LevelFollowsItsRoomPathAndLayoutsAndRRegeneratesIt()
+        {
+            StartScene(Scenes.Generator);
+            var generator = Generator;
+            var path = generator.roomPath;
+            var cells = from x in Enumerable.Range(0, 4) from y in Enumerable.Range(0, 4) select (x, y, type: path[x, y]);
+            Assert.Equal(3, cells.Single(c => c.type is RoomType.ENTRANCE or RoomType.ENTRANCE_OPEN).y);
+            Assert.Equal(0, cells.Single(c => c.type is RoomType.EXIT or RoomType.EXIT_OPEN).y);
+            for (var y = 0; y < 4; y++)
+            {
+                // Sideways moves leave one unbroken run per row; each row above the last is left down once, into a
+                // room open above.
+                var row = Enumerable.Range(0, 4).Where(x => path[x, y] != 0).ToList();
+                Assert.Equal(row.Last() - row.First() + 1, row.Count);
+                if (y > 0)
+                {
+                    var drop = row.Single(x => path[x, y] is RoomType.DROP or RoomType.OPEN_BOTH or RoomType.ENTRANCE_OPEN);
+                    Assert.Contains(path[drop, y - 1], new[] { RoomType.OPEN_ABOVE, RoomType.OPEN_BOTH, RoomType.EXIT_OPEN });
+                }
+            }
+
+            // Every cell holds a Tile of its layout char, at its place; '5' marks where a nested room was merged.
+            var tiles = new Tile[40, 32];
+            for (var x = 0; x < 4; x++)
+            {
+                for (var y = 0; y < 4; y++)
+                {
+                    var room = generator.levelObjects[x, y];
+                    Assert.Equal(path[x, y], room.roomType);
+                    for (var sx = 0; sx < 10; sx++)
+                    {
+                        for (var sy = 0; sy < 8; sy++)
+                        {
+                            var c = room.roomTiles[(7 - sy) * 11 + sx];
+                            var tile = tiles[x * 10 + sx, y * 8 + sy] = room.GetTileData()[sx, sy];
+                            Assert.True(c == '5' ? tile == null : tile.TileType == c && (char)tile.type == c);
+                            Assert.True(tile == null || tile.transform.position == new Vector3(x * 10 + sx, y * 8 + sy, 0f));
+                        }
+                    }
+                }
+            }
+
+            bool Solid(int x, int y) => x >= 0 && y >= 0 && x < 40 && y < 32 && tiles[x, y] != null && tiles[x, y].IsSolid();
+            var webs = 0;
+            for (var x = 0; x < 40; x++)
+            {
+                for (var y = 0; y < 32; y++)
+                {
+                    var tile = tiles[x, y];
+                    if (tile != null && tile.type == TileType.BRICK)
+                    {
+                        var brickAbove = y < 31 && tiles[x, y + 1] != null && tiles[x, y + 1].type == TileType.BRICK;
+                        Assert.Equal(!brickAbove, tile.GetComponent<SpriteRenderer>().sprite == tile.type1);
+                    }
+
+                    var expected = 0;
+                    if (tile != null && tile.type == TileType.BACKGROUND && Solid(x, y - 1))
+                    {
+                        expected += (Solid(x, y + 1) || Solid(x, y + 2)) && (Solid(x + 1, y + 1) || Solid(x - 1, y + 1)) ? 1 : 0;
+                        expected += Solid(x - 1, y) && Solid(x + 1, y) ? 1 : 0;
+                    }
+
+                    Assert.Equal(expected, tile == null ? 0 : tile.GetComponentsInChildren<SpiderWeb>().Length);
+                    webs += expected;
+                }
+            }
+
+            Assert.True(webs > 0);
+            Assert.Equal(20, Boundaries(generator));
+
+            var first = generator.levelObjects[0, 0];
+            Hold(KeyCode.R, 1);
+            Assert.True(first == null);
+            Assert.NotNull(generator.levelObjects[0, 0]);
+            Assert.Equal(20, Boundaries(generator));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void NestedRoomMergesTwoRowsLowerAndRocksGetOneScaleInRange()
+        {
+            StartScene(Scenes.Generator);
+            var prefab = Resources.LoadAll<GameObject>("Rooms/3").Single(r => r.GetComponent<Room>().roomTiles.Contains('5'));
+            var room = Place(prefab, -100f, -100f).GetComponent<Room>();
+            room.GenerateRoom(RoomType.OPEN_ABOVE);
+            var nested = room.GetComponentsInChildren<Room>().Single(r => r != room);
+            // Its '5' is at (3, 3): the nested 3 by 2 room lies at (3, 1).
+            Assert.Equal(new Vector3(-97f, -99f, 0f), nested.transform.position);
+            for (var x = 0; x < 3; x++)
+            {
+                for (var y = 0; y < 2; y++)
+                {
+                    Assert.Same(nested.GetTileData()[x, y], room.GetTileData()[3 + x, 1 + y]);
+                    Assert.Equal(nested.roomTiles[(1 - y) * 4 + x], room.roomTiles[(6 - y) * 11 + 3 + x]);
+                }
+            }
+
+            var scales = Enumerable.Range(0, 3).Select(_ => Place(Data.RockPrefab, 0f, -100f).transform.localScale).ToList();
+            Assert.All(scales, s => Assert.True(s.x == s.y && s.x >= 0.4f && s.x <= 0.8f && s.z == 1f));
+            Assert.True(scales.Distinct().Count() > 1);
+        }
+
+        [Fact]
+        public void SnakeTurnsAtWallsAndLedges()
+        {
+            StartScene(Scenes.Generator);
+            for (var x = -56; x <= -52; x++)
+            {
+                Place(Data.GetTilePrefab('1'), x, -30f);
+            }
+
+            Place(Data.GetTilePrefab('1'), -56f, -29f);
+            var snake = Place(Data.FloorEnemyPrefab, -54f, -29.5f).transform;
+            var turns = new System.Collections.Generic.List<float>();
+            var facing = -1f;
+            for (var i = 0; i < 300; i++)
+            {
+                Steps(1);
+                if (Mathf.Sign(snake.localScale.x) != facing)
+                {
+                    facing = -facing;
+                    turns.Add(snake.position.x);
+                }
+            }
+
+            // First at the wall (its face at -55.5), then at the ledge (the floor ends at -51.5), and never off it.
+            Assert.True(turns.Count >= 2);
+            Assert.InRange(turns[0], -55.1f, -54.8f);
+            Assert.InRange(turns[1], -52.2f, -51.9f);
+            Assert.InRange(snake.position.y, -29.6f, -29.5f);
+        }
+
+        [Fact]
+        public void SpiderWakesAndJumpsAtAPlayerInItsAttackRadius()
+        {
+            var player = StartLevel();
+            var spider = Place(Data.CeilingEnemyPrefab, -52f, -29.5f).transform;
+            var top = float.MinValue;
+            for (var i = 0; i < 40; i++)
+            {
+                Steps(1);
+                top = Mathf.Max(top, spider.position.y);
+            }
+
+            Assert.True(top > -28.5f);
+            Assert.True(spider.position.x < -53f);
+            Assert.NotNull(player);
+        }
+
+        [Fact]
+        public void SpikesKillOnlyAFastVerticalEntry()
+        {
+            var player = StartLevel();
+            Place(Data.GetTilePrefab('2'), -53f, -29f);
+            Hold(KeyCode.D, 80);
+            Assert.True(player.transform.position.x > -52f);
+            Assert.Equal(PlayerLogic.PlayerState.ALIVE, player.state);
+
+            Teleport(player, -53f, -22f);
+            Steps(60);
+            Assert.Equal(PlayerLogic.PlayerState.DEAD, player.state);
+        }
+
+        [Fact]
+        public void TrapFiresOnceWhenItsRayMeetsThePlayer()
+        {
+            var player = StartLevel();
+            var trap = Place(Data.GetTilePrefab('3'), -59f, -29f);
+            var wall = Place(Data.GetTilePrefab('1'), -56f, -29f);
+            Steps(30);
+            Assert.Empty(trap.GetComponentsInChildren<PickUpable>());
+
+            Object.Destroy(wall);
+            Steps(60);
+            var arrow = Assert.Single(trap.GetComponentsInChildren<PickUpable>());
+            Assert.True(arrow.transform.position.x > -58f);
+            Steps(60);
+            Assert.Single(trap.GetComponentsInChildren<PickUpable>());
+            Assert.NotNull(player);
+        }
+
+        [Fact]
+        public void TreasurePaysOnceRocksAreCarriedAndThrownBombsAreTakenAndDropped()
+        {
+            var player = StartLevel();
+            var variables = player.GetComponent<PlayerVariables>();
+            int scores = 0, bombs = 0;
+            Action scored = () => scores++, bombed = () => bombs++;
+            GameEventManager.ScoreDidUpdate += scored;
+            GameEventManager.BombAmountDidUpdate += bombed;
+            try
+            {
+                var treasure = Place(Data.TreasurePrefab, -55f, -29f);
+                Steps(5);
+                Assert.Equal((500, 1), (variables.Treasures, scores));
+                Assert.True(treasure == null);
+
+                var rock = Place(Data.RockPrefab, -54.5f, -29.5f).GetComponent<PickUpable>();
+                var body = rock.GetComponent<Rigidbody2D>();
+                Steps(2);
+                Assert.True(rock.Highlight.activeSelf);
+                player.PickUpAndThrowObjects();
+                Assert.Same(rock, player.carryingItem);
+                Assert.Same(player.transform, rock.transform.parent);
+                Steps(2);
+                Assert.False(rock.Highlight.activeSelf || body.simulated);
+                player.PickUpAndThrowObjects();
+                Assert.Null(rock.transform.parent);
+                Assert.True(body.simulated);
+                Assert.Equal(new Vector2(15f, 4f), body.velocity);
+
+                player.TakeBomb();
+                var bomb = player.carryingItem;
+                Assert.Equal((4, 1), (variables.Bombs, bombs));
+                Assert.Same(player.transform, bomb.transform.parent);
+                player.TakeBomb();
+                Assert.True(player.carryingItem == null && bomb.transform.parent == null);
+                Assert.True(bomb.GetComponent<Rigidbody2D>().simulated);
+                Assert.Equal((4, 1), (variables.Bombs, bombs));
+            }
+            finally
+            {
+                GameEventManager.ScoreDidUpdate -= scored;
+                GameEventManager.BombAmountDidUpdate -= bombed;
+            }
+        }
+
+        [Fact]
+        public void WebSlowsThePlayerAndTearsUnderMovement()
+        {
+            var player = StartLevel();
+            var x = player.transform.position.x;
+            Hold(KeyCode.D, 30);
+            var plain = player.transform.position.x - x;
+
+            var webs = Enumerable.Range(-50, 6).Select(w => Place(Data.WebPrefab, w, -29f)).ToList();
+            Teleport(player, -50f, Ground);
+            x = player.transform.position.x;
+            Hold(KeyCode.D, 30);
+            Assert.InRange(player.transform.position.x - x, 0.1f, plain * 0.6f);
+
+            // Jumping on the spot keeps it moving in one web until the web tears.
+            Teleport(player, -47f, Ground);
+            for (var i = 0; i < 8; i++)
+            {
+                Hold(KeyCode.Space, 1);
+                Steps(40);
+            }
+
+            Assert.True(webs[3] == null);
+            Assert.True(webs[0] != null);
+        }
+
+        [Fact]
+        public void ExitTileEndsTheLevelAndTheNextStartsAtItsEntrance()
+        {
+            var player = StartLevel(false);
+            var generator = Generator;
+            var first = generator.levelObjects[0, 0];
+            var goal = generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => p.IsGoal()).transform.position;
+            Teleport(player, goal.x, goal.y);
+            Assert.True(player == null && first == null);
+
+            Steps(30);
+            var next = Object.FindObjectsOfType<PlayerLogic>().Single();
+            var entrance = generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => !p.IsGoal());
+            Assert.InRange((next.transform.position - entrance.transform.position).magnitude, 0f, 0.5f);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void GroundedPlayerPressingUpInADoorLoadsItsScene()
+        {
+            var player = StartLevel();
+            var door = new GameObject("Door") { tag = "Door" };
+            door.transform.position = new Vector3(-55f, -25f, 0f);
+            door.AddComponent<BoxCollider2D>().size = new Vector2(4f, 12f);
+            door.GetComponent<BoxCollider2D>().isTrigger = true;
+            door.AddComponent<InvisibleDoor>().scene = Scenes.First;
+
+            player.transform.position = new Vector3(-55f, -22f, 0f);
+            Steps(5);
+            Hold(KeyCode.W, 3);
+            Assert.Equal(Scenes.Generator, SceneManager.GetActiveScene().name);
+
+            Steps(60);
+            Hold(KeyCode.W, 3);
+            Assert.Equal(Scenes.First, SceneManager.GetActiveScene().name);
+        }
+    }
+}

@@ -194,7 +194,7 @@ namespace Program.Tests
         [Fact]
         public void SpiderWakesAndJumpsAtAPlayerInItsAttackRadius()
         {
-            var player = StartLevel();
+            StartLevel();
             var spider = Place(Data.CeilingEnemyPrefab, -52f, -29.5f).transform;
             var top = float.MinValue;
             for (var i = 0; i < 40; i++)
@@ -205,7 +205,7 @@ namespace Program.Tests
 
             Assert.True(top > -28.5f);
             Assert.True(spider.position.x < -53f);
-            Assert.NotNull(player);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
@@ -225,7 +225,7 @@ namespace Program.Tests
         [Fact]
         public void TrapFiresOnceWhenItsRayMeetsThePlayer()
         {
-            var player = StartLevel();
+            StartLevel();
             var trap = Place(Data.GetTilePrefab('3'), -59f, -29f);
             var wall = Place(Data.GetTilePrefab('1'), -56f, -29f);
             Steps(30);
@@ -237,7 +237,7 @@ namespace Program.Tests
             Assert.True(arrow.transform.position.x > -58f);
             Steps(60);
             Assert.Single(trap.GetComponentsInChildren<PickUpable>());
-            Assert.NotNull(player);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
@@ -310,6 +310,7 @@ namespace Program.Tests
 
             Assert.True(webs[3] == null);
             Assert.True(webs[0] != null);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
@@ -322,10 +323,14 @@ namespace Program.Tests
             Teleport(player, goal.x, goal.y);
             Assert.True(player == null && first == null);
 
-            Steps(30);
-            var next = Object.FindObjectsOfType<PlayerLogic>().Single();
+            // The spawner brings the new player in a moment later, on the new entrance's start tile.
+            for (var i = 0; i < 60 && Object.FindObjectsOfType<PlayerLogic>().Length == 0; i++)
+            {
+                Steps(1);
+            }
+
             var entrance = generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => !p.IsGoal());
-            Assert.InRange((next.transform.position - entrance.transform.position).magnitude, 0f, 0.5f);
+            Assert.Equal(entrance.transform.position, Object.FindObjectsOfType<PlayerLogic>().Single().transform.position);
             Assert.Empty(Engine.Exceptions);
         }
 

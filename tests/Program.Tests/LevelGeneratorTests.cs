@@ -17,13 +17,12 @@ namespace Program.Tests
 
         private static LevelData Data => Generator.levelData;
 
-        // The scene with its first level, once the tutorial warm-up has respawned the player at the entrance; then a
-        // row of bricks far from the level (tops at y -30) for the player to stand on.
+        // The scene with its first level and its player, once the tutorial warm-up has respawned it. With a platform,
+        // the spawner is moved before the player comes, onto a row of bricks far from the level (tops at y -30), out of
+        // reach of the level's enemies.
         private static PlayerLogic StartLevel(bool platform = true)
         {
             StartScene(Scenes.Generator);
-            Steps(60);
-            var player = Object.FindObjectsOfType<PlayerLogic>().Single();
             if (platform)
             {
                 for (var x = -60; x <= -40; x++)
@@ -31,10 +30,11 @@ namespace Program.Tests
                     Place(Data.GetTilePrefab('1'), x, -30f);
                 }
 
-                Teleport(player, -55f, Ground);
+                Object.FindObjectsOfType<PlayerObjectSpawner>()[0].transform.position = new Vector3(-55f, Ground, 0f);
             }
 
-            return player;
+            Steps(60);
+            return Object.FindObjectsOfType<PlayerLogic>().Single();
         }
 
         private static GameObject Place(GameObject prefab, float x, float y) =>
@@ -194,17 +194,24 @@ namespace Program.Tests
         [Fact]
         public void SpiderWakesAndJumpsAtAPlayerInItsAttackRadius()
         {
-            StartLevel();
-            var spider = Place(Data.CeilingEnemyPrefab, -52f, -29.5f).transform;
-            var top = float.MinValue;
-            for (var i = 0; i < 40; i++)
+            var player = StartLevel();
+            var spider = Place(Data.CeilingEnemyPrefab, -51f, -29.5f).transform;
+            float Top()
             {
-                Steps(1);
-                top = Mathf.Max(top, spider.position.y);
+                var top = float.MinValue;
+                for (var i = 0; i < 40; i++)
+                {
+                    Steps(1);
+                    top = Mathf.Max(top, spider.position.y);
+                }
+
+                return top;
             }
 
-            Assert.True(top > -28.5f);
-            Assert.True(spider.position.x < -53f);
+            Assert.True(Top() < -29.4f);
+            Teleport(player, -53.5f, Ground);
+            Assert.True(Top() > -28.5f);
+            Assert.True(spider.position.x < -51.5f);
             Assert.Empty(Engine.Exceptions);
         }
 

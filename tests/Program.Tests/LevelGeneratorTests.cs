@@ -127,6 +127,19 @@ namespace Program.Tests
             }
 
             Assert.True(webs > 0);
+
+            // Treasures lie on floor cells ('0' over '1') of rooms other than the plain entrance.
+            var treasures = generator.GetComponentsInChildren<Treasure>();
+            Assert.NotEmpty(treasures);
+            foreach (var treasure in treasures)
+            {
+                var room = treasure.transform.parent.GetComponent<Room>();
+                var at = treasure.transform.localPosition;
+                Assert.NotEqual(RoomType.ENTRANCE, room.roomType);
+                int x = (int)at.x, y = (int)at.y, row = room.width + 1;
+                Assert.Equal("01", "" + room.roomTiles[(room.height - 1 - y) * row + x] + room.roomTiles[(room.height - y) * row + x]);
+            }
+
             Assert.Equal(20, Boundaries(generator));
 
             var first = generator.levelObjects[0, 0];
@@ -290,6 +303,27 @@ namespace Program.Tests
             {
                 GameEventManager.ScoreDidUpdate -= scored;
                 GameEventManager.BombAmountDidUpdate -= bombed;
+            }
+        }
+
+        [Fact]
+        public void AnEnemyHurtsThePlayerOnce()
+        {
+            var player = StartLevel();
+            var health = 0;
+            Action hurt = () => health++;
+            GameEventManager.HealthDidUpdate += hurt;
+            try
+            {
+                Place(Data.FloorEnemyPrefab, -55f, -29.5f);
+                Steps(10);
+                Assert.Equal((2, 1), (player.GetComponent<PlayerVariables>().Health, health));
+                Steps(30);
+                Assert.Equal((2, 1), (player.GetComponent<PlayerVariables>().Health, health));
+            }
+            finally
+            {
+                GameEventManager.HealthDidUpdate -= hurt;
             }
         }
 

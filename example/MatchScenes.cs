@@ -12,6 +12,7 @@ namespace Example
         {
             for (var n = 1; n <= 4; n++)
             {
+                // The last arena's camera swings constantly.
                 var swing = n == 4;
                 Engine.RegisterScene("Level_" + n, () => BuildMatch<MatchLogic>(false, swing));
             }
@@ -124,6 +125,8 @@ namespace Example
         private static T MatchButton<T>(string name, UI_MenuParent menu) where T : UI_MenuItem
         {
             var item = UiObject(name, menu.transform);
+            // Stacked downwards, so the input module moves between them.
+            item.transform.localPosition = new Vector3(0f, -60f * menu.GetComponentsInChildren<UI_MenuItem>(true).Length, 0f);
             item.AddComponent<Image>();
             item.AddComponent<Button>();
             var button = item.AddComponent<T>();

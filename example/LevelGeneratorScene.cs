@@ -48,7 +48,7 @@ namespace Example
 
         private static void BuildGenerator(LevelData levelData)
         {
-            BuildServices();
+            KeptServices();
 
             var generator = new GameObject("LevelGenerator").AddComponent<LevelGenerator>();
             generator.levelData = levelData;

@@ -27,15 +27,11 @@ namespace Example
         // One match scene: the services, the match logic, the camera with its parallax layers, the in-game UI and the arena.
         private static void BuildMatch<T>(bool tutorial, bool cameraSwing) where T : MatchLogic
         {
-            // The services live in the first scene and are kept across loads (a copy's MatchSettingsCache.OnEnable
-            // would reset the menu's choices); a match started directly gets them here.
-            if (SingletonBehaviour<Save>.Instance == null)
-            {
-                BuildServices();
-            }
+            KeptServices();
 
             // The match's own time manager, so a time-scale modifier ends with the match.
             new GameObject("TimeManager").AddComponent<TimeManager>();
+
             var matchLogic = new GameObject("MatchLogic").AddComponent<T>();
             matchLogic.IsTutorialMatch = tutorial;
             // The countdown shows 5..1 and GO!: the first whole second is taken before the timer drops.

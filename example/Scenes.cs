@@ -25,6 +25,16 @@ namespace Example
             BuildMenus();
         }
 
+        // A later scene: the services are kept from the first scene (a copy's MatchSettingsCache.OnEnable would reset
+        // the menu's choices); a scene started directly gets them here.
+        private static void KeptServices()
+        {
+            if (SingletonBehaviour<Save>.Instance == null)
+            {
+                BuildServices();
+            }
+        }
+
         // The persistent services: each on its own root object, kept across scene loads; a later copy destroys itself.
         private static void BuildServices()
         {

@@ -21,15 +21,6 @@ namespace Program.Tests
 
         private static Vector2 Velocity(PlayerLogic player) => player.GetVelocity();
 
-        private static void StepUntil(Func<bool> condition, int maxFrames = 1500)
-        {
-            for (var i = 0; !condition(); i++)
-            {
-                Assert.True(i < maxFrames, "condition not reached");
-                Engine.Step(Frame);
-            }
-        }
-
         // Starts Level_1 with the settings changed before the players spawn and steps until the round is live.
         private static void StartRound(Action<MatchSettings> settings = null)
         {
@@ -38,14 +29,6 @@ namespace Program.Tests
             settings?.Invoke(Settings);
             StartScene("Level_1");
             StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound && Players.Length > 0 && Players.All(p => p.IsGrounded()));
-        }
-
-        private static void Hold(KeyCode key, int frames)
-        {
-            Input.HostSetKey(key, true);
-            Steps(frames);
-            Input.HostSetKey(key, false);
-            Steps(1);
         }
 
         private static void Place(Component component, float x, float y, Vector2 velocity = default)

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -51,5 +52,45 @@ namespace Program.Tests
                 Engine.Step(deltaTime);
             }
         }
+
+        protected static void StepUntil(Func<bool> condition, int maxFrames = 3000, float deltaTime = Frame)
+        {
+            for (var i = 0; !condition(); i++)
+            {
+                Assert.True(i < maxFrames, "condition not reached");
+                Engine.Step(deltaTime);
+            }
+        }
+
+        // What the action writes to the console.
+        protected static string Log(Action action)
+        {
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            return log.ToString();
+        }
+
+        // Holds the key for the given frames, then lets it go for a frame.
+        protected static void Hold(KeyCode key, int frames)
+        {
+            Input.HostSetKey(key, true);
+            Steps(frames);
+            Input.HostSetKey(key, false);
+            Steps(1);
+        }
+
+        // Whether a sound source plays the clip now.
+        protected static bool Playing(AudioClipData sound) =>
+            UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip == sound.Clip);
     }
 }

@@ -47,14 +47,6 @@ namespace Program.Tests
             Steps(10);
         }
 
-        private static void Hold(KeyCode key, int frames)
-        {
-            Input.HostSetKey(key, true);
-            Steps(frames);
-            Input.HostSetKey(key, false);
-            Steps(1);
-        }
-
         private static int Boundaries(LevelGenerator generator) =>
             generator.GetComponentsInChildren<Transform>().Count(t => t.name == "Boundary(Clone)");
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Example;
@@ -67,23 +66,6 @@ namespace Program.Tests
             Pool.Count(p => p.ASource.isPlaying && p.ASource.clip.name == clip);
 
         protected static PooledAudioSource[] Pool => Object.FindObjectsOfType<PooledAudioSource>();
-
-        protected static string Log(Action action)
-        {
-            var log = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(log);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            return log.ToString();
-        }
     }
 
     public class MainMenuTests : MenuTest

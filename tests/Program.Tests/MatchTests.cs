@@ -19,29 +19,7 @@ namespace Program.Tests
 
         private static string Status => Hud.RoundStatusWidget.Text.text;
 
-        // Steps frames until the condition holds; fails when it never does.
-        private static void StepUntil(Func<bool> condition, int maxFrames = 3000, float deltaTime = Frame)
-        {
-            for (var i = 0; !condition(); i++)
-            {
-                Assert.True(i < maxFrames, "condition not reached");
-                Engine.Step(deltaTime);
-            }
-        }
-
-        private static void Press(KeyCode key)
-        {
-            Input.HostSetKey(key, true);
-            Steps(1);
-            Input.HostSetKey(key, false);
-            Steps(1);
-        }
-
         private static bool Replaying => UI_Ingame.Instance.ReplayMenu.gameObject.activeSelf;
-
-        // Whether a pooled sound source plays the clip now.
-        private static bool Playing(AudioClipData sound) =>
-            UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == sound.Clip && s.isPlaying);
 
         // A goal in a live round, its replay skipped with button 11 (Backspace for player 0).
         private static void ScoreAndSkip(Team team, bool ownGoal = false)
@@ -49,7 +27,7 @@ namespace Program.Tests
             StepUntil(() => Match.GetState() == State.StartRound, 3000, 0.05f);
             Assert.True(Match.OnScore(team, 0, ownGoal));
             StepUntil(() => Replaying, 3000, 0.05f);
-            Press(KeyCode.Backspace);
+            Hold(KeyCode.Backspace, 1);
             Assert.False(Replaying);
         }
 
@@ -159,7 +137,7 @@ namespace Program.Tests
             Assert.Equal("<color=#E63333>Red</color>\nWINS!", winMenu.WinnerText.text);
             Assert.Equal(1, Save.GetInt("STAT_COUNT_WINS_RED", 0));
             Assert.False(Match.IsControlsEnabled());
-            Press(KeyCode.Escape);
+            Hold(KeyCode.Escape, 1);
             Assert.False(Match.Paused);
 
             UI_Ingame.Instance.BeginVictorySequence(Team.Unknown);
@@ -168,7 +146,7 @@ namespace Program.Tests
             Assert.Equal(1, Save.GetInt("STAT_COUNT_WINS_RED", 0));
 
             // The win menu selects its rematch button first: it loads the level again.
-            Press(KeyCode.Space);
+            Hold(KeyCode.Space, 1);
             Steps(70);
             Assert.Equal("Level_1", SceneManager.GetActiveScene().name);
             Assert.Equal(2, Save.GetInt("STAT_COUNT_PLAYED_STAGE1", 0));
@@ -179,35 +157,35 @@ namespace Program.Tests
         public void PauseOnlyInALiveRoundByItsPlayerFreezesTime()
         {
             StartScene("Level_1");
-            Press(KeyCode.Escape);
+            Hold(KeyCode.Escape, 1);
             Assert.False(Match.Paused);
             StepUntil(() => Match.GetState() == State.StartRound);
 
-            Press(KeyCode.Escape);
+            Hold(KeyCode.Escape, 1);
             var pauseMenu = UI_Ingame.Instance.PauseMenu.gameObject;
             Assert.True(Match.Paused && pauseMenu.activeSelf);
             Assert.Equal(0f, Time.timeScale);
             var timer = Hud.TimerText.text;
-            Press(KeyCode.P);
+            Hold(KeyCode.P, 1);
             Steps(60);
             Assert.True(Match.Paused);
             Assert.Equal(timer, Hud.TimerText.text);
-            Press(KeyCode.Escape);
+            Hold(KeyCode.Escape, 1);
             Assert.False(Match.Paused || pauseMenu.activeSelf);
             Assert.Equal(1f, Time.timeScale);
 
             // The pause menu selects its resume button first; submitting it resumes.
-            Press(KeyCode.P);
+            Hold(KeyCode.P, 1);
             Assert.True(Match.Paused);
             Steps(5);
-            Press(KeyCode.Space);
+            Hold(KeyCode.Space, 1);
             Assert.False(Match.Paused);
 
             Rewired.ReInput.HostConnectJoystick(5, "Pad", Guid.Empty, 1);
             Steps(1);
             Rewired.ReInput.HostDisconnectJoystick(5);
             Assert.True(Match.Paused);
-            Press(KeyCode.Escape);
+            Hold(KeyCode.Escape, 1);
             Assert.False(Match.Paused);
             Engine.ApplicationFocus(false);
             Assert.True(Match.Paused);
@@ -288,7 +266,7 @@ namespace Program.Tests
             Assert.Equal("GO!", Status);
             Assert.True(Match.OnScore(Team.TeamBlue, 0, false));
             Assert.True(Match.OnScore(Team.TeamBlue, 0, false));
-            Press(KeyCode.Escape);
+            Hold(KeyCode.Escape, 1);
             Assert.True(Match.Paused);
             Assert.Empty(Engine.Exceptions);
         }

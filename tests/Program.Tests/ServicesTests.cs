@@ -11,19 +11,9 @@ namespace Program.Tests
         [Fact]
         public void FirstSceneStartsTheServicesAndLogsTheMissingSave()
         {
-            var log = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(log);
-            try
-            {
-                StartScene(Scenes.First);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            var log = Log(() => StartScene(Scenes.First));
 
-            Assert.Contains("No old save file found", log.ToString());
+            Assert.Contains("No old save file found", log);
             Assert.NotNull(SingletonBehaviour<StatManager>.Instance);
             Assert.NotNull(SingletonBehaviour<MatchSettingsCache>.Instance.MatchSettings);
             Assert.Empty(Engine.Exceptions);

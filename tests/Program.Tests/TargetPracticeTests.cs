@@ -18,18 +18,6 @@ namespace Program.Tests
 
         private static MatchLogic Match => MatchLogic.Instance;
 
-        private static void StepUntil(Func<bool> condition, int maxFrames = 1500)
-        {
-            for (var i = 0; !condition(); i++)
-            {
-                Assert.True(i < maxFrames, "condition not reached");
-                Engine.Step(Frame);
-            }
-        }
-
-        private static bool Playing(AudioClipData sound) =>
-            UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip == sound.Clip);
-
         // Waits the given frames into the live round, then puts the ball into each target in turn.
         private static Target[] PlayRound(int framesBeforeHits)
         {

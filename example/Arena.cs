@@ -12,15 +12,6 @@ namespace Example
     {
         private static void BuildArena(bool targetPractice)
         {
-            // The team sprite sheets that PlayerLogic reskins its frames from (Resources/human<team>[_skeleton]).
-            if (Resources.LoadAll<Sprite>("human1").Length == 0)
-            {
-                foreach (var sheet in new[] { "human1", "human2", "human1_skeleton", "human2_skeleton" })
-                {
-                    Engine.RegisterResource(sheet, Placeholders.Sprite(sheet + "_0"));
-                }
-            }
-
             var hats = Blanks("hat_", 8);
             PlayerSpawner(Team.TeamRed, new Vector3(-6f, -2f, 0f), PlayerPrefab(), hats);
             if (!targetPractice)
@@ -259,11 +250,12 @@ namespace Example
             return sprites;
         }
 
-        // As the animator controller would: the trigger plays a short clip whose one event calls the method.
-        private static void BindClip(Animator animator, string trigger, string clipName, string animationEvent)
+        // As the animator controller would: the trigger (null: the entry state) plays a short clip whose one event calls
+        // the method.
+        private static void BindClip(Animator animator, string trigger, string clipName, string animationEvent, float eventTime = 0.2f)
         {
             var clip = new AnimationClip { name = clipName, length = 0.5f };
-            clip.AddEvent(new AnimationEvent { functionName = animationEvent, time = 0.2f });
+            clip.AddEvent(new AnimationEvent { functionName = animationEvent, time = eventTime });
             animator.HostBindClip(trigger, clip);
         }
     }

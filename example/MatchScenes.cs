@@ -100,9 +100,7 @@ namespace Example
             widget.MaleVoiceAudioClips = Enumerable.Range(0, 6).Select(i => Placeholders.Silence("Voice" + i)).ToArray();
             widget.Animator = widget.gameObject.AddComponent<Animator>();
             // The "Count" clip speaks the stored voice clip as it starts.
-            var count = new AnimationClip { name = "RoundStatus_Count", length = 0.5f };
-            count.AddEvent(new AnimationEvent { functionName = nameof(RoundStatusWidget.PlayCurrentSound) });
-            widget.Animator.HostBindClip("Count", count);
+            BindClip(widget.Animator, "Count", "RoundStatus_Count", nameof(RoundStatusWidget.PlayCurrentSound), 0f);
 
             hud.TimerText = UiObject("TimerText", hud.transform).AddComponent<Text>();
             hud.TimerTextAnimator = hud.TimerText.gameObject.AddComponent<Animator>();

@@ -17,6 +17,13 @@ namespace Example
             Engine.RegisterScene(First, BuildMainMenu);
             RegisterMatchScenes();
             RegisterLevelGenerator();
+
+            // The sheets that ReskinAnimation swaps a character's frames for (Resources/human<team>, at Halloween
+            // human<team>_skeleton).
+            foreach (var sheet in new[] { "human1", "human2", "human1_skeleton", "human2_skeleton" })
+            {
+                Engine.RegisterResource(sheet, Placeholders.Sprite(sheet + "_0"));
+            }
         }
 
         private static void BuildMainMenu()

@@ -12,15 +12,6 @@ namespace Example
     {
         private static void BuildTeamSelection(UI_SelectTeamMenu menu)
         {
-            // The sheets ReskinAnimation swaps the slot's character frames for: human<team>, at Halloween human<team>_skeleton.
-            foreach (var sheet in new[] { "human1", "human2", "human1_skeleton", "human2_skeleton" })
-            {
-                if (Resources.LoadAll<Sprite>(sheet).Length == 0)
-                {
-                    Engine.RegisterResource(sheet, Placeholders.Sprite(sheet + "_0"));
-                }
-            }
-
             menu.TeamColorRed = new Color(0.9f, 0.2f, 0.2f, 1f);
             menu.TeamColorBlue = new Color(0.2f, 0.4f, 0.9f, 1f);
             menu.ControllerGlyphAction = "UIHorizontal";
@@ -73,9 +64,7 @@ namespace Example
             slot.ReadyMessage.AddComponent<ReadyMessage>();
             slot.ReadyMessage.AddComponent<Text>().text = "READY!";
             // The ready message's entry clip cheers as it appears.
-            var appear = new AnimationClip { name = "ReadyMessage_Appear", length = 0.5f };
-            appear.AddEvent(new AnimationEvent { functionName = nameof(ReadyMessage.PlaySound) });
-            slot.ReadyMessage.AddComponent<Animator>().HostBindClip(null, appear);
+            BindClip(slot.ReadyMessage.AddComponent<Animator>(), null, "ReadyMessage_Appear", nameof(ReadyMessage.PlaySound));
             slot.ReadyMessage.SetActive(false);
 
             var character = Ui("Character", transform).gameObject;

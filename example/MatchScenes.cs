@@ -66,58 +66,58 @@ namespace Example
 
         private static void BuildIngameUi()
         {
-            var ingame = UiObject("UI_Ingame", null).AddComponent<UI_Ingame>();
+            var ingame = Ui("UI_Ingame", null).gameObject.AddComponent<UI_Ingame>();
             ingame.Hud = BuildHud(ingame.transform);
 
             ingame.PauseMenu = MatchMenu("PauseMenu", ingame.transform);
             MatchButton<UI_ResumeGameButton>("Resume", ingame.PauseMenu);
             MatchButton<UI_LevelButton>("Quit", ingame.PauseMenu).ResumeGameAndResetTimeScale = true;
 
-            ingame.ReplayMenu = UiObject("ReplayMenu", ingame.transform).AddComponent<UI_Replay>();
-            ingame.ReplayMenu.ReplayObject = UiObject("ReplayLabel", ingame.ReplayMenu.transform);
+            ingame.ReplayMenu = Ui("ReplayMenu", ingame.transform).gameObject.AddComponent<UI_Replay>();
+            ingame.ReplayMenu.ReplayObject = Ui("ReplayLabel", ingame.ReplayMenu.transform).gameObject;
             ingame.ReplayMenu.gameObject.SetActive(false);
 
             var winMenu = MatchMenu("WinMenu", ingame.transform);
             ingame.WinMenu = winMenu.gameObject.AddComponent<UI_WinMenu>();
-            ingame.WinMenu.WinnerText = UiObject("WinnerText", winMenu.transform).AddComponent<Text>();
+            ingame.WinMenu.WinnerText = Ui("WinnerText", winMenu.transform).gameObject.AddComponent<Text>();
             MatchButton<UI_RematchButton>("Rematch", winMenu);
             MatchButton<UI_LevelButton>("Quit", winMenu).ResumeGameAndResetTimeScale = true;
         }
 
         private static UI_HUD BuildHud(Transform parent)
         {
-            var hud = UiObject("HUD", parent).AddComponent<UI_HUD>();
+            var hud = Ui("HUD", parent).gameObject.AddComponent<UI_HUD>();
             hud.PlayerColorRed = new Color(0.9f, 0.2f, 0.2f);
             hud.PlayerColorBlue = new Color(0.2f, 0.4f, 0.9f);
             hud.PlayerScoresRed = BuildScores("ScoresRed", hud.transform);
             hud.PlayerScoresBlue = BuildScores("ScoresBlue", hud.transform);
 
-            var widget = UiObject("RoundStatus", hud.transform).AddComponent<RoundStatusWidget>();
+            var widget = Ui("RoundStatus", hud.transform).gameObject.AddComponent<RoundStatusWidget>();
             hud.RoundStatusWidget = widget;
-            widget.Text = UiObject("Text", widget.transform).AddComponent<Text>();
-            widget.AdditionalText = UiObject("AdditionalText", widget.transform).AddComponent<Text>();
+            widget.Text = Ui("Text", widget.transform).gameObject.AddComponent<Text>();
+            widget.AdditionalText = Ui("AdditionalText", widget.transform).gameObject.AddComponent<Text>();
             widget.AudioSource = widget.gameObject.AddComponent<AudioSource>();
             widget.MaleVoiceAudioClips = Enumerable.Range(0, 6).Select(i => Placeholders.Silence("Voice" + i)).ToArray();
             widget.Animator = widget.gameObject.AddComponent<Animator>();
             // The "Count" clip speaks the stored voice clip as it starts.
             BindClip(widget.Animator, "Count", "RoundStatus_Count", nameof(RoundStatusWidget.PlayCurrentSound), 0f);
 
-            hud.TimerText = UiObject("TimerText", hud.transform).AddComponent<Text>();
+            hud.TimerText = Ui("TimerText", hud.transform).gameObject.AddComponent<Text>();
             hud.TimerTextAnimator = hud.TimerText.gameObject.AddComponent<Animator>();
             return hud;
         }
 
         private static PlayerScores BuildScores(string name, Transform parent)
         {
-            var scores = UiObject(name, parent).AddComponent<PlayerScores>();
-            scores.ScoreImages = Enumerable.Range(0, 7).Select(i => UiObject("Score" + i, scores.transform).AddComponent<Image>()).ToArray();
+            var scores = Ui(name, parent).gameObject.AddComponent<PlayerScores>();
+            scores.ScoreImages = Enumerable.Range(0, 7).Select(i => Ui("Score" + i, scores.transform).gameObject.AddComponent<Image>()).ToArray();
             return scores;
         }
 
         // An inactive menu whose buttons are its children.
         private static UI_MenuParent MatchMenu(string name, Transform parent)
         {
-            var menu = UiObject(name, parent).AddComponent<UI_MenuParent>();
+            var menu = Ui(name, parent).gameObject.AddComponent<UI_MenuParent>();
             menu.MenuItemParents = new[] { menu.transform };
             menu.gameObject.SetActive(false);
             return menu;
@@ -125,25 +125,13 @@ namespace Example
 
         private static T MatchButton<T>(string name, UI_MenuParent menu) where T : UI_MenuItem
         {
-            var item = UiObject(name, menu.transform);
-            // Stacked downwards, so the input module moves between them.
-            item.transform.localPosition = new Vector3(0f, -60f * menu.GetComponentsInChildren<UI_MenuItem>(true).Length, 0f);
-            item.AddComponent<Image>();
-            item.AddComponent<Button>();
-            var button = item.AddComponent<T>();
+            var button = Item<T>(menu.transform, name);
             if (button is UI_LevelButton levelButton)
             {
                 levelButton.SceneName = First;
             }
 
             return button;
-        }
-
-        private static GameObject UiObject(string name, Transform parent)
-        {
-            var uiObject = new GameObject(name, typeof(RectTransform));
-            uiObject.transform.SetParent(parent, false);
-            return uiObject;
         }
     }
 }

@@ -103,7 +103,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void RunningAcceleratesTheNewerDirectionWinsBlockingSlowsAndDistanceIsCounted()
+        public void RunningAcceleratesByTheCurvesTurnsBlockingSlowsAndDistanceIsCounted()
         {
             StartRound();
             var player = Players[0];

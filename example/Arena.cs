@@ -250,12 +250,16 @@ namespace Example
             return sprites;
         }
 
-        // As the animator controller would: the trigger (null: the entry state) plays a short clip whose one event calls
-        // the method.
-        private static void BindClip(Animator animator, string trigger, string clipName, string animationEvent, float eventTime = 0.2f)
+        // As the animator controller would: the trigger (null: the entry state) plays a short clip whose one event, if any,
+        // calls the method.
+        private static void BindClip(Animator animator, string trigger, string clipName, string animationEvent = null, float eventTime = 0.2f)
         {
             var clip = new AnimationClip { name = clipName, length = 0.5f };
-            clip.AddEvent(new AnimationEvent { functionName = animationEvent, time = eventTime });
+            if (animationEvent != null)
+            {
+                clip.AddEvent(new AnimationEvent { functionName = animationEvent, time = eventTime });
+            }
+
             animator.HostBindClip(trigger, clip);
         }
     }

@@ -2,6 +2,7 @@
 using System.Linq;
 using UltimateReplay;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
@@ -24,13 +25,15 @@ namespace Example
             }
         }
 
-        // One match scene: the services, the match logic, the camera with its parallax layers, the in-game UI and the arena.
+        // One match scene: the services, the in-game UI, the match logic, the camera with its parallax layers and the arena.
         private static void BuildMatch<T>(bool tutorial, bool cameraSwing) where T : MatchLogic
         {
             KeptServices();
 
             // The match's own time manager, so a time-scale modifier ends with the match.
             new GameObject("TimeManager").AddComponent<TimeManager>();
+            // Before the match logic, so the HUD hears the first timer that the match announces as it is enabled.
+            BuildIngameUi();
 
             var matchLogic = new GameObject("MatchLogic").AddComponent<T>();
             matchLogic.IsTutorialMatch = tutorial;
@@ -60,12 +63,13 @@ namespace Example
                 layer.ParallaxFactor = factor;
             }
 
-            BuildIngameUi();
             BuildArena(typeof(T) == typeof(MatchLogicTargetPractice));
         }
 
         private static void BuildIngameUi()
         {
+            // The scene's own EventSystem for its menus.
+            new GameObject("EventSystem").AddComponent<EventSystem>();
             var ingame = Ui("UI_Ingame", null).gameObject.AddComponent<UI_Ingame>();
             ingame.Hud = BuildHud(ingame.transform);
 
@@ -110,6 +114,8 @@ namespace Example
         private static PlayerScores BuildScores(string name, Transform parent)
         {
             var scores = Ui(name, parent).gameObject.AddComponent<PlayerScores>();
+            scores.EmptySprite = Placeholders.Sprite("ScoreEmpty");
+            scores.ScoredSprite = Placeholders.Sprite("ScoreScored");
             scores.ScoreImages = Enumerable.Range(0, 7).Select(i => Ui("Score" + i, scores.transform).gameObject.AddComponent<Image>()).ToArray();
             return scores;
         }

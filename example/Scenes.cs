@@ -29,6 +29,8 @@ namespace Example
         private static void BuildMainMenu()
         {
             BuildServices();
+            // Each scene with menus holds its own EventSystem, as a Unity scene does.
+            new GameObject("EventSystem").AddComponent<EventSystem>();
             BuildMenus();
         }
 
@@ -68,10 +70,11 @@ namespace Example
 
             var global = Service<UI_Global>();
             global.Animator = global.gameObject.AddComponent<Animator>();
+            BindClip(global.Animator, "In", "UI_Global_In");
+            BindClip(global.Animator, "Out", "UI_Global_Out");
             global.OverlayImage = global.gameObject.AddComponent<Image>();
 
             Service<PlayerControllerActivityManager>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
         }
 
         private static T Service<T>() where T : SingletonBehaviour<T>

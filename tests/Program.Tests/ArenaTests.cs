@@ -359,9 +359,13 @@ namespace Program.Tests
             var blue = Players[1];
             Place(Ball, blue.transform.position.x, -2f);
             StepUntil(() => Ball.LastTouchedPlayer == blue, 60);
+            var scores = UI_Ingame.Instance.Hud.PlayerScoresRed;
+            Assert.All(scores.ScoreImages, i => Assert.Equal(scores.EmptySprite, i.sprite));
             Place(Ball, 14f, -3f);
             Steps(2);
             Assert.Equal(State.RoundEndScore, MatchLogic.Instance.GetState());
+            // One more mark shows the scored sprite after each goal.
+            Assert.Single(scores.ScoreImages, i => i.sprite == scores.ScoredSprite);
             var status = UI_Ingame.Instance.Hud.RoundStatusWidget;
             Assert.Contains("Red</color> GOAL!", status.Text.text);
             Assert.Contains("P2</color> OWN GOAL!", status.AdditionalText.text);
@@ -375,6 +379,7 @@ namespace Program.Tests
             Steps(2);
             Assert.Contains("Red</color> GOAL!", status.Text.text);
             Assert.Contains("P1</color> SCORED!", status.AdditionalText.text);
+            Assert.Equal(2, scores.ScoreImages.Count(i => i.sprite == scores.ScoredSprite));
             Assert.Empty(Engine.Exceptions);
         }
 

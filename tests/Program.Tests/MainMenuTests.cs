@@ -300,6 +300,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AMatchStartedByKeysResumesAndQuitsToTheMenuFromItsPauseMenu()
+        {
+            // Local Play, Target Practice, its first arena.
+            StartMenu();
+            Press(KeyCode.Space);
+            Press(KeyCode.S);
+            Press(KeyCode.Space);
+            Press(KeyCode.Space);
+            StepUntil(() => SceneManager.GetActiveScene().name == "TargetPractice_1");
+            StepUntil(() => MatchLogic.Instance.GetState() == MatchLogic.MatchState.StartRound);
+
+            Press(KeyCode.Escape);
+            Assert.True(MatchLogic.Instance.Paused);
+            Assert.Equal("Resume", Selected.name);
+            Press(KeyCode.Space);
+            Assert.False(MatchLogic.Instance.Paused);
+            Assert.Equal(1f, Time.timeScale);
+
+            Press(KeyCode.Escape);
+            Press(KeyCode.S);
+            Press(KeyCode.Space);
+            StepUntil(() => SceneManager.GetActiveScene().name == Scenes.First);
+            Steps(40);
+            Assert.Equal(new[] { MenuType.SelectArenaMenuTargetPractice }, Shown);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void ControllersActivateOnConnectAndDeactivateOnDisconnect()
         {
             var pad = ReInput.HostAddPlayer(2, "Player2", false);

@@ -12,11 +12,14 @@ namespace Example
     {
         private static void BuildArena(bool targetPractice)
         {
-            var hats = Blanks("hat_", 8);
-            PlayerSpawner(Team.TeamRed, new Vector3(-6f, -2f, 0f), PlayerPrefab(), hats);
-            if (!targetPractice)
+            // As many spawners a team as the team menu has slots (one in target practice): red, blue, red, blue by
+            // priority, so each team's first slot goes to its first spawner.
+            var prefabs = new[] { PlayerPrefab(), PlayerPrefab(true) };
+            var spawners = targetPractice ? 1 : 4;
+            for (var i = 0; i < spawners; i++)
             {
-                PlayerSpawner(Team.TeamBlue, new Vector3(6f, -2f, 0f), PlayerPrefab(true), hats);
+                var red = i % 2 == 0;
+                PlayerSpawner(red ? Team.TeamRed : Team.TeamBlue, new Vector3((red ? -1f : 1f) * (6f - 3f * (i / 2)), -2f, 0f), prefabs[i % 2], i);
             }
 
             var balls = new GameObject[6];
@@ -29,7 +32,10 @@ namespace Example
             ballSpawner.transform.position = new Vector3(0f, 1f, 0f);
             ballSpawner.BallPrefabs = balls;
 
-            Box("Floor", "Floor", new Vector3(0f, -5f, 0f), new Vector2(32f, 1f), false);
+            // The floor leaves a pit over the level limits between the red spawns and the left goal.
+            Box("Floor", "Floor", new Vector3(-13.75f, -5f, 0f), new Vector2(4.5f, 1f), false);
+            Box("Floor", "Floor", new Vector3(3.5f, -5f, 0f), new Vector2(25f, 1f), false);
+            Box("OneWayPlatform", "OneWayPlatform", new Vector3(9.5f, -3.25f, 0f), new Vector2(3f, 0.5f), false);
             Box("WallLeft", "Floor", new Vector3(-15.5f, 5f, 0f), new Vector2(1f, 20f), false);
             Box("WallRight", "Floor", new Vector3(15.5f, 5f, 0f), new Vector2(1f, 20f), false);
             Box("LevelLimits", "LevelLimits", new Vector3(0f, -12f, 0f), new Vector2(80f, 4f), true);
@@ -47,7 +53,7 @@ namespace Example
                 Box("GoalBlue", "Default", new Vector3(-14f, -3f, 0f), new Vector2(2f, 3f), true).AddComponent<Goal>().PlayerTeam = Team.TeamBlue;
             }
 
-            PlayerPointers(targetPractice ? 1 : 2);
+            PlayerPointers(spawners);
         }
 
         // The player as the game's prefab has it; the level-generator scene walks it too.
@@ -59,7 +65,9 @@ namespace Example
             root.transform.localScale = new Vector3(5f, 5f, 2f);
             root.AddComponent<Rigidbody2D>().isKinematic = true;
             root.AddComponent<BoxCollider2D>().size = new Vector2(0.16f, 0.24f);
-            root.AddComponent<CharacterController2D>().platformMask = floor;
+            var controller = root.AddComponent<CharacterController2D>();
+            controller.platformMask = floor;
+            controller.oneWayPlatformMask = LayerMask.GetMask("OneWayPlatform");
             BindClip(root.AddComponent<Animator>(), "Kick", "player_kick", "KickImpactAnimationEvent");
             root.AddComponent<PlayerVariables>();
             root.AddComponent<PenetrationPreventor>().SolidMask = floor;
@@ -85,6 +93,8 @@ namespace Example
             player.OffscreenCamera = Part(root, "OffscreenCamera", new Vector3(0f, 0f, -1f)).AddComponent<Camera>();
             player.WallClimbRaycastPosition = Part(root, "WallClimbRay", new Vector3(0f, 0.1f, 0f)).transform;
             player.wallClimbMask = floor;
+            // Half the body's width: a wall grab leaves the player at the wall's face.
+            player.WallClimbDistance = 0.4f;
             player.groundAccelerationDamp = new AnimationCurve(new Keyframe(0f, 0.1f), new Keyframe(0.5f, 0.3f));
             player.groundDecelerationDamp = new AnimationCurve(new Keyframe(0f, 0.9f), new Keyframe(0.5f, 0.7f));
             player.damageImmunityTimer = new Timer { value = 1f, continuous = false };
@@ -97,8 +107,10 @@ namespace Example
             player.WallClimbParticle = Particles(root, "WallClimb");
             player.WallJumpParticle = Particles(root, "WallJump");
 
-            var hit = Part(root, "BallHit", new Vector3(0.1f, 0f, 0f), "Ignore Raycast");
-            Collider<BoxCollider2D>(hit, true).size = new Vector2(0.2f, 0.24f);
+            // The kick trigger reaches 0.1 past the body's face: even the slowest kick (10 a second sideways) takes the
+            // ball out of it in one physics step, before the kicker's recoil could escort the ball back.
+            var hit = Part(root, "BallHit", new Vector3(0.05f, 0f, 0f), "Ignore Raycast");
+            Collider<BoxCollider2D>(hit, true).size = new Vector2(0.1f, 0.24f);
             var ballHit = player.BallHit = hit.AddComponent<BaseballHit>();
             ballHit.PlayerLogic = player;
             ballHit.BaseballHitParticle = hit.AddComponent<ParticleSystem>();
@@ -156,7 +168,9 @@ namespace Example
             {
                 var boomerang = root.AddComponent<BoomerangForce>();
                 boomerang.Body = body;
-                boomerang.BoomerangForceAmount = 1000f;
+                // A lift of about half the gravity while fast (250 × the fixed step of 0.02): a charged kick tops out
+                // under the walls' tops and falls back.
+                boomerang.BoomerangForceAmount = 250f;
             }
             else if (kind == 3)
             {
@@ -168,16 +182,19 @@ namespace Example
             }
         });
 
-        private static void PlayerSpawner(Team team, Vector3 position, GameObject prefab, Sprite[] hats)
+        private static void PlayerSpawner(Team team, Vector3 position, GameObject prefab, int priority = 0)
         {
             var go = new GameObject(team + "Spawner");
             go.transform.position = position;
             BindClip(go.AddComponent<Animator>(), "Default", "PlayerSpawner_Respawn", "RespawnObjectAnimationEvent");
             var spawner = go.AddComponent<PlayerObjectSpawner>();
             spawner.PlayerTeam = team;
+            spawner.SpawnPriorityFromSpawnerTile = priority;
             spawner.ResetableObjectPrefab = prefab;
             spawner.HatSpriteRenderer = Part(go, "Hat", Vector3.up).AddComponent<SpriteRenderer>();
-            spawner.HatSprites = hats;
+            // Hat 0 is no hat, as on the team menu.
+            spawner.HatSprites = Blanks("hat_", 8);
+            spawner.HatSprites[0] = null;
         }
 
         // Pointers on a canvas that the main camera carries: the viewport they project into moves with it.

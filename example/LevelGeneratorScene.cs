@@ -217,7 +217,7 @@ namespace Example
             BuildIngameUi();
             var player = PlayerPrefab();
             player.GetComponent<PlayerLogic>().bombPrefab = Item("Bomb", new Vector2(0.5f, 0.5f));
-            PlayerSpawner(UI_SelectTeamMenu.PlayerTeam.TeamRed, Vector3.zero, player, Blanks("hat_", 8));
+            PlayerSpawner(UI_SelectTeamMenu.PlayerTeam.TeamRed, Vector3.zero, player);
             gameLogic.playerSpawner = UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>()[0];
             PlayerPointers(1);
         }

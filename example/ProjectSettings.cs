@@ -10,7 +10,7 @@ namespace Example
         {
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Player Immune",
             "Player_1", "Player_2", "Player_3", "Player_4", "Floor", "Baseball", "LevelLimits", "EnemyHead",
-            "EnemyDamageArea", "EnemyAwakeRadius", "EnemyAttackRadius"
+            "EnemyDamageArea", "EnemyAwakeRadius", "EnemyAttackRadius", "OneWayPlatform"
         };
 
         // The action ids the game's enums (ButtonsMap, CONTROLS, PlayerAction) and literal ids 10-13 stand for.

@@ -63,13 +63,12 @@ namespace Program.Tests
             Assert.Equal(Team.TeamRed, Players.Single().PlayerTeam);
             StepUntil(() => Players.Length == 2, 30);
 
-            var spawners = UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>();
             Steps(1);
             foreach (var player in Players)
             {
                 var red = player.RewiredPlayerId == 0;
                 Assert.Equal(red ? Team.TeamRed : Team.TeamBlue, player.PlayerTeam);
-                Assert.Same(spawners[0].HatSprites[0], player.HatSpriteRenderer.sprite);
+                Assert.Null(player.HatSpriteRenderer.sprite);
                 Assert.Same((red ? player.IndicatorsRed : player.IndicatorsBlue)[player.RewiredPlayerId], player.PlayerIndicatorImage.sprite);
                 Assert.Equal(red ? "human1_0" : "human2_0", player.sprite.sprite.name);
                 Assert.Equal(LayerMask.NameToLayer(red ? "Player_1" : "Player_2"), player.PlayerHitEachOtherCollider.layer);
@@ -88,17 +87,20 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ATeamWithoutASlotDisablesItsSpawner()
+        public void TwoPlayersOfOneTeamSpawnByTheSpawnersPrioritiesAndTheOtherTeamsSpawnersStayEmpty()
         {
             StartScene("Level_1");
             Settings.PlayerSlots.Add(new UI_SelectTeamMenu.PlayerSlot { PlayerTeam = Team.TeamRed, RewiredPlayerId = 1, SelectedHatIndex = 3 });
+            Settings.PlayerSlots.Add(new UI_SelectTeamMenu.PlayerSlot { PlayerTeam = Team.TeamRed, RewiredPlayerId = 0, SelectedHatIndex = 0 });
             Steps(300);
 
-            var player = Players.Single();
-            Assert.Equal(1, player.RewiredPlayerId);
-            Assert.Equal(Team.TeamRed, player.PlayerTeam);
-            Assert.Equal("hat_3", player.HatSpriteRenderer.sprite.name);
-            Assert.Same(player.IndicatorsRed[1], player.PlayerIndicatorImage.sprite);
+            var (second, first) = (Players[0], Players[1]);
+            Assert.All(Players, player => Assert.Equal(Team.TeamRed, player.PlayerTeam));
+            Assert.Equal(-6f, first.transform.position.x, 1);
+            Assert.Equal(-3f, second.transform.position.x, 1);
+            Assert.Equal("hat_3", first.HatSpriteRenderer.sprite.name);
+            Assert.Null(second.HatSpriteRenderer.sprite);
+            Assert.Same(first.IndicatorsRed[1], first.PlayerIndicatorImage.sprite);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -150,7 +152,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void JumpHeightVariesCoyoteJumpCountsAsGroundJumpAndOneDoubleJump()
+        public void JumpHeightVariesCoyoteJumpCountsAsGroundJumpOneDoubleJumpAndSDropsThroughAOneWayFloor()
         {
             StartRound();
             var player = Players[0];
@@ -179,6 +181,14 @@ namespace Program.Tests
             Steps(10);
             Hold(KeyCode.Space, 1);
             Assert.True(Velocity(player).y < 5f);
+
+            // A one-way floor holds a player who lands on it; S drops through it.
+            player.transform.position = new Vector3(9.5f, -1f, 0f);
+            Steps(60);
+            Assert.Equal(-2.4f, player.transform.position.y, 1);
+            Hold(KeyCode.S, 1);
+            Steps(60);
+            Assert.Equal(-3.9f, player.transform.position.y, 1);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -191,7 +201,8 @@ namespace Program.Tests
             Input.HostSetKey(KeyCode.D, true);
             StepUntil(() => player.state == PlayerLogic.PlayerState.WALL_CLIMBING, 60);
             Assert.Equal(-20f, player.gravity);
-            Assert.Equal(15f - player.WallClimbDistance, player.transform.position.x, 1);
+            // The body (half width 0.4) touches the wall's face.
+            Assert.Equal(14.6f, player.transform.position.x, 2);
 
             Hold(KeyCode.Space, 1);
             Input.HostSetKey(KeyCode.D, false);
@@ -221,11 +232,15 @@ namespace Program.Tests
             Vector2 Kick(int chargeFrames)
             {
                 Place(Ball, 0f, -4.2f);
-                player.transform.position = new Vector3(-0.9f, -3.9f, 0f);
+                player.transform.position = new Vector3(-0.8f, -3.9f, 0f);
                 Steps(30);
                 Hold(KeyCode.F, chargeFrames);
                 StepUntil(() => Ball.Body.simulated && Ball.Body.velocity.magnitude > 1f, 30);
-                return Ball.Body.velocity;
+                var velocity = Ball.Body.velocity;
+                // The kicker's recoil does not reach the ball: it has left the kick trigger.
+                Steps(10);
+                Assert.Equal(velocity.x, Ball.Body.velocity.x, 1);
+                return velocity;
             }
 
             var tap = Kick(1);
@@ -261,21 +276,27 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void OutOfBoundsRespawnsPlayersAfterTwoSecondsAndTheBallAtOnce()
+        public void APitRespawnsAPlayerWhoFallsInAfterTwoSecondsAndTheBallAtOnce()
         {
             StartRound();
             var player = Players[0];
-            ThrowOut(player);
-            Assert.Equal(PlayerLogic.PlayerState.OUT_OF_BOUNDS, player.state);
+            Input.HostSetKey(KeyCode.A, true);
+            StepUntil(() => player.state == PlayerLogic.PlayerState.OUT_OF_BOUNDS, 120);
+            Input.HostSetKey(KeyCode.A, false);
             Assert.Equal("1", StatManager.Instance.GetCountStat("STAT_COUNT_FALLS"));
             Steps(110);
-            Assert.Equal(-12f, player.transform.position.y, 1);
+            Assert.Equal(PlayerLogic.PlayerState.OUT_OF_BOUNDS, player.state);
             StepUntil(() => player.state == PlayerLogic.PlayerState.ALIVE, 60);
-            Assert.True(player.transform.position.y > -4f);
+            Assert.Equal(new Vector3(-6f, -2f, 0f), player.transform.position);
 
-            ThrowOut(Ball);
+            // A low kick to the left rolls the ball into the pit.
+            StepUntil(() => player.IsGrounded());
+            Hold(KeyCode.A, 1);
+            Place(Ball, player.transform.position.x - 0.8f, -4.2f);
+            Hold(KeyCode.V, 1);
+            Hold(KeyCode.F, 1);
+            StepUntil(() => Ball.Body.isKinematic, 180);
             Assert.Equal(new Vector3(0f, 1f, 0f), Ball.transform.position);
-            Assert.True(Ball.Body.isKinematic);
             StepUntil(() => Ball.transform.position.y < 0f, 60);
             Assert.Empty(Engine.Exceptions);
         }
@@ -329,15 +350,16 @@ namespace Program.Tests
             Place(Ball, 0f, 4f, new Vector2(30f, 40f));
             Ball.Body.angularVelocity = -5000f;
             Steps(2);
-            Assert.Equal(20f, Ball.Body.velocity.magnitude, 1);
+            Assert.InRange(Ball.Body.velocity.magnitude, 19.5f, 20f);
             Assert.Equal(0.75f, Ball.Body.velocity.x / Ball.Body.velocity.y, 1);
             Assert.Equal(-1200f, Ball.Body.angularVelocity);
+            // Fast, a boomerang falls at about half the gravity, so a kick comes back; slow, at the whole.
             Place(Ball, -5f, 4f, new Vector2(12f, 0f));
             Steps(10);
-            Assert.True(Ball.Body.velocity.y > 0f);
+            var fast = Ball.Body.velocity.y;
             Place(Ball, -5f, 4f, new Vector2(6f, 0f));
             Steps(10);
-            Assert.True(Ball.Body.velocity.y < 0f);
+            Assert.Equal(0.5f, fast / Ball.Body.velocity.y, 1);
 
             foreach (var (kind, expected) in new[] { (3, 180f), (4, 270f) })
             {
@@ -382,7 +404,7 @@ namespace Program.Tests
         public void APointerShowsAPlayerFartherThanElevenUnitsFromTheCamera()
         {
             StartRound();
-            var pointers = UnityEngine.Object.FindObjectsOfType<PlayerPointer>();
+            var pointers = UnityEngine.Object.FindObjectsOfType<PlayerPointer>().Where(pointer => pointer.Initialized).ToArray();
             Players[0].transform.position = new Vector3(-14f, -3.9f, 0f);
             Players[1].transform.position = new Vector3(14f, -3.9f, 0f);
             Steps(120);

@@ -22,25 +22,23 @@ namespace DG.Tweening
             return t;
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             int n = 0;
             foreach (var t in live.ToArray())
             {
                 if (t.killed || t.target == null || !ReferenceEquals(t.target, target))
                     continue;
-                KillTween(t, complete);
+                KillTween(t);
                 n++;
             }
             return n;
         }
 
-        internal static void KillTween(Tween t, bool complete)
+        internal static void KillTween(Tween t)
         {
             if (t.killed)
                 return;
-            if (complete && t.loops >= 0)
-                t.Goto(t.FullDuration);
             t.killed = true;
             live.Remove(t);
         }
@@ -53,13 +51,13 @@ namespace DG.Tweening
                     continue;
                 if (t.TargetDestroyed())
                 {
-                    KillTween(t, false);
+                    KillTween(t);
                     continue;
                 }
                 t.elapsed += t.independentUpdate ? unscaledDeltaTime : deltaTime;
                 t.Goto(t.elapsed);
                 if (t.elapsed >= t.FullDuration)
-                    KillTween(t, false);
+                    KillTween(t);
             }
         }
 

@@ -6,11 +6,11 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            int n = DOTween.Kill(target, complete);
+            int n = DOTween.Kill(target);
             if (!ReferenceEquals(target, target.transform))
-                n += DOTween.Kill(target.transform, complete);
+                n += DOTween.Kill(target.transform);
             return n;
         }
 
@@ -65,14 +65,6 @@ namespace DG.Tweening
 
     public static class DOTweenModuleUI
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-        {
-            var t = DOTween.To(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
-            t.target = target;
-            t.snapping = snapping;
-            return t;
-        }
-
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false) =>
             DOAnchorPosAxis(target, 0, endValue, duration, snapping);
 

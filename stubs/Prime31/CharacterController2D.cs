@@ -11,14 +11,13 @@ namespace Prime31
         {
             public bool right;
             public bool left;
-            public bool above;
             public bool below;
             public bool becameGroundedThisFrame;
             public bool wasGroundedLastFrame;
 
             public void reset()
             {
-                right = left = above = below = becameGroundedThisFrame = false;
+                right = left = below = becameGroundedThisFrame = false;
             }
         }
 
@@ -33,7 +32,6 @@ namespace Prime31
 
         public event Action<RaycastHit2D> onControllerCollidedEvent;
         public event Action<Collider2D> onTriggerEnterEvent;
-        public event Action<Collider2D> onTriggerStayEvent;
         public event Action<Collider2D> onTriggerExitEvent;
 
         // A property, so that each instance keeps its own state (Instantiate copies public fields).
@@ -52,8 +50,6 @@ namespace Prime31
         }
 
         private void OnTriggerEnter2D(Collider2D col) => onTriggerEnterEvent?.Invoke(col);
-
-        private void OnTriggerStay2D(Collider2D col) => onTriggerStayEvent?.Invoke(col);
 
         private void OnTriggerExit2D(Collider2D col) => onTriggerExitEvent?.Invoke(col);
 
@@ -109,7 +105,6 @@ namespace Prime31
                 {
                     dy = dir * Math.Max(hit.distance - skinWidth, 0f);
                     if (dir < 0f) collisionState.below = true;
-                    else collisionState.above = true;
                     onControllerCollidedEvent?.Invoke(hit);
                 }
             }

@@ -11,19 +11,12 @@ namespace UltimateReplay
 {
     public enum PlaybackOrigin
     {
-        Start,
-        Current,
         End
     }
 
-    public struct ReplayHandle : IDisposable
+    public struct ReplayHandle
     {
         internal int id;
-
-        public void Dispose()
-        {
-            ReplayManager.Stop(id);
-        }
     }
 
     public static class ReplayManager
@@ -42,16 +35,14 @@ namespace UltimateReplay
         }
 
         private static readonly Dictionary<int, Operation> operations = new Dictionary<int, Operation>();
-        private static readonly List<GameObject> prefabs = new List<GameObject>();
         private static int nextId = 1;
 
-        public static ReplayHandle BeginRecording(ReplayStorageTarget recordTarget = null, ReplayScene recordScene = null,
+        public static ReplayHandle BeginRecording(ReplayStorageTarget recordTarget, ReplayScene recordScene,
             bool cleanRecording = true, bool allowEmptyScene = false)
         {
-            var op = new Operation { storage = recordTarget ?? new ReplayMemoryTarget(), scene = recordScene ?? SceneOfAll() };
+            var op = new Operation { storage = recordTarget, scene = recordScene };
             if (cleanRecording)
                 op.storage.Clear();
-            op.time = op.storage.frames.Count > 0 ? op.storage.Duration + Time.fixedDeltaTime : 0f;
             return Add(op);
         }
 
@@ -61,14 +52,14 @@ namespace UltimateReplay
             handle = default;
         }
 
-        public static ReplayHandle BeginPlayback(ReplayStorageTarget replaySource = null, ReplayScene playbackScene = null,
+        public static ReplayHandle BeginPlayback(ReplayStorageTarget replaySource, ReplayScene playbackScene,
             bool allowEmptyScene = false, bool restoreReplayScene = true)
         {
             var op = new Operation
             {
                 playback = true,
-                storage = replaySource ?? new ReplayMemoryTarget(),
-                scene = playbackScene ?? SceneOfAll(),
+                storage = replaySource,
+                scene = playbackScene,
                 restore = restoreReplayScene
             };
             foreach (var o in op.scene.objects.Where(o => o != null))
@@ -85,16 +76,13 @@ namespace UltimateReplay
             return Add(op);
         }
 
-        // From End, the offset counts back from the end of the recording; the time is clamped to the recording.
-        public static void SetPlaybackTime(ReplayHandle handle, float playbackTimeOffset, PlaybackOrigin origin = PlaybackOrigin.Start)
+        // From End (the game's origin), the offset counts back from the end of the recording, clamped to the recording.
+        public static void SetPlaybackTime(ReplayHandle handle, float playbackTimeOffset, PlaybackOrigin origin)
         {
             if (!operations.TryGetValue(handle.id, out var op) || !op.playback)
                 return;
             float duration = op.storage.Duration;
-            float time = origin == PlaybackOrigin.Start ? playbackTimeOffset
-                : origin == PlaybackOrigin.Current ? op.time + playbackTimeOffset
-                : duration - playbackTimeOffset;
-            op.time = Math.Clamp(time, 0f, duration);
+            op.time = Math.Clamp(duration - playbackTimeOffset, 0f, duration);
             op.firstStep = true;
         }
 
@@ -113,18 +101,9 @@ namespace UltimateReplay
             handle = default;
         }
 
+        // Playback instantiates nothing here (spawned objects stay in the scene), so no prefab is kept.
         public static void RegisterReplayPrefab(GameObject prefab)
         {
-            if (prefab != null && !prefabs.Contains(prefab))
-                prefabs.Add(prefab);
-        }
-
-        private static ReplayScene SceneOfAll()
-        {
-            var scene = new ReplayScene();
-            foreach (var o in UnityEngine.Object.FindObjectsOfType<ReplayObject>())
-                scene.AddReplayObject(o);
-            return scene;
         }
 
         private static ReplayHandle Add(Operation op)
@@ -216,7 +195,6 @@ namespace UltimateReplay
         internal static void HostReset()
         {
             operations.Clear();
-            prefabs.Clear();
         }
     }
 }

@@ -10,15 +10,12 @@ namespace UnityEngine
         {
             public int trigger;
             public AnimationClip clip;
-            public string state;
         }
 
         // What plays and what was set.
         private sealed class Runtime
         {
             public readonly HashSet<int> triggers = new HashSet<int>();
-            public readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-            public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
             public string state;
             public AnimationClip clip;
             public AnimationEvent[] events;
@@ -51,27 +48,26 @@ namespace UnityEngine
 
         public void ResetTrigger(int id) => current.triggers.Remove(id);
 
-        public void SetBool(string name, bool value) => current.bools[StringToHash(name)] = value;
+        // No transition here reads a bool or float parameter.
+        public void SetBool(string name, bool value)
+        {
+        }
 
-        public void SetFloat(string name, float value) => current.floats[StringToHash(name)] = value;
+        public void SetFloat(string name, float value)
+        {
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo(current.state == null ? 0 : StringToHash(current.state));
 
-        // Enters the state at once; a clip bound to that state plays from normalizedTime. The layer is ignored (one layer).
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            var binding = bindings.FirstOrDefault(b => StateOf(b) == stateName);
-            Enter(current, stateName, binding?.clip, binding == null ? 0f : normalizedTime * binding.clip.length);
-        }
+        // Enters the state at once (no clip is bound to a state that the game plays by name). The layer is ignored (one layer).
+        public void Play(string stateName, int layer, float normalizedTime) => Enter(current, stateName, null);
 
-        // Back to the default state with parameters and triggers cleared.
+        // Back to the default state with triggers cleared.
         public void Rebind()
         {
             current.triggers.Clear();
-            current.bools.Clear();
-            current.floats.Clear();
-            Enter(current, null, null, 0f);
+            Enter(current, null, null);
         }
 
         // Takes set triggers (a bound one enters its state and starts its clip; others have no transition and are dropped),
@@ -82,7 +78,7 @@ namespace UnityEngine
             var started = bindings.FirstOrDefault(b => run.triggers.Contains(b.trigger));
             run.triggers.Clear();
             if (started != null)
-                Enter(run, StateOf(started), started.clip, 0f);
+                Enter(run, started.clip.name, started.clip);
 
             var clip = run.clip;
             if (clip == null)
@@ -100,9 +96,9 @@ namespace UnityEngine
         }
 
         // Host only: as the controller asset would, lets the trigger (null: the entry state) enter a state
-        // (default: the clip's name) that plays the clip.
-        public void HostBindClip(string trigger, AnimationClip clip, string stateName = null) =>
-            bindings.Add(new Binding { trigger = trigger == null ? 0 : StringToHash(trigger), clip = clip, state = stateName });
+        // named as the clip that plays the clip.
+        public void HostBindClip(string trigger, AnimationClip clip) =>
+            bindings.Add(new Binding { trigger = trigger == null ? 0 : StringToHash(trigger), clip = clip });
 
         internal static void HostUpdateAll(float deltaTime)
         {
@@ -117,21 +113,19 @@ namespace UnityEngine
                 // As Unity does when the object is enabled: an entry state (a clip bound to no trigger) starts over.
                 var entry = animator.running ? null : animator.bindings.FirstOrDefault(b => b.trigger == 0);
                 if (entry != null)
-                    Enter(animator.current, StateOf(entry), entry.clip, 0f);
+                    Enter(animator.current, entry.clip.name, entry.clip);
                 animator.running = true;
                 animator.Update(deltaTime);
             }
         }
 
-        private static string StateOf(Binding binding) => binding.state ?? binding.clip.name;
-
-        private static void Enter(Runtime run, string state, AnimationClip clip, float time)
+        private static void Enter(Runtime run, string state, AnimationClip clip)
         {
             run.state = state;
             run.clip = clip;
-            run.time = time;
+            run.time = 0f;
             run.events = clip == null ? null : clip.events.OrderBy(e => e.time).ToArray();
-            run.nextEvent = clip == null ? 0 : run.events.Count(e => e.time < time);
+            run.nextEvent = 0;
         }
     }
 

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
 
-        public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
-
         public T GetComponentInChildren<T>(bool includeInactive = false) =>
             gameObjectField.GetComponentInChildren<T>(includeInactive);
 

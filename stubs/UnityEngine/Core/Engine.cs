@@ -528,12 +528,6 @@ namespace UnityEngine
                 return;
             }
 
-            if (gameObject.transform.parent != null)
-            {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
-
             gameObject.sceneHandle = DontDestroyOnLoadHandle;
         }
 
@@ -716,14 +710,6 @@ namespace UnityEngine
                     }
 
                     return listCopy;
-                case IDictionary dictionary:
-                    var dictionaryCopy = (IDictionary)Activator.CreateInstance(value.GetType());
-                    foreach (DictionaryEntry entry in dictionary)
-                    {
-                        dictionaryCopy[entry.Key] = CopyValue(entry.Value, map, everyField);
-                    }
-
-                    return dictionaryCopy;
             }
 
             var type = value.GetType();

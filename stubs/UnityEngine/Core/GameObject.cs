@@ -11,10 +11,6 @@ namespace UnityEngine
         internal int sceneHandle;
         private bool activeSelfField = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;

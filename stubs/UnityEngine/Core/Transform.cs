@@ -51,8 +51,6 @@ namespace UnityEngine
 
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             var local = localRotation * Vector3.Scale(localScale, point) + localPosition;
@@ -71,8 +69,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public void Translate(Vector3 translation) => position += TransformDirection(translation);
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {

@@ -21,10 +21,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
         private static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 

@@ -6,30 +6,26 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> hostHeld = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> pressedSinceFrame = new HashSet<KeyCode>();
         private static HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
         // Host only: press (held = true) or release a key; the change shows from the next frame on.
         public static void HostSetKey(KeyCode key, bool held)
         {
-            if (held && hostHeld.Add(key))
+            if (held)
             {
-                pressedSinceFrame.Add(key);
+                hostHeld.Add(key);
             }
-            else if (!held)
+            else
             {
                 hostHeld.Remove(key);
             }
         }
 
-        // A key pressed and released between two frames still counts as held for one frame.
         internal static void HostBeginFrame()
         {
             var previous = held;
             held = new HashSet<KeyCode>(hostHeld);
-            held.UnionWith(pressedSinceFrame);
-            pressedSinceFrame.Clear();
             down.Clear();
             down.UnionWith(held);
             down.ExceptWith(previous);
@@ -38,7 +34,6 @@ namespace UnityEngine
         internal static void HostReset()
         {
             hostHeld.Clear();
-            pressedSinceFrame.Clear();
             held.Clear();
             down.Clear();
         }

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public float gravityScale { get; set; } = 1f;
 
-        public float mass { get; set; } = 1f;
-
         public Vector2 position
         {
             get => transform.position;
@@ -46,12 +44,12 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (mode == ForceMode2D.Impulse)
-                velocity += force / mass;
+                velocity += force;
             else
                 pendingForce += force;
         }
 
-        // Applied over the next physics step; the body's inertia is taken to be its mass.
+        // Applied over the next physics step; every body has mass and inertia 1.
         public void AddTorque(float torque) => pendingTorque += torque;
 
         internal bool IsDynamic => simulated && !isKinematic;
@@ -60,8 +58,8 @@ namespace UnityEngine
         {
             if (IsDynamic)
             {
-                velocity += (Physics2D.gravity * gravityScale + pendingForce / mass) * dt;
-                angularVelocity += pendingTorque / mass * Mathf.Rad2Deg * dt;
+                velocity += (Physics2D.gravity * gravityScale + pendingForce) * dt;
+                angularVelocity += pendingTorque * Mathf.Rad2Deg * dt;
                 position += velocity * dt;
                 if (angularVelocity != 0f)
                     rotation += angularVelocity * dt;

@@ -15,9 +15,6 @@ namespace UnityEngine
             }
         }
 
-        // The game's cameras are orthographic.
-        public bool orthographic { get; set; } = true;
-
         // Half the view's height in world units.
         public float orthographicSize { get; set; } = 5f;
 
@@ -28,8 +25,6 @@ namespace UnityEngine
         // Viewport x and y run 0..1 across the view (rotation ignored); z is the distance in front of the camera.
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
-            if (!orthographic)
-                throw new System.NotSupportedException("Only orthographic cameras are modelled.");
             var eye = transform.position;
             return new Vector3(
                 (position.x - eye.x) / (2f * orthographicSize * aspect) + 0.5f,

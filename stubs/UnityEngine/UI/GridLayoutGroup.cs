@@ -21,25 +21,25 @@ namespace UnityEngine.UI
         public Corner startCorner
         {
             get => m_StartCorner;
-            set { m_StartCorner = value; SetDirty(); }
+            set => m_StartCorner = value;
         }
 
         public Axis startAxis
         {
             get => m_StartAxis;
-            set { m_StartAxis = value; SetDirty(); }
+            set => m_StartAxis = value;
         }
 
         public Vector2 cellSize
         {
             get => m_CellSize;
-            set { m_CellSize = value; SetDirty(); }
+            set => m_CellSize = value;
         }
 
         public Vector2 spacing
         {
             get => m_Spacing;
-            set { m_Spacing = value; SetDirty(); }
+            set => m_Spacing = value;
         }
 
         // The horizontal pass gives every child upper-left anchors and the cell size.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.LayoutGroup (Unity UI package): padding, the active child rects, and the layout passes run when enabled or dirty.
+// Stand-in for UnityEngine.UI.LayoutGroup (Unity UI package): padding, the active child rects, and the layout passes run when enabled.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -10,12 +10,11 @@ namespace UnityEngine.UI
         [SerializeField] private RectOffset m_Padding = new RectOffset();
         protected DrivenRectTransformTracker m_Tracker;
         private readonly List<RectTransform> m_RectChildren = new List<RectTransform>();
-        private bool m_Dirty;
 
         public RectOffset padding
         {
             get => m_Padding;
-            set { m_Padding = value; SetDirty(); }
+            set => m_Padding = value;
         }
 
         protected RectTransform rectTransform => transform as RectTransform;
@@ -38,11 +37,6 @@ namespace UnityEngine.UI
             return axis == 0 ? padding.left : padding.top;
         }
 
-        protected void SetDirty()
-        {
-            m_Dirty = true;
-        }
-
         protected virtual void OnEnable()
         {
             Rebuild();
@@ -53,17 +47,8 @@ namespace UnityEngine.UI
             m_Tracker.Clear();
         }
 
-        // Unity rebuilds a layout at the end of a frame in which it was marked dirty or its children
-        // changed; here that is checked once a frame.
-        protected virtual void LateUpdate()
-        {
-            if (m_Dirty || !SameChildren())
-                Rebuild();
-        }
-
         private void Rebuild()
         {
-            m_Dirty = false;
             CalculateLayoutInputHorizontal();
             SetLayoutHorizontal();
             SetLayoutVertical();
@@ -78,19 +63,6 @@ namespace UnityEngine.UI
                     children.Add(child);
             }
             return children;
-        }
-
-        private bool SameChildren()
-        {
-            List<RectTransform> children = ActiveChildren();
-            if (children.Count != m_RectChildren.Count)
-                return false;
-            for (int i = 0; i < children.Count; i++)
-            {
-                if (!ReferenceEquals(children[i], m_RectChildren[i]))
-                    return false;
-            }
-            return true;
         }
     }
 }

@@ -15,19 +15,7 @@ public class ButtonGlyphInitializer : MonoBehaviour
     public void Initialize(Player player)
     {
         var glyphManager = SingletonBehaviour<RewiredControllerGlyphManager>.Instance;
-        if (glyphManager == null || string.IsNullOrEmpty(ActionName))
-        {
-            return;
-        }
-
-        if (GlyphImage != null)
-        {
-            GlyphImage.sprite = glyphManager.GetCurrentGlyphForAction(player, ActionName);
-        }
-
-        if (KeyText != null)
-        {
-            KeyText.text = glyphManager.GetCurrentKeyboardButtonForAction(player, ActionName);
-        }
+        GlyphImage.sprite = glyphManager.GetCurrentGlyphForAction(player, ActionName);
+        KeyText.text = glyphManager.GetCurrentKeyboardButtonForAction(player, ActionName);
     }
 }

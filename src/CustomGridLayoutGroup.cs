@@ -167,7 +167,11 @@ public class CustomGridLayoutGroup : GridLayoutGroup
         anchoredPosition[axis] = (axis == 0) ? (pos + size * rect.pivot[axis] * scaleFactor) : (-pos - size * (1f - rect.pivot[axis]) * scaleFactor);
 
         // The position tweens over 0.2 s with snapping, so it stays wrong until the tween
-        // finishes; size is set at once. Only this axis tweens, so the other pass's tween keeps its axis.
-        if (axis == 0) rect.DOAnchorPosX(anchoredPosition.x, .2f, true); else rect.DOAnchorPosY(anchoredPosition.y, .2f, true);
+        // finishes; size is set at once. Only this axis tweens, so the other pass's tween keeps
+        // its axis.
+        if (axis == 0)
+            rect.DOAnchorPosX(anchoredPosition.x, .2f, true);
+        else
+            rect.DOAnchorPosY(anchoredPosition.y, .2f, true);
     }
 }

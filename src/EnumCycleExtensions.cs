@@ -20,13 +20,6 @@ public static class EnumCycleExtensions
     {
         var values = Enum.GetValues<T>();
         var index = Array.IndexOf(values, value);
-
-        // A value that is not declared starts over at the first value.
-        if (index < 0)
-        {
-            return values[0];
-        }
-
         var count = values.Length;
         return values[(index + direction + count) % count];
     }

@@ -28,7 +28,7 @@ public class LevelData : MonoBehaviour
     public GameObject GetTilePrefab(char tile)
     {
         var index = TileChars.IndexOf(tile);
-        return index >= 0 && TilePrefabs != null && index < TilePrefabs.Length ? TilePrefabs[index] : null;
+        return index >= 0 ? TilePrefabs[index] : null;
     }
 
     public GameObject GetTreasurePrefab()

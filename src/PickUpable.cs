@@ -37,20 +37,14 @@ public class PickUpable : MonoBehaviour
         }
 
         transform.SetParent(holder, true);
-        if (body != null)
-        {
-            body.simulated = false;
-        }
+        body.simulated = false;
     }
 
     public void Throw(Vector2 force)
     {
         Release();
-        if (body != null)
-        {
-            body.velocity = Vector2.zero;
-            body.AddForce(force, ForceMode2D.Impulse);
-        }
+        body.velocity = Vector2.zero;
+        body.AddForce(force, ForceMode2D.Impulse);
     }
 
     public void Dropped()
@@ -76,9 +70,6 @@ public class PickUpable : MonoBehaviour
     private void Release()
     {
         transform.SetParent(originalParent, true);
-        if (body != null)
-        {
-            body.simulated = true;
-        }
+        body.simulated = true;
     }
 }

@@ -15,8 +15,8 @@ namespace Utils
         {
             if (value != null)
             {
-                var parts = value.Split('x', 'X');
-                if (parts.Length == 2 && int.TryParse(parts[0].Trim(), out var width) && int.TryParse(parts[1].Trim(), out var height))
+                var parts = value.Split('x');
+                if (parts.Length == 2 && int.TryParse(parts[0], out var width) && int.TryParse(parts[1], out var height))
                 {
                     return new Resolution { width = width, height = height };
                 }

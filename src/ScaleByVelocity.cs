@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class ScaleByVelocity : MonoBehaviour
 {
-    public float StretchPerSpeed = 0.01f;
-    public float MaxStretch = 0.3f;
+    private const float StretchPerSpeed = 0.01f;
+    private const float MaxStretch = 0.3f;
 
     private Rigidbody2D body;
     private Vector3 baseScale;

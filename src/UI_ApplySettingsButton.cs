@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Applies the resolution, display mode and vsync chosen on the graphics bars, keeps them in static
-/// fields and then opens the confirmation dialog.
+/// fields, saves the resolution and display mode, and then opens the confirmation dialog.
 /// </summary>
 public class UI_ApplySettingsButton : UI_MenuItem
 {

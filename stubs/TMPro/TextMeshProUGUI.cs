@@ -1,7 +1,10 @@
-// Stand-in for TMPro.TextMeshProUGUI (TextMesh Pro): the UI text component.
+// Stand-in for TMPro.TextMeshProUGUI (TextMesh Pro): the UI text component, a Behaviour that the game enables and
+// disables; nothing is drawn.
+using UnityEngine;
+
 namespace TMPro
 {
-    public class TextMeshProUGUI : TMP_Text
+    public class TextMeshProUGUI : Behaviour
     {
     }
 }

@@ -78,7 +78,8 @@ public class BallObjectSpawner : ResetableObjectSpawner
 
         Rigidbody2D rb = objectInstance.GetComponentInChildren<Rigidbody2D>();
         var gravity = SingletonBehaviour<MatchSettingsCache>.Instance.MatchSettings.GravityScale;
-        // Multiplies the body's current gravityScale; Default leaves it unchanged.
+        // Multiplies the prefab's gravityScale, so the factor never compounds; Default keeps it.
+        rb.gravityScale = spawnedFromPrefab.GetComponentInChildren<Rigidbody2D>(true).gravityScale;
         switch (gravity)
         {
             case GravityScale.Twice:

@@ -110,6 +110,7 @@ public class PlayerObjectSpawner : ResetableObjectSpawner
         playerLogic.PlayerTeam = playerSlot.PlayerTeam;
         playerLogic.HatSprite = HatSprites[playerSlot.SelectedHatIndex];
         playerLogic.InitializeRewiredAndSprites();
+        playerLogic.gravity = spawnedFromPrefab.GetComponentInChildren<PlayerLogic>(true).gravity;
         // Gravity scales drop into the Default case, so the revive and reset code runs for every
         // valid value; other values throw.
         switch (SingletonBehaviour<MatchSettingsCache>.Instance.MatchSettings.GravityScale)

@@ -14,7 +14,7 @@ public abstract class ResetableObjectSpawner : MonoBehaviour
     /// The prefab the instance was made from. When the pick changes (BallOption.RandomEachRound),
     /// RespawnObject replaces the instance.
     /// </summary>
-    private GameObject spawnedFromPrefab;
+    protected GameObject spawnedFromPrefab;
 
     public GameObject SpawnedObjectInstance { get; protected set; }
 

@@ -288,13 +288,21 @@ namespace Program.Tests
                 settings.BallSize = BallSize.Thrice;
                 settings.GravityScale = GravityScale.Twice;
                 settings.NumberOfBalls = NumberOfBalls.Three;
+                settings.RoundLengthInSeconds = 1;
             });
-            Steps(30);
-            var balls = UnityEngine.Object.FindObjectsOfType<Baseball>();
-            Assert.Equal(3, balls.Length);
-            Assert.All(balls, ball => Assert.Equal(new Vector3(2f, 2f, 2f), ball.transform.localScale));
-            Assert.All(balls, ball => Assert.Equal(2f, ball.Body.gravityScale));
-            Assert.Equal(-60f, Players[0].gravity);
+            // The same in every round: the spawners respawn their instances at each warm-up.
+            for (var round = 0; round < 3; round++)
+            {
+                Steps(30);
+                var balls = UnityEngine.Object.FindObjectsOfType<Baseball>();
+                Assert.Equal(3, balls.Length);
+                Assert.All(balls, ball => Assert.Equal(new Vector3(2f, 2f, 2f), ball.transform.localScale));
+                Assert.All(balls, ball => Assert.Equal(2f, ball.Body.gravityScale));
+                Assert.Equal(-60f, Players[0].gravity);
+                StepUntil(() => MatchLogic.Instance.GetState() == State.Warmup);
+                StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound);
+            }
+
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -31,6 +31,7 @@ public class MusicPlayer : SingletonBehaviour<MusicPlayer>
 
         m_source.clip = music.Clip;
         m_source.loop = true;
+        m_source.volume = music.Volume;
         m_source.Play();
     }
 
@@ -55,8 +56,7 @@ public class MusicPlayer : SingletonBehaviour<MusicPlayer>
     private IEnumerator ChangeMusic(AudioClipData music, float fadeTime)
     {
         yield return FadeMusic(m_source.volume, 0f, fadeTime);
-        // loop is left as it was. Only this path applies music.Volume; the other paths keep the
-        // current volume.
+        // loop is left as it was.
         m_source.clip = music.Clip;
         m_source.Play();
         yield return FadeMusic(0f, music.Volume, fadeTime);

@@ -395,6 +395,13 @@ namespace Program.Tests
             Assert.True(Pool.All(p => p.ASource.mute) && source.mute);
             audio.SetTemporaryMuted(false);
             Assert.True(Pool.All(p => !p.ASource.mute) && !source.mute);
+
+            // The menu's music, faded out by a match, plays at its volume when the menu returns.
+            StartMenu();
+            StartScene("Level_1");
+            StepUntil(() => !source.isPlaying);
+            StartMenu();
+            Assert.True(source.isPlaying && source.volume == 1f);
             Assert.Empty(Engine.Exceptions);
         }
     }

@@ -10,7 +10,7 @@ public class Spider : Enemy
     {
         base.Update();
 
-        if (state == EnemyState.DEAD) {
+        if (state == EnemyState.DEAD || state == EnemyState.HANG) {
             return;
         }
 

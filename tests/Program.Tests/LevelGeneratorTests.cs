@@ -197,10 +197,11 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SpiderWakesAndJumpsAtAPlayerInItsAttackRadius()
+        public void SpiderHangsUntilWokenThenJumpsAtAPlayerInItsAttackRadius()
         {
             var player = StartLevel();
-            var spider = Place(Data.CeilingEnemyPrefab, -51f, -29.5f).transform;
+            Place(Data.GetTilePrefab('1'), -51f, -25f);
+            var spider = Place(Data.CeilingEnemyPrefab, -51f, -26.5f).transform;
             float Top()
             {
                 var top = float.MinValue;
@@ -213,8 +214,10 @@ namespace Program.Tests
                 return top;
             }
 
-            Assert.True(Top() < -29.4f);
-            Teleport(player, -53.5f, Ground);
+            Steps(40);
+            Assert.Equal(new Vector3(-51f, -26.5f, 0f), spider.position);
+            Teleport(player, -52.5f, Ground);
+            StepUntil(() => spider.position.y < -29.4f, 60);
             Assert.True(Top() > -28.5f);
             Assert.True(spider.position.x < -51.5f);
             Assert.Empty(Engine.Exceptions);

@@ -34,9 +34,12 @@ namespace Example
             Scenes.Register();
             SceneManager.LoadScene(scene);
 
+            // Ctrl+C quits after the frame, as closing the player window does.
+            var quit = false;
+            Console.CancelKeyPress += (sender, e) => e.Cancel = quit = true;
             var heldUntil = new Dictionary<KeyCode, float>();
             var clock = Stopwatch.StartNew();
-            for (var frame = 0; frames < 0 || frame < frames; frame++)
+            for (var frame = 0; !quit && (frames < 0 || frame < frames); frame++)
             {
                 ReadKeys(heldUntil);
                 Engine.Step(FrameTime);
@@ -47,6 +50,8 @@ namespace Example
                 }
             }
 
+            // Quitting ends the scene's objects (OnDisable, OnDestroy), as Unity does.
+            Engine.Reset();
             return 0;
         }
 

@@ -101,14 +101,13 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void PowerOnTimeIsAddedWhenTheStatManagerIsDisabled()
+        public void PowerOnTimeIsSavedWhenTheStartQuits()
         {
-            StartScene(Scenes.First);
-            Steps(60);
+            // The start applies the project settings itself.
+            Engine.Reset();
+            Assert.Equal(0, Example.Program.Main(new[] { Scenes.First, "--frames", "60" }));
 
-            SingletonBehaviour<StatManager>.Instance.enabled = false;
-
-            Assert.InRange(Save.GetFloat("STAT_TIME_POWERON"), 0.95f, 1.05f);
+            Assert.InRange(Save.GetFloat("STAT_TIME_POWERON", 0f), 0.95f, 1.05f);
         }
 
         [Fact]

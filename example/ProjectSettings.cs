@@ -1,4 +1,5 @@
-// Unity's project settings for the game: the layer table and the Rewired input actions, players and keyboard maps.
+// Unity's project settings for the game: the layer table and the Rewired input actions, players, keyboard maps and
+// the gamepad's template.
 using Rewired;
 using UnityEngine;
 
@@ -70,6 +71,10 @@ namespace Example
                     }
                 }
             }
+
+            // The gamepad implements the gamepad template: its elements 0-3 are the template's elements 0-3.
+            ReInput.HostAddTemplate(Scenes.GamepadGuid, Scenes.GamepadTemplateGuid,
+                (0, 0, AxisRange.Full), (1, 1, AxisRange.Full), (2, 2, AxisRange.Full), (3, 3, AxisRange.Full));
         }
     }
 }

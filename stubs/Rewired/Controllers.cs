@@ -43,8 +43,8 @@ namespace Rewired
         public string name { get; }
         public Guid hardwareTypeGuid { get; }
 
-        // No hardware templates are known to the stand-in.
-        public IList<IControllerTemplate> Templates { get; } = Array.Empty<IControllerTemplate>();
+        // The templates that the host gave the controller's hardware (ReInput.HostAddTemplate).
+        public IList<IControllerTemplate> Templates { get; internal set; } = Array.Empty<IControllerTemplate>();
         public int templateCount => Templates.Count;
     }
 
@@ -127,6 +127,29 @@ namespace Rewired
         int id { get; }
     }
 
+    // A template that a joystick hardware implements: each of the hardware's elements targets a template element.
+    internal sealed class ControllerTemplate : IControllerTemplate
+    {
+        internal Guid hardwareTypeGuid;
+        internal (int elementId, int templateElementId, AxisRange axisRange)[] elementTargets;
+
+        public Guid typeGuid { get; internal set; }
+
+        public int GetElementTargets(ControllerElementTarget target, IList<ControllerTemplateElementTarget> results)
+        {
+            results.Clear();
+            foreach (var t in elementTargets)
+                if (t.elementId == target.map.elementId)
+                    results.Add(new ControllerTemplateElementTarget(new TemplateElement { id = t.templateElementId }, t.axisRange));
+            return results.Count;
+        }
+
+        private sealed class TemplateElement : IControllerTemplateElement
+        {
+            public int id { get; internal set; }
+        }
+    }
+
     public struct ControllerElementTarget
     {
         internal ActionElementMap map;
@@ -137,6 +160,12 @@ namespace Rewired
 
     public struct ControllerTemplateElementTarget
     {
+        internal ControllerTemplateElementTarget(IControllerTemplateElement element, AxisRange axisRange)
+        {
+            this.element = element;
+            this.axisRange = axisRange;
+        }
+
         public IControllerTemplateElement element { get; }
         public AxisRange axisRange { get; }
     }

@@ -11,6 +11,7 @@ namespace Rewired
         private static readonly List<Player> playerList = new List<Player>();
         private static readonly List<InputAction> actionList = new List<InputAction>();
         private static readonly List<Joystick> joystickList = new List<Joystick>();
+        private static readonly List<ControllerTemplate> templateList = new List<ControllerTemplate>();
         internal static readonly Keyboard keyboard = new Keyboard();
 
         public static PlayerHelper players { get; } = new PlayerHelper();
@@ -62,12 +63,21 @@ namespace Rewired
             params (int elementId, int actionId, bool positive)[] elementMaps)
         {
             var joystick = new Joystick(joystickId, name, hardwareTypeGuid);
+            joystick.Templates = templateList.Where(t => t.hardwareTypeGuid == hardwareTypeGuid).ToArray();
             foreach (var m in elementMaps)
                 joystick.maps.Add(new ActionElementMap(m.actionId, KeyCode.None, null, m.elementId, m.positive));
             joystickList.Add(joystick);
             players.GetPlayer(playerId)?.joysticks.Add(joystick);
             ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(joystickId, ControllerType.Joystick));
             return joystick;
+        }
+
+        // Host only: joysticks of the hardware connected from now on implement the controller template; each element
+        // of the hardware targets a template element (the whole axis or one side of it).
+        public static void HostAddTemplate(Guid hardwareTypeGuid, Guid templateTypeGuid,
+            params (int elementId, int templateElementId, AxisRange axisRange)[] elementTargets)
+        {
+            templateList.Add(new ControllerTemplate { hardwareTypeGuid = hardwareTypeGuid, typeGuid = templateTypeGuid, elementTargets = elementTargets });
         }
 
         // Host only: disconnects a joystick and raises ControllerDisconnectedEvent.
@@ -99,6 +109,7 @@ namespace Rewired
             playerList.Clear();
             actionList.Clear();
             joystickList.Clear();
+            templateList.Clear();
             ControllerConnectedEvent = null;
             ControllerDisconnectedEvent = null;
         }

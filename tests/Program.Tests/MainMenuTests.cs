@@ -342,6 +342,13 @@ namespace Program.Tests
             Assert.Equal("KP5 + Shift + Control", glyphs.GetCurrentKeyboardButtonForAction(keyboard, "Test"));
             Assert.Equal("Keyboard_UISubmit", glyphs.GetCurrentGlyphForAction(keyboard, "UISubmit").name);
 
+            // The template glyph shows for player 0's gamepad once it is used, never for its keyboard.
+            Assert.Empty(GUI.HostDrawn);
+            ReInput.HostConnectJoystick(3, "Pad", Scenes.GamepadGuid, 0, (0, 8, true), (1, 10, true));
+            ReInput.HostSetJoystickElement(3, 0, 1f);
+            Steps(1);
+            Assert.Same(ControllerTemplateGlyphs.GetGlyph(Scenes.GamepadTemplateGuid, 1, AxisRange.Full).texture, GUI.HostDrawn.Single());
+
             ReInput.HostConnectJoystick(1, "Pad", Scenes.GamepadGuid, 2);
             ReInput.HostConnectJoystick(2, "Other", Guid.NewGuid(), 3);
             var pad = ReInput.players.GetPlayer(2);

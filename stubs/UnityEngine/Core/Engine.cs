@@ -94,6 +94,8 @@ namespace UnityEngine
             UltimateReplay.ReplayManager.HostUpdate(Time.deltaTime);
             Animator.HostUpdateAll(Time.deltaTime);
             Broadcast("LateUpdate");
+            GUI.HostDrawn.Clear();
+            Broadcast("OnGUI");
             RunCoroutines(true);
             ProcessDestroyQueue();
             if (pendingScene != null)

@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.Debug, Gizmos and GUI (Unity engine): log lines go to the console; drawing is a no-op (no renderer).
+// Stand-in for UnityEngine.Debug, Gizmos and GUI (Unity engine): log lines go to the console; drawing is a no-op (no renderer),
+// but GUI keeps the textures drawn in the frame's OnGUI for the host.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -39,12 +41,13 @@ namespace UnityEngine
 
     public static class GUI
     {
+        // Host only: the textures drawn in this frame's OnGUI (Engine.Step clears it before sending OnGUI).
+        public static readonly List<Texture> HostDrawn = new List<Texture>();
+
         public static void Label(Rect position, string text)
         {
         }
 
-        public static void DrawTexture(Rect position, Texture image)
-        {
-        }
+        public static void DrawTexture(Rect position, Texture image) => HostDrawn.Add(image);
     }
 }

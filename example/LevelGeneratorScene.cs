@@ -15,7 +15,9 @@ namespace Example
 
         // Room layouts per RoomType folder (Rooms/0 .. Rooms/8), 10 by 8, top row first. The sides stay open so
         // neighbouring rooms of the path join; DROP and OPEN_BOTH have a hole below, OPEN_ABOVE, OPEN_BOTH and
-        // EXIT_OPEN one above, at the same columns. Each entrance has a pocket in its ceiling, where a web goes.
+        // EXIT_OPEN one above, at the same columns. Each entrance has a pocket in its ceiling, where a web goes; the
+        // plain entrance also has a low roof right of the start with a brick hanging from its middle, so a web goes
+        // on each side of that brick, where the player walks (it fits under the roof, not under the brick).
         private static readonly string[][] RoomLayouts =
         {
             new[] { "1111111111", "1111111111", "1100000011", "1100000011", "1104110011", "1100000011", "1111111111", "1111111111" },
@@ -24,7 +26,7 @@ namespace Example
             new[] { "1111111111", "0000000000", "0001011000", "0001111000", "0000000000", "0000000000", "0000000000", "1111000111" },
             new[] { "1111000111", "0000000000", "0000000000", "0000000000", "0005000000", "0010000100", "0000000000", "1111111111" },
             new[] { "1111000111", "0000000000", "0000000000", "0110000110", "0000000000", "0000000000", "0000000000", "1111000111" },
-            new[] { "1101111111", "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0000900000", "1111111111" },
+            new[] { "1101111111", "1111111111", "0000000000", "0000000000", "0000001110", "0000000100", "0000900000", "1111111111" },
             new[] { "1101111111", "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0900000000", "1111000111" },
             new[] { "1111111111", "0000000000", "0000000000", "0000000000", "0000000000", "0000000000", "0000900000", "1111111111" },
             new[] { "1111000111", "0000000000", "0000000000", "0000000000", "0000000000", "0000000000", "0000090000", "1111111111" },
@@ -219,6 +221,11 @@ namespace Example
             player.GetComponent<PlayerLogic>().bombPrefab = Item("Bomb", new Vector2(0.5f, 0.5f));
             PlayerSpawner(UI_SelectTeamMenu.PlayerTeam.TeamRed, Vector3.zero, player, Blanks("hat_", 8));
             gameLogic.playerSpawner = UnityEngine.Object.FindObjectsOfType<PlayerObjectSpawner>()[0];
+            // A door back to the main menu, on the spawner: it stands at each level's entrance.
+            var door = Part(gameLogic.playerSpawner.gameObject, "Door", Vector3.zero);
+            door.tag = "Door";
+            Collider<BoxCollider2D>(door, true).size = new Vector2(1f, 2f);
+            door.AddComponent<InvisibleDoor>().scene = First;
             PlayerPointers(1);
         }
     }

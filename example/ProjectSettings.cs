@@ -17,7 +17,7 @@ namespace Example
         private static readonly string[] Actions =
         {
             "Horizontal", "Vertical", "Jump", "Kick", "Block", "TargetUp", "TargetDown", "Pause", "UIHorizontal",
-            "UIVertical", "UISubmit", "UICancel", "UIRight", "UILeft"
+            "UIVertical", "UISubmit", "UICancel", "UIRight", "UILeft", "PickUp", "Bomb"
         };
 
         private static readonly KeyCode[,] Keys =
@@ -37,7 +37,9 @@ namespace Example
             { KeyCode.Backspace, KeyCode.None, KeyCode.M, KeyCode.None },
             // UIRight and UILeft pick hats on the team-selection menu, where UIHorizontal moves between the teams.
             { KeyCode.E, KeyCode.None, KeyCode.I, KeyCode.None },
-            { KeyCode.Q, KeyCode.None, KeyCode.U, KeyCode.None }
+            { KeyCode.Q, KeyCode.None, KeyCode.U, KeyCode.None },
+            { KeyCode.C, KeyCode.None, KeyCode.J, KeyCode.None },
+            { KeyCode.B, KeyCode.None, KeyCode.N, KeyCode.None }
         };
 
         public static void Apply()

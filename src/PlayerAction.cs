@@ -1,7 +1,9 @@
 /// <summary>
-/// Rewired action ids read by UI_Ingame.
+/// Rewired action ids read by UI_Ingame (Pause) and by the level generator's GameLogic.
 /// </summary>
 public enum PlayerAction
 {
-    Pause = 7
+    Pause = 7,
+    PickUp = 14,
+    Bomb = 15
 }

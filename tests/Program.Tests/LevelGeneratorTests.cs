@@ -47,11 +47,21 @@ namespace Program.Tests
             Steps(10);
         }
 
+        // The spawner brings the player in a moment after a level is generated, on its entrance's start tile.
+        private static PlayerLogic PlayerAtEntrance()
+        {
+            StepUntil(() => Object.FindObjectsOfType<PlayerLogic>().Length > 0, 60);
+            var player = Object.FindObjectsOfType<PlayerLogic>().Single();
+            var entrance = Generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => !p.IsGoal());
+            Assert.Equal(entrance.transform.position, player.transform.position);
+            return player;
+        }
+
         private static int Boundaries(LevelGenerator generator) =>
             generator.GetComponentsInChildren<Transform>().Count(t => t.name == "Boundary(Clone)");
 
         [Fact]
-        public void LevelFollowsItsRoomPathAndLayoutsAndRRegeneratesIt()
+        public void LevelFollowsItsRoomPathAndLayoutsAndRRegeneratesItWithAPlayerAtItsEntrance()
         {
             StartScene(Scenes.Generator);
             var generator = Generator;
@@ -134,11 +144,15 @@ namespace Program.Tests
 
             Assert.Equal(20, Boundaries(generator));
 
+            // R, once the tutorial warm-up has brought the player: the new level's entrance gets a new player.
+            Steps(60);
             var first = generator.levelObjects[0, 0];
+            var player = Object.FindObjectsOfType<PlayerLogic>().Single();
             Hold(KeyCode.R, 1);
-            Assert.True(first == null);
+            Assert.True(first == null && player == null);
             Assert.NotNull(generator.levelObjects[0, 0]);
             Assert.Equal(20, Boundaries(generator));
+            PlayerAtEntrance();
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -272,21 +286,23 @@ namespace Program.Tests
                 var body = rock.GetComponent<Rigidbody2D>();
                 Steps(2);
                 Assert.True(rock.Highlight.activeSelf);
-                player.PickUpAndThrowObjects();
+                Hold(KeyCode.C, 1);
                 Assert.Same(rock, player.carryingItem);
                 Assert.Same(player.transform, rock.transform.parent);
                 Steps(2);
                 Assert.False(rock.Highlight.activeSelf || body.simulated);
-                player.PickUpAndThrowObjects();
+                Hold(KeyCode.C, 1);
                 Assert.Null(rock.transform.parent);
                 Assert.True(body.simulated);
-                Assert.Equal(new Vector2(15f, 4f), body.velocity);
+                // Thrown at (15, 4), then one physics step.
+                Assert.Equal(15f, body.velocity.x);
+                Assert.InRange(body.velocity.y, 3.5f, 4f);
 
-                player.TakeBomb();
+                Hold(KeyCode.B, 1);
                 var bomb = player.carryingItem;
                 Assert.Equal((4, 1), (variables.Bombs, bombs));
                 Assert.Same(player.transform, bomb.transform.parent);
-                player.TakeBomb();
+                Hold(KeyCode.B, 1);
                 Assert.True(player.carryingItem == null && bomb.transform.parent == null);
                 Assert.True(bomb.GetComponent<Rigidbody2D>().simulated);
                 Assert.Equal((4, 1), (variables.Bombs, bombs));
@@ -347,37 +363,33 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ExitTileEndsTheLevelAndTheNextStartsAtItsEntrance()
+        public void ExitTileEndsTheLevelAndTheNextStartsAtItsEntranceWithItsTrapsFacingAsPlaced()
         {
             var player = StartLevel(false);
             var generator = Generator;
-            var first = generator.levelObjects[0, 0];
-            var goal = generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => p.IsGoal()).transform.position;
-            Teleport(player, goal.x, goal.y);
-            Assert.True(player == null && first == null);
-
-            // The spawner brings the new player in a moment later, on the new entrance's start tile.
-            for (var i = 0; i < 60 && Object.FindObjectsOfType<PlayerLogic>().Length == 0; i++)
+            // Not every level has a trap: levels follow one another until five traps have been seen.
+            for (var traps = 0; traps < 5;)
             {
-                Steps(1);
+                var first = generator.levelObjects[0, 0];
+                var goal = generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => p.IsGoal()).transform.position;
+                Teleport(player, goal.x, goal.y);
+                Assert.True(player == null && first == null);
+
+                player = PlayerAtEntrance();
+                var placed = generator.GetComponentsInChildren<Trap>();
+                Assert.All(placed, trap => Assert.Equal(1f, trap.transform.localScale.x));
+                traps += placed.Length;
             }
 
-            var entrance = generator.GetComponentsInChildren<PlayerStartPosition>().Single(p => !p.IsGoal());
-            Assert.Equal(entrance.transform.position, Object.FindObjectsOfType<PlayerLogic>().Single().transform.position);
             Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
-        public void GroundedPlayerPressingUpInADoorLoadsItsScene()
+        public void GroundedPlayerPressingUpInTheEntranceDoorLoadsTheMainMenu()
         {
+            // The scene's door is on the player spawner, so it stands where the player spawns.
             var player = StartLevel();
-            var door = new GameObject("Door") { tag = "Door" };
-            door.transform.position = new Vector3(-55f, -25f, 0f);
-            door.AddComponent<BoxCollider2D>().size = new Vector2(4f, 12f);
-            door.GetComponent<BoxCollider2D>().isTrigger = true;
-            door.AddComponent<InvisibleDoor>().scene = Scenes.First;
-
-            player.transform.position = new Vector3(-55f, -22f, 0f);
+            player.transform.position = new Vector3(-55f, Ground + 1.5f, 0f);
             Steps(5);
             Hold(KeyCode.W, 3);
             Assert.Equal(Scenes.Generator, SceneManager.GetActiveScene().name);

@@ -229,9 +229,8 @@ namespace Example
 
         private static GameObject Part(GameObject parent, string name, Vector3 localPosition, string layer = "Default")
         {
-            var go = new GameObject(name) { layer = LayerMask.NameToLayer(layer) };
-            go.transform.SetParent(parent.transform, false);
-            go.transform.localPosition = localPosition;
+            var go = Ui(name, parent.transform, localPosition, typeof(Transform)).gameObject;
+            go.layer = LayerMask.NameToLayer(layer);
             return go;
         }
 

@@ -123,10 +123,10 @@ namespace Example
             var modifiers = Menu(root, MenuType.ModifiersMenu);
             var toggles = new UI_ModifierButton[]
             {
-                Modifier<UI_ModifierButton_BallSize>(modifiers, "Ball Size", "x1"),
-                Modifier<UI_ModifierButton_Gravity>(modifiers, "Gravity", "x1"),
-                Modifier<UI_ModifierButton_NumberOfBalls>(modifiers, "Number Of Balls", "1"),
-                Modifier<UI_ModifierButton_TimeScale>(modifiers, "Time Scale", "x1")
+                Modifier<UI_ModifierButton_BallSize>(modifiers, "Ball Size"),
+                Modifier<UI_ModifierButton_Gravity>(modifiers, "Gravity"),
+                Modifier<UI_ModifierButton_NumberOfBalls>(modifiers, "Number Of Balls"),
+                Modifier<UI_ModifierButton_TimeScale>(modifiers, "Time Scale")
             };
             Item<UI_ModifierButton_ResetAll>(modifiers, "Reset All").ResetedButtons = toggles;
 
@@ -147,12 +147,12 @@ namespace Example
         {
             var glyphs = new GameObject("RewiredControllerGlyphManager");
             var manager = glyphs.AddComponent<RewiredControllerGlyphManager>();
-            manager.DefaultJoystick = new HardwareJoystickMap { name = "Gamepad", Guid = GamepadGuid };
+            var gamepad = new HardwareJoystickMap { name = "Gamepad", Guid = GamepadGuid };
             var owner = typeof(RewiredControllerGlyphManager);
             Serialize(manager, "keyboards", Entries(owner, "KeyboardEntry", 1, (entry, _) =>
                 Serialize(Serialize(entry, "name", "Keyboard"), "glyphs", GlyphEntries(owner, "Keyboard"))));
             Serialize(manager, "controllers", Entries(owner, "ControllerEntry", 1, (entry, _) =>
-                Serialize(Serialize(entry, "joystick", manager.DefaultJoystick), "glyphs", GlyphEntries(owner, "Gamepad"))));
+                Serialize(Serialize(entry, "joystick", gamepad), "glyphs", GlyphEntries(owner, "Gamepad"))));
 
             glyphs.AddComponent<ControllerGlyphMap>();
             glyphs.AddComponent<ControllerGlyphMap.ShowControllerTemplateGlyphs>().showGlyphHelpForAction = "UISubmit";
@@ -188,25 +188,33 @@ namespace Example
             return target;
         }
 
-        private static Transform Ui(string name, Transform parent)
+        // A child object at its local position: a UI one (a RectTransform) unless the transform type is given.
+        private static Transform Ui(string name, Transform parent, Vector3 localPosition = default, Type transformType = null)
         {
-            var gameObject = new GameObject(name, typeof(RectTransform));
+            var gameObject = new GameObject(name, transformType ?? typeof(RectTransform));
             gameObject.transform.SetParent(parent, false);
+            gameObject.transform.localPosition = localPosition;
             return gameObject.transform;
         }
 
-        // A hidden menu (UI_Mainmenu shows it) with the menu music; its items are its direct children.
+        // A hidden menu (its owner shows it); its items are its direct children.
+        private static UI_MenuParent HiddenMenu(string name, Transform parent, Type menuClass = null)
+        {
+            var menu = Ui(name, parent);
+            menu.gameObject.SetActive(false);
+            var menuParent = (UI_MenuParent)menu.gameObject.AddComponent(menuClass ?? typeof(UI_MenuParent));
+            menuParent.MenuItemParents = new[] { menu };
+            return menuParent;
+        }
+
+        // A main-menu menu (UI_Mainmenu shows it) with the menu music.
         private static Transform Menu(Transform root, MenuType type, Type menuClass = null)
         {
-            var menu = Ui(type.ToString(), root);
-            menu.gameObject.SetActive(false);
-            var parent = (UI_MenuParent)menu.gameObject.AddComponent(menuClass ?? typeof(UI_MenuParent));
+            var parent = HiddenMenu(type.ToString(), root, menuClass);
             parent.MenuType = type;
-            parent.MenuTitle = type.ToString();
-            parent.MenuItemParents = new[] { menu };
             parent.Music = menuMusic;
             parent.Intro = menuIntro;
-            return menu;
+            return parent.transform;
         }
 
         // A menu button, placed one row below the parent's previous child.
@@ -263,11 +271,10 @@ namespace Example
             return label.gameObject.AddComponent<T>();
         }
 
-        private static T Modifier<T>(Transform menu, string name, string shown) where T : UI_ModifierButton
+        private static T Modifier<T>(Transform menu, string name) where T : UI_ModifierButton
         {
             var button = Item<T>(menu, name);
             button.ToggleText = Ui("Value", button.transform).gameObject.AddComponent<Text>();
-            button.ToggleText.text = shown;
             return button;
         }
 

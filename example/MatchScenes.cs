@@ -73,7 +73,7 @@ namespace Example
             var ingame = Ui("UI_Ingame", null).gameObject.AddComponent<UI_Ingame>();
             ingame.Hud = BuildHud(ingame.transform);
 
-            ingame.PauseMenu = MatchMenu("PauseMenu", ingame.transform);
+            ingame.PauseMenu = HiddenMenu("PauseMenu", ingame.transform);
             MatchButton<UI_ResumeGameButton>("Resume", ingame.PauseMenu);
             MatchButton<UI_LevelButton>("Quit", ingame.PauseMenu).ResumeGameAndResetTimeScale = true;
 
@@ -81,7 +81,7 @@ namespace Example
             ingame.ReplayMenu.ReplayObject = Ui("ReplayLabel", ingame.ReplayMenu.transform).gameObject;
             ingame.ReplayMenu.gameObject.SetActive(false);
 
-            var winMenu = MatchMenu("WinMenu", ingame.transform);
+            var winMenu = HiddenMenu("WinMenu", ingame.transform);
             ingame.WinMenu = winMenu.gameObject.AddComponent<UI_WinMenu>();
             ingame.WinMenu.WinnerText = Ui("WinnerText", winMenu.transform).gameObject.AddComponent<Text>();
             MatchButton<UI_RematchButton>("Rematch", winMenu);
@@ -91,8 +91,8 @@ namespace Example
         private static UI_HUD BuildHud(Transform parent)
         {
             var hud = Ui("HUD", parent).gameObject.AddComponent<UI_HUD>();
-            hud.PlayerColorRed = new Color(0.9f, 0.2f, 0.2f);
-            hud.PlayerColorBlue = new Color(0.2f, 0.4f, 0.9f);
+            hud.PlayerColorRed = TeamColorRed;
+            hud.PlayerColorBlue = TeamColorBlue;
             hud.PlayerScoresRed = BuildScores("ScoresRed", hud.transform);
             hud.PlayerScoresBlue = BuildScores("ScoresBlue", hud.transform);
 
@@ -118,15 +118,6 @@ namespace Example
             scores.ScoredSprite = Placeholders.Sprite("ScoreScored");
             scores.ScoreImages = Enumerable.Range(0, 7).Select(i => Ui("Score" + i, scores.transform).gameObject.AddComponent<Image>()).ToArray();
             return scores;
-        }
-
-        // An inactive menu whose buttons are its children.
-        private static UI_MenuParent MatchMenu(string name, Transform parent)
-        {
-            var menu = Ui(name, parent).gameObject.AddComponent<UI_MenuParent>();
-            menu.MenuItemParents = new[] { menu.transform };
-            menu.gameObject.SetActive(false);
-            return menu;
         }
 
         private static T MatchButton<T>(string name, UI_MenuParent menu) where T : UI_MenuItem

@@ -85,8 +85,6 @@ namespace Example
                     return KeyCode.Space;
                 case ConsoleKey.Enter:
                     return KeyCode.Return;
-                case >= ConsoleKey.D0 and <= ConsoleKey.D9:
-                    return KeyCode.Alpha0 + (key - ConsoleKey.D0);
                 default:
                     return Enum.TryParse(key.ToString(), out KeyCode code) ? code : KeyCode.None;
             }

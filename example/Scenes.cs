@@ -12,6 +12,10 @@ namespace Example
     {
         public const string First = "MainMenu";
 
+        // The team colours of the team menu and the HUD.
+        private static readonly Color TeamColorRed = new Color(0.9f, 0.2f, 0.2f);
+        private static readonly Color TeamColorBlue = new Color(0.2f, 0.4f, 0.9f);
+
         public static void Register()
         {
             Engine.RegisterScene(First, BuildMainMenu);

@@ -12,8 +12,8 @@ namespace Example
     {
         private static void BuildTeamSelection(UI_SelectTeamMenu menu)
         {
-            menu.TeamColorRed = new Color(0.9f, 0.2f, 0.2f, 1f);
-            menu.TeamColorBlue = new Color(0.2f, 0.4f, 0.9f, 1f);
+            menu.TeamColorRed = TeamColorRed;
+            menu.TeamColorBlue = TeamColorBlue;
             menu.ControllerGlyphAction = "UIHorizontal";
             menu.ControllerImages = Enumerable.Range(0, 4).Select(i => ControllerImage(menu.transform, i)).ToArray();
             menu.CharacterSlotsRed = Enumerable.Range(0, 2).Select(i => CharacterSlot(menu.transform, "Red" + i, new Vector3(-250f, 60f - 120f * i, 0f))).ToArray();
@@ -55,14 +55,12 @@ namespace Example
             // Hat 0 is no hat.
             slot.HatSprites = Enumerable.Range(0, 8).Select(i => i == 0 ? null : Placeholders.Sprite("Hat" + i)).ToArray();
             slot.SelectHatText = Ui("SelectHat", transform).gameObject.AddComponent<Text>();
-            slot.SelectHatText.text = "Select a hat";
             slot.ArrowLeftButton = GlyphButton(transform, "ArrowLeft", "UILeft", new Vector3(-35f, 0f, 0f), slot.ArrowLeft);
             slot.ArrowRightButton = GlyphButton(transform, "ArrowRight", "UIRight", new Vector3(35f, 0f, 0f), slot.ArrowRight);
             slot.ReadyButton = GlyphButton(transform, "Ready", "UISubmit", new Vector3(38f, -40f, 0f), slot.Ready);
 
             slot.ReadyMessage = Ui("ReadyMessage", transform).gameObject;
             slot.ReadyMessage.AddComponent<ReadyMessage>();
-            slot.ReadyMessage.AddComponent<Text>().text = "READY!";
             // The ready message's entry clip cheers as it appears.
             BindClip(slot.ReadyMessage.AddComponent<Animator>(), null, "ReadyMessage_Appear", nameof(ReadyMessage.PlaySound));
             slot.ReadyMessage.SetActive(false);

@@ -16,9 +16,7 @@ namespace Rewired
     {
         None,
         Control,
-        Alt,
-        Shift,
-        Command
+        Shift
     }
 
     public enum AxisRange

@@ -14,10 +14,9 @@ namespace UltimateReplay.Storage
         void OnReplayStreamDeserialize(BinaryReader reader);
     }
 
+    // The stream header keeps the level as a number; no level is named here.
     public enum ReplayCompressionLevel : ushort
     {
-        None = 0,
-        Optimized = 1
     }
 
     // A recording: object states per recorded fixed step, and recorded events, each with its record time.

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         Android = 11,
         LinuxPlayer = 13
     }

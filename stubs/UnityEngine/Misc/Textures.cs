@@ -4,8 +4,7 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum RenderTextureFormat

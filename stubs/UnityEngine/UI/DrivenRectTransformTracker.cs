@@ -6,7 +6,6 @@ namespace UnityEngine
     [Flags]
     public enum DrivenTransformProperties
     {
-        None = 0,
         AnchoredPositionX = 1 << 1,
         AnchoredPositionY = 1 << 2,
         AnchorMinX = 1 << 8,

@@ -5,9 +5,9 @@ namespace UnityEngine.UI
 {
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
+        public enum Corner { UpperLeft = 0 }
 
-        public enum Axis { Horizontal = 0, Vertical = 1 }
+        public enum Axis { Horizontal = 0 }
 
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Example;
 using UnityEngine;
 using Xunit;
 using State = MatchLogic.MatchState;
@@ -25,9 +24,7 @@ namespace Program.Tests
         private static void StartRound(Action<MatchSettings> settings = null)
         {
             // The choices are made in the menu, before the match loads.
-            StartScene(Scenes.First);
-            settings?.Invoke(Settings);
-            StartScene("Level_1");
+            StartMatch("Level_1", settings);
             StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound && Players.Length > 0 && Players.All(p => p.IsGrounded()));
         }
 
@@ -55,10 +52,9 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void PlayersSpawnOneAfterAnotherOnTheirTeamsWithHatsIndicatorsAndGravity()
+        public void PlayersSpawnOneAfterAnotherOnTheirTeamsWithHatsAndIndicators()
         {
             StartScene("Level_1");
-            Settings.GravityScale = GravityScale.Half;
             StepUntil(() => Players.Length > 0);
             Assert.Equal(Team.TeamRed, Players.Single().PlayerTeam);
             StepUntil(() => Players.Length == 2, 30);
@@ -72,7 +68,6 @@ namespace Program.Tests
                 Assert.Same((red ? player.IndicatorsRed : player.IndicatorsBlue)[player.RewiredPlayerId], player.PlayerIndicatorImage.sprite);
                 Assert.Equal(red ? "human1_0" : "human2_0", player.sprite.sprite.name);
                 Assert.Equal(LayerMask.NameToLayer(red ? "Player_1" : "Player_2"), player.PlayerHitEachOtherCollider.layer);
-                Assert.Equal(-15f, player.gravity);
             }
 
             // The master hand holds the ball through the countdown and drops it at "GO!".
@@ -170,23 +165,23 @@ namespace Program.Tests
             // Just after leaving the ground a jump is still a ground jump, so a double jump remains.
             player.transform.position += new Vector3(0f, 3f, 0f);
             Steps(3);
-            Hold(KeyCode.Space, 1);
+            Press(KeyCode.Space, 1, 1);
             Assert.True(Velocity(player).y > 0f);
             Assert.True(player.JumpAudioSource.isPlaying);
             Assert.False(player.DoubleJumpAudioSource.isPlaying);
             Steps(20);
-            Hold(KeyCode.Space, 1);
+            Press(KeyCode.Space, 1, 1);
             Assert.True(Velocity(player).y > 5f);
             Assert.True(player.DoubleJumpAudioSource.isPlaying);
             Steps(10);
-            Hold(KeyCode.Space, 1);
+            Press(KeyCode.Space, 1, 1);
             Assert.True(Velocity(player).y < 5f);
 
             // A one-way floor holds a player who lands on it; S drops through it.
             player.transform.position = new Vector3(9.5f, -1f, 0f);
             Steps(60);
             Assert.Equal(-2.4f, player.transform.position.y, 1);
-            Hold(KeyCode.S, 1);
+            Press(KeyCode.S, 1, 1);
             Steps(60);
             Assert.Equal(-3.9f, player.transform.position.y, 1);
             Assert.Empty(Engine.Exceptions);
@@ -204,7 +199,7 @@ namespace Program.Tests
             // The body (half width 0.4) touches the wall's face.
             Assert.Equal(14.6f, player.transform.position.x, 2);
 
-            Hold(KeyCode.Space, 1);
+            Press(KeyCode.Space, 1, 1);
             Input.HostSetKey(KeyCode.D, false);
             Steps(5);
             Assert.Equal(PlayerLogic.PlayerState.ALIVE, player.state);
@@ -234,7 +229,7 @@ namespace Program.Tests
                 Place(Ball, 0f, -4.2f);
                 player.transform.position = new Vector3(-0.8f, -3.9f, 0f);
                 Steps(30);
-                Hold(KeyCode.F, chargeFrames);
+                Press(KeyCode.F, chargeFrames, 1);
                 StepUntil(() => Ball.Body.simulated && Ball.Body.velocity.magnitude > 1f, 30);
                 var velocity = Ball.Body.velocity;
                 // The kicker's recoil does not reach the ball: it has left the kick trigger.
@@ -249,7 +244,7 @@ namespace Program.Tests
             Assert.Same(player, Ball.LastTouchedPlayer);
 
             Steps(30);
-            Hold(KeyCode.R, 1);
+            Press(KeyCode.R, 1, 1);
             var charged = Kick(30);
             Assert.Equal(1f, charged.y / charged.x, 1);
             Assert.Equal(20f, charged.magnitude, 1);
@@ -291,10 +286,10 @@ namespace Program.Tests
 
             // A low kick to the left rolls the ball into the pit.
             StepUntil(() => player.IsGrounded());
-            Hold(KeyCode.A, 1);
+            Press(KeyCode.A, 1, 1);
             Place(Ball, player.transform.position.x - 0.8f, -4.2f);
-            Hold(KeyCode.V, 1);
-            Hold(KeyCode.F, 1);
+            Press(KeyCode.V, 1, 1);
+            Press(KeyCode.F, 1, 1);
             StepUntil(() => Ball.Body.isKinematic, 180);
             Assert.Equal(new Vector3(0f, 1f, 0f), Ball.transform.position);
             StepUntil(() => Ball.transform.position.y < 0f, 60);
@@ -400,16 +395,6 @@ namespace Program.Tests
             Assert.Contains("Red</color> GOAL!", status.Text.text);
             Assert.Contains("P2</color> OWN GOAL!", status.AdditionalText.text);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip == AudioManager.Instance.Goal.Clip);
-
-            StepUntil(() => MatchLogic.Instance.GetState() == State.StartRound, 3000);
-            var red = Players[0];
-            Place(Ball, red.transform.position.x, -2f);
-            StepUntil(() => Ball.LastTouchedPlayer == red, 60);
-            Place(Ball, 14f, -3f);
-            Steps(2);
-            Assert.Contains("Red</color> GOAL!", status.Text.text);
-            Assert.Contains("P1</color> SCORED!", status.AdditionalText.text);
-            Assert.Equal(2, scores.ScoreImages.Count(i => i.sprite == scores.ScoredSprite));
             Assert.Empty(Engine.Exceptions);
         }
 

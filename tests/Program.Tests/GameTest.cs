@@ -22,12 +22,9 @@ namespace Program.Tests
         protected GameTest()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            Engine.Reset();
-            Application.persistentDataPath = DataPath;
+            Restart();
             // Save's store is static, as in the game: an earlier test's values must not reach this test's file.
             Save.Delete();
-            ProjectSettings.Apply();
-            Scenes.Register();
         }
 
         public void Dispose()
@@ -39,10 +36,27 @@ namespace Program.Tests
             }
         }
 
+        // A new start of the game on this test's save folder.
+        protected void Restart()
+        {
+            Engine.Reset();
+            Application.persistentDataPath = DataPath;
+            ProjectSettings.Apply();
+            Scenes.Register();
+        }
+
         protected static void StartScene(string name)
         {
             SceneManager.LoadScene(name);
             Steps(2);
+        }
+
+        // Starts the scene from the main menu, with the settings chosen there first.
+        protected static void StartMatch(string scene, Action<MatchSettings> settings = null)
+        {
+            StartScene(Scenes.First);
+            settings?.Invoke(MatchSettingsCache.Instance.MatchSettings);
+            StartScene(scene);
         }
 
         protected static void Steps(int frames, float deltaTime = Frame)
@@ -80,17 +94,17 @@ namespace Program.Tests
             return log.ToString();
         }
 
-        // Holds the key for the given frames, then lets it go for a frame.
-        protected static void Hold(KeyCode key, int frames)
+        // Holds the key for the given frames, then lets it go for the given frames.
+        protected static void Press(KeyCode key, int heldFrames = 1, int releasedFrames = 20)
         {
             Input.HostSetKey(key, true);
-            Steps(frames);
+            Steps(heldFrames);
             Input.HostSetKey(key, false);
-            Steps(1);
+            Steps(releasedFrames);
         }
 
-        // Whether a sound source plays the clip now.
-        protected static bool Playing(AudioClipData sound) =>
-            UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip == sound.Clip);
+        // How many sound sources play the clip now.
+        protected static int Playing(string clip) =>
+            UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(s => s.isPlaying && s.clip.name == clip);
     }
 }

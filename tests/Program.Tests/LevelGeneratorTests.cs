@@ -148,7 +148,7 @@ namespace Program.Tests
             Steps(60);
             var first = generator.levelObjects[0, 0];
             var player = Object.FindObjectsOfType<PlayerLogic>().Single();
-            Hold(KeyCode.R, 1);
+            Press(KeyCode.R, 1, 1);
             Assert.True(first == null && player == null);
             Assert.NotNull(generator.levelObjects[0, 0]);
             Assert.Equal(20, Boundaries(generator));
@@ -242,7 +242,7 @@ namespace Program.Tests
         {
             var player = StartLevel();
             Place(Data.GetTilePrefab('2'), -53f, -29f);
-            Hold(KeyCode.D, 80);
+            Press(KeyCode.D, 80, 1);
             Assert.True(player.transform.position.x > -52f);
             Assert.Equal(PlayerLogic.PlayerState.ALIVE, player.state);
 
@@ -289,23 +289,23 @@ namespace Program.Tests
                 var body = rock.GetComponent<Rigidbody2D>();
                 Steps(2);
                 Assert.True(rock.Highlight.activeSelf);
-                Hold(KeyCode.C, 1);
+                Press(KeyCode.C, 1, 1);
                 Assert.Same(rock, player.carryingItem);
                 Assert.Same(player.transform, rock.transform.parent);
                 Steps(2);
                 Assert.False(rock.Highlight.activeSelf || body.simulated);
-                Hold(KeyCode.C, 1);
+                Press(KeyCode.C, 1, 1);
                 Assert.Null(rock.transform.parent);
                 Assert.True(body.simulated);
                 // Thrown at (15, 4), then one physics step.
                 Assert.Equal(15f, body.velocity.x);
                 Assert.InRange(body.velocity.y, 3.5f, 4f);
 
-                Hold(KeyCode.B, 1);
+                Press(KeyCode.B, 1, 1);
                 var bomb = player.carryingItem;
                 Assert.Equal((4, 1), (variables.Bombs, bombs));
                 Assert.Same(player.transform, bomb.transform.parent);
-                Hold(KeyCode.B, 1);
+                Press(KeyCode.B, 1, 1);
                 Assert.True(player.carryingItem == null && bomb.transform.parent == null);
                 Assert.True(bomb.GetComponent<Rigidbody2D>().simulated);
                 Assert.Equal((4, 1), (variables.Bombs, bombs));
@@ -343,20 +343,20 @@ namespace Program.Tests
         {
             var player = StartLevel();
             var x = player.transform.position.x;
-            Hold(KeyCode.D, 30);
+            Press(KeyCode.D, 30, 1);
             var plain = player.transform.position.x - x;
 
             var webs = Enumerable.Range(-50, 6).Select(w => Place(Data.WebPrefab, w, -29f)).ToList();
             Teleport(player, -50f, Ground);
             x = player.transform.position.x;
-            Hold(KeyCode.D, 30);
+            Press(KeyCode.D, 30, 1);
             Assert.InRange(player.transform.position.x - x, 0.1f, plain * 0.6f);
 
             // Jumping on the spot keeps it moving in one web until the web tears.
             Teleport(player, -47f, Ground);
             for (var i = 0; i < 8; i++)
             {
-                Hold(KeyCode.Space, 1);
+                Press(KeyCode.Space, 1, 1);
                 Steps(40);
             }
 
@@ -394,11 +394,11 @@ namespace Program.Tests
             var player = StartLevel();
             player.transform.position = new Vector3(-55f, Ground + 1.5f, 0f);
             Steps(5);
-            Hold(KeyCode.W, 3);
+            Press(KeyCode.W, 3, 1);
             Assert.Equal(Scenes.Generator, SceneManager.GetActiveScene().name);
 
             Steps(60);
-            Hold(KeyCode.W, 3);
+            Press(KeyCode.W, 3, 1);
             Assert.Equal(Scenes.First, SceneManager.GetActiveScene().name);
         }
     }

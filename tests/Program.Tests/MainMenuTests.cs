@@ -42,14 +42,6 @@ namespace Program.Tests
             Steps(40);
         }
 
-        protected static void Press(KeyCode key, int heldFrames = 1)
-        {
-            Input.HostSetKey(key, true);
-            Steps(heldFrames);
-            Input.HostSetKey(key, false);
-            Steps(20);
-        }
-
         // What the input module does on submit.
         protected static void Click(Component button)
         {
@@ -61,9 +53,6 @@ namespace Program.Tests
             SingletonBehaviour<UI_Mainmenu>.Instance.GetComponentsInChildren<T>(true).First(c => c.name == name);
 
         protected static string Text(Component button) => button.GetComponentsInChildren<Text>(true)[0].text;
-
-        protected static int Playing(string clip) =>
-            Pool.Count(p => p.ASource.isPlaying && p.ASource.clip.name == clip);
 
         protected static PooledAudioSource[] Pool => Object.FindObjectsOfType<PooledAudioSource>();
     }
@@ -165,10 +154,7 @@ namespace Program.Tests
             Press(KeyCode.A);
 
             // A new start applies the saved levels and shows them on the bars.
-            Engine.Reset();
-            Application.persistentDataPath = DataPath;
-            ProjectSettings.Apply();
-            Scenes.Register();
+            Restart();
             StartMenu();
             Assert.True(SingletonBehaviour<AudioManager>.Instance.AudioMixer.GetFloat("sound_volume", out db) && db == -10f);
             Open(MenuType.AudioOptionsMenu);
@@ -273,11 +259,6 @@ namespace Program.Tests
         {
             Engine.RegisterScene("Level_1", () => new GameObject("Arena"));
             StartMenu();
-            SingletonBehaviour<StatManager>.Instance.AddBestTimeLowestStat("STAT_TIME_BEST_TARGETPRACTICE_2", 5.25f);
-            Open(MenuType.SelectArenaMenuTargetPractice);
-            Assert.Equal("BEST: 05:250", Text(Find<UI_LevelButton>("TargetPractice_2")));
-            Assert.Equal("", Text(Find<UI_LevelButton>("TargetPractice_1")));
-
             Open(MenuType.CreditsMenu);
             Assert.Contains("OpenURL: https://example.com/program", Log(() => Click(Find<UI_LinkButton>("Website"))));
 

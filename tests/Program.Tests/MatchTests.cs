@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Example;
 using UltimateReplay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,7 +26,7 @@ namespace Program.Tests
             StepUntil(() => Match.GetState() == State.StartRound, 3000, 0.05f);
             Assert.True(Match.OnScore(team, 0, ownGoal));
             StepUntil(() => Replaying, 3000, 0.05f);
-            Hold(KeyCode.Backspace, 1);
+            Press(KeyCode.Backspace, 1, 1);
             Assert.False(Replaying);
         }
 
@@ -99,7 +98,7 @@ namespace Program.Tests
             var replayed = new List<string>();
             StepUntil(() =>
             {
-                replayed.AddRange(new[] { audio.SoccerKick, audio.SoccerBounce }.Where(Playing).Select(s => s.Clip.name));
+                replayed.AddRange(new[] { audio.SoccerKick, audio.SoccerBounce }.Select(s => s.Clip.name).Where(c => Playing(c) > 0));
                 return !Replaying;
             }, 1000);
             Assert.Equal(new[] { "SoccerBounce" }, replayed.Distinct());
@@ -137,7 +136,7 @@ namespace Program.Tests
             Assert.Equal("<color=#E63333>Red</color>\nWINS!", winMenu.WinnerText.text);
             Assert.Equal(1, Save.GetInt("STAT_COUNT_WINS_RED", 0));
             Assert.False(Match.IsControlsEnabled());
-            Hold(KeyCode.Escape, 1);
+            Press(KeyCode.Escape, 1, 1);
             Assert.False(Match.Paused);
 
             UI_Ingame.Instance.BeginVictorySequence(Team.Unknown);
@@ -146,7 +145,7 @@ namespace Program.Tests
             Assert.Equal(1, Save.GetInt("STAT_COUNT_WINS_RED", 0));
 
             // The win menu selects its rematch button first: it loads the level again.
-            Hold(KeyCode.Space, 1);
+            Press(KeyCode.Space, 1, 1);
             Steps(70);
             Assert.Equal("Level_1", SceneManager.GetActiveScene().name);
             Assert.Equal(2, Save.GetInt("STAT_COUNT_PLAYED_STAGE1", 0));
@@ -157,35 +156,35 @@ namespace Program.Tests
         public void PauseOnlyInALiveRoundByItsPlayerFreezesTime()
         {
             StartScene("Level_1");
-            Hold(KeyCode.Escape, 1);
+            Press(KeyCode.Escape, 1, 1);
             Assert.False(Match.Paused);
             StepUntil(() => Match.GetState() == State.StartRound);
 
-            Hold(KeyCode.Escape, 1);
+            Press(KeyCode.Escape, 1, 1);
             var pauseMenu = UI_Ingame.Instance.PauseMenu.gameObject;
             Assert.True(Match.Paused && pauseMenu.activeSelf);
             Assert.Equal(0f, Time.timeScale);
             var timer = Hud.TimerText.text;
-            Hold(KeyCode.P, 1);
+            Press(KeyCode.P, 1, 1);
             Steps(60);
             Assert.True(Match.Paused);
             Assert.Equal(timer, Hud.TimerText.text);
-            Hold(KeyCode.Escape, 1);
+            Press(KeyCode.Escape, 1, 1);
             Assert.False(Match.Paused || pauseMenu.activeSelf);
             Assert.Equal(1f, Time.timeScale);
 
             // The pause menu selects its resume button first; submitting it resumes.
-            Hold(KeyCode.P, 1);
+            Press(KeyCode.P, 1, 1);
             Assert.True(Match.Paused);
             Steps(5);
-            Hold(KeyCode.Space, 1);
+            Press(KeyCode.Space, 1, 1);
             Assert.False(Match.Paused);
 
             Rewired.ReInput.HostConnectJoystick(5, "Pad", Guid.Empty, 1);
             Steps(1);
             Rewired.ReInput.HostDisconnectJoystick(5);
             Assert.True(Match.Paused);
-            Hold(KeyCode.Escape, 1);
+            Press(KeyCode.Escape, 1, 1);
             Assert.False(Match.Paused);
             Engine.ApplicationFocus(false);
             Assert.True(Match.Paused);
@@ -254,9 +253,7 @@ namespace Program.Tests
         public void TutorialWarmsUpAtOnceWithControlsOnAndCountsGoalsInAnyState()
         {
             // Entering the tutorial resets the modifiers chosen in the menu.
-            StartScene(Scenes.First);
-            MatchSettingsCache.Instance.MatchSettings.BallSize = BallSize.Twice;
-            StartScene("HowToPlay");
+            StartMatch("HowToPlay", settings => settings.BallSize = BallSize.Twice);
             Assert.Equal(BallSize.Default, MatchSettingsCache.Instance.MatchSettings.BallSize);
             Assert.True(Match.IsControlsEnabled());
             Steps(22);
@@ -266,7 +263,7 @@ namespace Program.Tests
             Assert.Equal("GO!", Status);
             Assert.True(Match.OnScore(Team.TeamBlue, 0, false));
             Assert.True(Match.OnScore(Team.TeamBlue, 0, false));
-            Hold(KeyCode.Escape, 1);
+            Press(KeyCode.Escape, 1, 1);
             Assert.True(Match.Paused);
             Assert.Empty(Engine.Exceptions);
         }
@@ -274,9 +271,7 @@ namespace Program.Tests
         [Fact]
         public void GoalSlowMotionRecoversToTheModifiersTimeScale()
         {
-            StartScene(Scenes.First);
-            MatchSettingsCache.Instance.MatchSettings.TimeScale = TimeScale.Twice;
-            StartScene("Level_1");
+            StartMatch("Level_1", settings => settings.TimeScale = TimeScale.Twice);
             StepUntil(() => Match.GetState() == State.StartRound);
             Assert.True(Match.OnScore(Team.TeamRed, 0, false));
             Assert.Equal(0.05f, Time.timeScale);

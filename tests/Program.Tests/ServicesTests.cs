@@ -30,9 +30,7 @@ namespace Program.Tests
             Assert.True(File.Exists(Path.Combine(DataPath, "game.sav")));
 
             // A new start reads the file back.
-            Engine.Reset();
-            Application.persistentDataPath = DataPath;
-            Scenes.Register();
+            Restart();
             StartScene(Scenes.First);
             Assert.Equal("red", Save.GetString("name"));
             Assert.Equal(42, Save.GetInt("goals"));

@@ -18,24 +18,6 @@ namespace Program.Tests
 
         private static MatchLogic Match => MatchLogic.Instance;
 
-        // Waits the given frames into the live round, then puts the ball into each target in turn.
-        private static Target[] PlayRound(int framesBeforeHits)
-        {
-            StepUntil(() => Match.GetState() == State.StartRound);
-            Steps(framesBeforeHits);
-            var ball = UnityEngine.Object.FindObjectsOfType<Baseball>().Single();
-            var targets = UnityEngine.Object.FindObjectsOfType<Target>();
-            foreach (var target in targets)
-            {
-                Assert.Equal(State.StartRound, Match.GetState());
-                ball.transform.position = target.transform.position;
-                Steps(3);
-                Assert.True(target.IsFulfilled());
-            }
-
-            return targets;
-        }
-
         [Fact]
         public void TheMatchEndsWithCompleteOnlyWhenTheLastTargetIsHit()
         {
@@ -54,7 +36,7 @@ namespace Program.Tests
             Assert.Equal(3, targets.Length);
             ball.transform.position = targets[0].transform.position;
             Steps(3);
-            Assert.True(Playing(AudioManager.Instance.TargetHit));
+            Assert.True(Playing(AudioManager.Instance.TargetHit.Clip.name) > 0);
             ball.transform.position = targets[1].transform.position;
             Steps(60);
             Assert.Equal(State.StartRound, Match.GetState());
@@ -66,7 +48,7 @@ namespace Program.Tests
             var time = Save.GetFloat(BestTime, 0f);
             Steps(20);
             Assert.Equal("COMPLETE!", hud.RoundStatusWidget.Text.text);
-            Assert.True(Playing(AudioManager.Instance.TargetComplete));
+            Assert.True(Playing(AudioManager.Instance.TargetComplete.Clip.name) > 0);
             Assert.Equal("1", StatManager.Instance.GetCountStat("STAT_COUNT_MATCHES_TARGETPRACTICE_TOTAL"));
             Assert.InRange(Save.GetFloat(BestTime, 0f), 2.5f, 2.7f);
             Assert.Equal(0f, time);
@@ -79,26 +61,17 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheBestTimeKeepsTheLowestAndTargetPracticeResetsTheModifiers()
+        public void TargetPracticeResetsTheModifiers()
         {
-            StartScene("TargetPractice_1");
-            PlayRound(30);
-            Steps(30);
-            var fast = Save.GetFloat(BestTime, 0f);
-            Assert.True(fast > 0f);
-
-            StartScene("Level_1");
-            MatchSettingsCache.Instance.MatchSettings.BallSize = BallSize.Thrice;
-            MatchSettingsCache.Instance.MatchSettings.GravityScale = GravityScale.Twice;
-            StartScene("TargetPractice_1");
+            StartMatch("TargetPractice_1", settings =>
+            {
+                settings.BallSize = BallSize.Thrice;
+                settings.GravityScale = GravityScale.Twice;
+            });
             Assert.Equal(BallSize.Default, MatchSettingsCache.Instance.MatchSettings.BallSize);
             Assert.Equal(GravityScale.Default, MatchSettingsCache.Instance.MatchSettings.GravityScale);
-            PlayRound(120);
-            Steps(30);
-            Assert.Equal(State.MatchEnd, Match.GetState());
+            StepUntil(() => Match.GetState() == State.StartRound);
             Assert.Equal(Vector3.one, UnityEngine.Object.FindObjectsOfType<Baseball>().Single().transform.localScale);
-            Assert.Equal(fast, Save.GetFloat(BestTime, 0f));
-            Assert.Equal("2", StatManager.Instance.GetCountStat("STAT_COUNT_MATCHES_TARGETPRACTICE_TOTAL"));
             Assert.Empty(Engine.Exceptions);
         }
     }

@@ -85,6 +85,8 @@ namespace Example
                     return KeyCode.Space;
                 case ConsoleKey.Enter:
                     return KeyCode.Return;
+                case ConsoleKey.OemPeriod:
+                    return KeyCode.Period;
                 default:
                     return Enum.TryParse(key.ToString(), out KeyCode code) ? code : KeyCode.None;
             }

@@ -394,7 +394,7 @@ namespace Program.Tests
             var status = UI_Ingame.Instance.Hud.RoundStatusWidget;
             Assert.Contains("Red</color> GOAL!", status.Text.text);
             Assert.Contains("P2</color> OWN GOAL!", status.AdditionalText.text);
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip == AudioManager.Instance.Goal.Clip);
+            Assert.True(Playing(AudioManager.Instance.Goal.Clip.name) > 0);
             Assert.Empty(Engine.Exceptions);
         }
 

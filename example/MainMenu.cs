@@ -134,7 +134,7 @@ namespace Example
             ball.BallImage = Ui("BallImage", ball.transform).gameObject.AddComponent<Image>();
             ball.BallText = Ui("BallText", ball.transform).gameObject.AddComponent<Text>();
             // Indexed by BallOption; the two random options have no sprite.
-            ball.BallOptionSprites = Enumerable.Range(0, 8).Select(i => i < 6 ? Placeholders.Sprite("Ball" + i) : null).ToArray();
+            ball.BallOptionSprites = Enumerable.Range(0, 6).Select(i => Placeholders.Sprite("Ball" + i)).ToArray();
 
             var roundTime = Item<UI_RoundTimeButton>(modifiers, "Round Time");
             roundTime.RoundTimeOptions = new[] { 30, 60, 90, 120 };

@@ -79,6 +79,8 @@ public class Enemy : BaseCharacterLogic
 
 	public void SetDead()
 	{
+		// A second hit in the frame it died finds it dead already and spawns no second death prefab.
+		if (state == EnemyState.DEAD) return;
 		state = EnemyState.DEAD;
 
 		Instantiate(deathPrefab, transform.position, Quaternion.identity);

@@ -449,8 +449,9 @@ public class MatchLogic : SingletonBehaviour<MatchLogic>
                     }
                     else
                     {
-                        // A round that ends on time has no replay; all scenes and storage are
-                        // dropped and the round resets at once.
+                        // A round that ends on time has no replay; the recording stops, all scenes
+                        // and storage are dropped and the round resets at once.
+                        ReplayManager.StopRecording(ref recordHandle);
                         playbackScene = new ReplayScene();
                         recordScene = new ReplayScene();
                         recordStorage = new ReplayMemoryTarget();

@@ -15,19 +15,19 @@ public class ParallaxTowardsCamera : MonoBehaviour
 
     private void OnEnable()
     {
-        // The offset from the camera is captured on enable and kept as the reference for the
-        // parallax.
-        camPosDelta = transform.position - camera.transform.position;
+        // The offset from the camera's parallax position is captured on enable and kept as the
+        // reference for the parallax.
+        camPosDelta = transform.position - camera.transform.position / ParallaxFactor;
     }
 
     private void LateUpdate()
     {
         // Only x follows the camera, at one over ParallaxFactor; with factor 3, a camera move of 9
         // units moves this 3.
-        var smoothCamPos = (camera.transform.position - camPosDelta)/ParallaxFactor;
+        var smoothCamPos = camera.transform.position / ParallaxFactor + camPosDelta;
         transform.position = new Vector3(smoothCamPos.x, transform.position.y, transform.position.z);
-        // When the flag is off, the z rotation is still copied from the camera.
-        if (!RotateWithCamera)
+        // With the flag on, the z rotation is copied from the camera.
+        if (RotateWithCamera)
         {
             var rotation = transform.rotation.eulerAngles;
             var camRotation = camera.transform.rotation.eulerAngles;

@@ -231,6 +231,7 @@ public class PlayerLogic : BaseCharacterLogic
     {
         OffscreenCamera.targetTexture = null;
         offscreenRenderTexture.Release();
+        Destroy(offscreenRenderTexture);
         offscreenRenderTexture = null;
     }
 
@@ -650,6 +651,8 @@ public class PlayerLogic : BaseCharacterLogic
                     forceJump = false;
                     boostedJump = false;
                     jumpHoldTime = 0;
+                    // The jump uses up the coyote window, so a second press is a double jump.
+                    coyoteTime = 0;
 
                     if (IsGrounded()) GroundImpactParticle.PlayWithReplay(GroundImpactParticle.transform.position);
                     JumpGroundParticle.PlayWithReplay(JumpAudioSource.transform.position);
@@ -720,9 +723,9 @@ public class PlayerLogic : BaseCharacterLogic
 
                     normalizedHorizontalSpeed = 0;
                     _velocity.Set(0, 0, 0);
-                    // Wall climbing uses gravity -20 instead of the normal -30; every way out of
-                    // the wall state sets it back to -30.
-                    gravity = -20f;
+                    // Wall climbing uses two thirds of the player's gravity, -20 for the normal -30;
+                    // every way out of the wall state gives the whole back.
+                    gravity /= 1.5f;
                     var wallPos = x;
                     var pos = transform.position;
                     var handDist = wallPos - pos.x;
@@ -773,7 +776,7 @@ public class PlayerLogic : BaseCharacterLogic
                 {
                     Flip();
                     SetAlive();
-                    gravity = -30;
+                    gravity *= 1.5f;
                     _animator.SetBool("WallClimb", false);
 
                     WallJumpParticle.PlayWithReplay(WallJumpParticle.transform.position);
@@ -787,7 +790,7 @@ public class PlayerLogic : BaseCharacterLogic
             {
                 Flip();
                 SetAlive();
-                gravity = -30;
+                gravity *= 1.5f;
                 _animator.SetBool("WallClimb", false);
             }
         }
@@ -898,7 +901,7 @@ public class PlayerLogic : BaseCharacterLogic
 
         if (_controller.isGrounded)
         {
-            if (down || Input.GetKey(KeyCode.DownArrow))
+            if (down)
             {
                 _velocity.y *= 3f;
                 _controller.ignoreOneWayPlatformsThisFrame = true;
@@ -1045,6 +1048,7 @@ public class PlayerLogic : BaseCharacterLogic
 
     public void SetDead()
     {
+        if (state == PlayerState.WALL_CLIMBING) gravity *= 1.5f;
         state = PlayerState.DEAD;
         _animator.SetTrigger("Dead");
         stateTime = 0;
@@ -1053,6 +1057,7 @@ public class PlayerLogic : BaseCharacterLogic
     public void SetPassedOut()
     {
         if (state == PlayerState.PASSED_OUT) return;
+        if (state == PlayerState.WALL_CLIMBING) gravity *= 1.5f;
 
         state = PlayerState.PASSED_OUT;
         _animator.SetTrigger("PassedOut");
@@ -1207,6 +1212,7 @@ public class PlayerLogic : BaseCharacterLogic
 
     void OutOfBounds()
     {
+        if (state == PlayerState.WALL_CLIMBING) gravity *= 1.5f;
         state = PlayerState.OUT_OF_BOUNDS;
         stateTime = 0;
         _controller.rigidBody2D.simulated = false;

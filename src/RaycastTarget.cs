@@ -7,11 +7,11 @@ public class RaycastTarget : MonoBehaviour
     public LayerMask layerMask;
 
     /// <summary>
-    /// Casts along local right, so the ray follows rotation. Uses the layerMask field.
+    /// Casts along local right, so the ray follows rotation and mirroring. Uses the layerMask field.
     /// </summary>
     public RaycastHit2D Raycast2D()
     {
-        Vector3 fwd = transform.TransformDirection(Vector3.right);
+        Vector3 fwd = transform.TransformDirection(Vector3.right * Mathf.Sign(transform.lossyScale.x));
         return Physics2D.Raycast(transform.position, fwd, length, layerMask);
     }
 
@@ -20,7 +20,7 @@ public class RaycastTarget : MonoBehaviour
     /// </summary>
     public RaycastHit2D Raycast2D(LayerMask layerMask)
     {
-        Vector3 fwd = transform.TransformDirection(Vector3.right);
+        Vector3 fwd = transform.TransformDirection(Vector3.right * Mathf.Sign(transform.lossyScale.x));
         return Physics2D.Raycast(transform.position, fwd, length, layerMask);
     }
 

@@ -170,14 +170,14 @@ public class Room : MonoBehaviour
                     else
                     {
                         Tile tileComp = tileObj.GetComponent<Tile>();
-                        tileObj.GetComponent<Tile>().TileType = tile;
-                        tileObj.GetComponent<Tile>().RoomType = roomType;
-                        if (tileComp.type == TileType.START_END)
-                        {
-                            tileObj.GetComponent<PlayerStartPosition>().SetGoal(roomType == LevelGenerator.RoomType.EXIT || roomType == LevelGenerator.RoomType.EXIT_OPEN);
-                        }
                         if (tileComp != null)
                         {
+                            tileObj.GetComponent<Tile>().TileType = tile;
+                            tileObj.GetComponent<Tile>().RoomType = roomType;
+                            if (tileComp.type == TileType.START_END)
+                            {
+                                tileObj.GetComponent<PlayerStartPosition>().SetGoal(roomType == LevelGenerator.RoomType.EXIT || roomType == LevelGenerator.RoomType.EXIT_OPEN);
+                            }
                             // Only empty cells are filled, so a tile merged earlier from a nested
                             // room is not replaced.
                             if (tileObjects[sx, sy] == null)

@@ -20,9 +20,7 @@ public class RoundStatusWidget : MonoBehaviour
     {
         Text.text = mainText;
 
-        // When it is already hidden and the text is empty, execution falls through and assigns the
-        // empty text.
-        if (string.IsNullOrEmpty(additionalText) && AdditionalText.gameObject.activeSelf)
+        if (string.IsNullOrEmpty(additionalText))
         {
             AdditionalText.gameObject.SetActive(false);
             return;

@@ -9,7 +9,8 @@ using UnityEngine;
 public class Save : SingletonBehaviour<Save>
 {
     /// <summary>
-    /// Static and shared by all instances. It is null until Load runs.
+    /// Static and shared by all instances. It is null until Load runs, on Start or the first get or
+    /// set.
     /// </summary>
     private static Dictionary<string, string> data;
 
@@ -54,7 +55,11 @@ public class Save : SingletonBehaviour<Save>
 
     public static void SetString(string id, string value)
     {
-        // data must already be loaded, by Start or a prior Get.
+        if (data == null)
+        {
+            Load();
+        }
+
         data[id] = value;
         Persist();
     }

@@ -69,10 +69,11 @@ public class Trap : MonoBehaviour
     {
         yield return new WaitForSeconds(projectileDelaySeconds);
         
-        // The projectile spawns as a child of the trap and is thrown along the trap's right.
+        // The projectile spawns as a child of the trap and is thrown along the trap's right, turned
+        // with the trap when Start mirrored it.
         var projectile = Instantiate(this.projectilePrefab, projectileShootPosition.position, Quaternion.identity, transform);
         projectile.GetComponent<PickUpable>().SetOriginalParent(transform);
-        projectile.GetComponent<PickUpable>().Throw(transform.right * projectileForce);
+        projectile.GetComponent<PickUpable>().Throw(transform.right * Mathf.Sign(transform.lossyScale.x) * projectileForce);
         yield return null;
     }
 

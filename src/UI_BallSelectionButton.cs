@@ -17,9 +17,9 @@ public class UI_BallSelectionButton : UI_MenuItem
         base.OnEnable();
 
         selectedOption = SingletonBehaviour<MatchSettingsCache>.Instance.MatchSettings.BallOption;
-        // Assumes no value here reaches beyond the sprite array; the two random options have no
-        // sprite of their own.
-        BallImage.sprite = BallOptionSprites[(int) selectedOption];
+        // The two random options have no sprite of their own; the image keeps its last one.
+        if (selectedOption < BallOption.Random)
+            BallImage.sprite = BallOptionSprites[(int) selectedOption];
     }
 
     public override void OnClickButton()

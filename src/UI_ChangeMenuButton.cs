@@ -118,6 +118,8 @@ public class UI_ChangeMenuButton : UI_MenuItem
         cond2 = timeHeld > DelayLengthSeconds;
         if (BackButton && (player.GetButtonDown((int)CONTROLS.CONTROLS_KICK) || cond2))
         {
+            // A completed hold clicks once; holding on starts a new hold.
+            timeHeld = 0;
             button?.animator?.SetTrigger("Pressed");
             button?.onClick?.Invoke();
         }

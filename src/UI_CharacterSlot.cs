@@ -74,14 +74,14 @@ public class UI_CharacterSlot : MonoBehaviour
 
         // Killing running tweens first stops quick presses from stacking squashes.
         HatImage.transform.DOKill();
-        HatImage.transform.DOScaleY(0.75f, 0.075f).SetLoops(1, LoopType.Yoyo).OnComplete(() => HatImage.transform.localScale = Vector3.one);
+        HatImage.transform.DOScaleY(0.75f, 0.075f).SetLoops(2, LoopType.Yoyo).OnComplete(() => HatImage.transform.localScale = Vector3.one);
         SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.CursorChange);
 
         SelectHatText.gameObject.SetActive(!HatImage.enabled);
         if (SelectHatText.gameObject.activeSelf)
         {
             SelectHatText.transform.DOKill();
-            SelectHatText.transform.DOScaleY(0.75f, 0.075f).SetLoops(1, LoopType.Yoyo)
+            SelectHatText.transform.DOScaleY(0.75f, 0.075f).SetLoops(2, LoopType.Yoyo)
                 .OnComplete(() => SelectHatText.transform.localScale = Vector3.one);
         }
     }

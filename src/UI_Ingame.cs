@@ -165,11 +165,11 @@ public class UI_Ingame : SingletonBehaviour<UI_Ingame>
         {
             if (activePlayer.GetButtonDown((int)PlayerAction.Pause))
             {
-                // If several players press pause in the same frame, each press toggles again, so
-                // an even number of presses cancels out.
+                // If several players press pause in the same frame, the first one pauses.
                 playerWhoToggledPause = activePlayer;
 
                 TogglePauseGame(activePlayer);
+                break;
             }
         }
     }

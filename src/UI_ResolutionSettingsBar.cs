@@ -41,8 +41,8 @@ public class UI_ResolutionSettingsBar : MonoBehaviour
 
     private int GetCurrentResolutionIndexFromGameResolutions()
     {
-        // The saved resolution must be one of the screen's listed sizes, or enabling this bar
-        // throws.
+        // A saved resolution that is not one of the screen's listed sizes selects the first listed
+        // size.
         var savedResolution = ResolutionUtil.ResolutionFromString(Save.GetString("resolution"));
         var resIndex = 0;
 
@@ -53,7 +53,7 @@ public class UI_ResolutionSettingsBar : MonoBehaviour
             resIndex++;
         }
 
-        throw new System.Exception("Could not find current resolution from game resolutions. This should not happen.");
+        return 0;
     }
 
     public void Next()

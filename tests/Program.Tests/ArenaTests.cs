@@ -71,11 +71,14 @@ namespace Program.Tests
             }
 
             // The master hand holds the ball through the countdown and drops it at "GO!".
-            var status = UI_Ingame.Instance.Hud.RoundStatusWidget.Text;
+            var widget = UI_Ingame.Instance.Hud.RoundStatusWidget;
+            var status = widget.Text;
             StepUntil(() => status.text == "1");
             Assert.True(Ball.Body.isKinematic);
             StepUntil(() => !Ball.Body.isKinematic);
             Assert.Equal("GO!", status.text);
+            // The countdown has no second line.
+            Assert.False(widget.AdditionalText.gameObject.activeSelf);
             Assert.Equal(new Vector3(0f, 1f, 0f), Ball.transform.position);
 
             Assert.Empty(Engine.Exceptions);
@@ -162,6 +165,13 @@ namespace Program.Tests
             Assert.InRange(tap, 0.3f, held - 0.5f);
             StepUntil(() => player.IsGrounded() && !player.JumpAudioSource.isPlaying);
 
+            // A second press just after a ground jump is no second ground jump: the player goes no higher than a tap.
+            Steps(1);
+            Press(KeyCode.Space, 1, 1);
+            Press(KeyCode.Space, 1, 0);
+            Assert.InRange(Apex(player, 60) - ground, tap - 0.05f, tap + 0.05f);
+            StepUntil(() => player.IsGrounded() && !player.JumpAudioSource.isPlaying);
+
             // Just after leaving the ground a jump is still a ground jump, so a double jump remains.
             player.transform.position += new Vector3(0f, 3f, 0f);
             Steps(3);
@@ -181,6 +191,9 @@ namespace Program.Tests
             player.transform.position = new Vector3(9.5f, -1f, 0f);
             Steps(60);
             Assert.Equal(-2.4f, player.transform.position.y, 1);
+            // Player 1's down key (the down arrow) leaves player 0 on the floor.
+            Press(KeyCode.DownArrow, 1, 60);
+            Assert.Equal(-2.4f, player.transform.position.y, 1);
             Press(KeyCode.S, 1, 1);
             Steps(60);
             Assert.Equal(-3.9f, player.transform.position.y, 1);
@@ -188,14 +201,15 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void WallGrabThenWallJumpAwayFromTheWall()
+        public void WallGrabLowersTheGravityAndAWallJumpOrAStunGivesItBack()
         {
-            StartRound();
+            // On the wall two thirds of the player's gravity, here the modifier's half: -10 for -15.
+            StartRound(settings => settings.GravityScale = GravityScale.Half);
             var player = Players[0];
             player.transform.position = new Vector3(14f, 3f, 0f);
             Input.HostSetKey(KeyCode.D, true);
             StepUntil(() => player.state == PlayerLogic.PlayerState.WALL_CLIMBING, 60);
-            Assert.Equal(-20f, player.gravity);
+            Assert.Equal(-10f, player.gravity);
             // The body (half width 0.4) touches the wall's face.
             Assert.Equal(14.6f, player.transform.position.x, 2);
 
@@ -203,9 +217,18 @@ namespace Program.Tests
             Input.HostSetKey(KeyCode.D, false);
             Steps(5);
             Assert.Equal(PlayerLogic.PlayerState.ALIVE, player.state);
-            Assert.Equal(-30f, player.gravity);
+            Assert.Equal(-15f, player.gravity);
             Assert.True(player.IsFacingLeft());
             Assert.True(Velocity(player).x < -5f && Velocity(player).y > 5f);
+
+            // Stunned on the wall by a stomp.
+            player.transform.position = new Vector3(14f, 3f, 0f);
+            Input.HostSetKey(KeyCode.D, true);
+            StepUntil(() => player.state == PlayerLogic.PlayerState.WALL_CLIMBING, 60);
+            Input.HostSetKey(KeyCode.D, false);
+            Players[1].transform.position = player.transform.position + new Vector3(0f, 2.5f, 0f);
+            StepUntil(() => player.state == PlayerLogic.PlayerState.PASSED_OUT, 60);
+            Assert.Equal(-15f, player.gravity);
             Assert.Empty(Engine.Exceptions);
         }
 

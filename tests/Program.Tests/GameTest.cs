@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -36,10 +37,11 @@ namespace Program.Tests
             }
         }
 
-        // A new start of the game on this test's save folder.
+        // A new start of the game on this test's save folder, with the save store not loaded yet.
         protected void Restart()
         {
             Engine.Reset();
+            typeof(Save).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Application.persistentDataPath = DataPath;
             ProjectSettings.Apply();
             Scenes.Register();

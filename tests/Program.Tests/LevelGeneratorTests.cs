@@ -252,7 +252,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TrapFiresOnceWhenItsRayMeetsThePlayer()
+        public void TrapFiresOnceWhenItsRayMeetsThePlayerAndATurnedTrapShootsTheOtherWay()
         {
             StartLevel();
             var trap = Place(Data.GetTilePrefab('3'), -59f, -29f);
@@ -266,6 +266,13 @@ namespace Program.Tests
             Assert.True(arrow.transform.position.x > -58f);
             Steps(60);
             Assert.Single(trap.GetComponentsInChildren<PickUpable>());
+
+            // A trap with a wall in front turns round, then sees and shoots the player behind it.
+            var turned = Place(Data.GetTilePrefab('3'), -51f, -29f);
+            Place(Data.GetTilePrefab('1'), -50f, -29f);
+            Steps(60);
+            Assert.Equal(-1f, turned.transform.localScale.x);
+            Assert.True(Assert.Single(turned.GetComponentsInChildren<PickUpable>()).transform.position.x < -52f);
             Assert.Empty(Engine.Exceptions);
         }
 

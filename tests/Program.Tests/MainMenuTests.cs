@@ -94,6 +94,8 @@ namespace Program.Tests
             Assert.Equal(0f, fill.fillAmount);
             Press(KeyCode.F, 65);
             Assert.Equal(new[] { MenuType.LocalMenu }, Shown);
+            // The completed hold clicks once.
+            Assert.Equal(1, Playing("ButtonBack"));
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -198,6 +200,11 @@ namespace Program.Tests
 
             Press(KeyCode.F);
             Assert.Equal(new[] { "< 2560 x 1440 >", "< Windowed >", "< Off >" }, new[] { Text(resolution), Text(mode), Text(vsync) });
+
+            // A saved size that the screen does not list, as after a change of monitor, shows the first listed size.
+            Save.SetString("resolution", "1000x700");
+            Open(MenuType.GraphicsSettingsMenu);
+            Assert.Equal("< 1280 x 720 >", Text(resolution));
             Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
             Assert.Empty(Engine.Exceptions);
         }
@@ -236,6 +243,10 @@ namespace Program.Tests
             }
 
             Assert.True(!ball.BallImage.enabled && ball.BallText.enabled && ball.BallText.text == "?");
+            // The menu shown again keeps the random choice.
+            Open(MenuType.SelectArenaMenu);
+            Open(MenuType.ModifiersMenu);
+            Assert.True(!ball.BallImage.enabled && ball.BallText.text == "?");
             Click(ball);
             Assert.Equal((BallOption.RandomEachRound, "?/\n round"), (settings.BallOption, ball.BallText.text));
             Click(ball);

@@ -232,6 +232,12 @@ namespace Program.Tests
             Assert.Equal(cameraManager.maxX, camera.transform.position.x);
             var parallax = UnityEngine.Object.FindObjectsOfType<ParallaxTowardsCamera>().First(p => p.ParallaxFactor == 2f);
             Assert.Equal(cameraManager.maxX / 2f, parallax.transform.position.x, 3);
+            // Enabled away from the camera, a layer keeps its offset.
+            parallax.transform.position = new Vector3(1f, 2f, 10f);
+            parallax.gameObject.SetActive(false);
+            parallax.gameObject.SetActive(true);
+            Steps(1);
+            Assert.Equal(1f, parallax.transform.position.x, 3);
 
             // A mean velocity of 8 leads by one unit.
             var body = new GameObject("Body").AddComponent<Rigidbody2D>();

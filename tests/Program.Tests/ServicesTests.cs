@@ -29,9 +29,11 @@ namespace Program.Tests
             Save.SetFloat("volume", 1.5f);
             Assert.True(File.Exists(Path.Combine(DataPath, "game.sav")));
 
-            // A new start reads the file back.
+            // A new start reads the file back, also when a value is set before the save object has started.
             Restart();
+            Save.SetInt("stuns", 1);
             StartScene(Scenes.First);
+            Assert.Equal(1, Save.GetInt("stuns"));
             Assert.Equal("red", Save.GetString("name"));
             Assert.Equal(42, Save.GetInt("goals"));
             Assert.True(Save.GetBool("muted"));

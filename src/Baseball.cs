@@ -108,8 +108,7 @@ public class Baseball : MonoBehaviour
         if (other.transform.CompareTag("Player"))
         {
             hasBeenTouched = true;
-            var touchedPlayer = other.transform.GetComponent<PlayerLogic>();
-            LastTouchedPlayer = touchedPlayer;
+            LastTouchedPlayer = other.transform.GetComponent<PlayerLogic>();
         }
 
         // Bounce sound and particles need a speed of at least 2 and at most one every 0.1s, to
@@ -160,10 +159,10 @@ public class Baseball : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the ball and freezes it briefly before the kick impulse lands. blockingTimer is the
+    /// Stops the ball and freezes it briefly before the kick impulse lands. chargingTimer is the
     /// charge, so charge 0 freezes for 0.05s and charge 3 for 0.2s.
     /// </summary>
-    public void IsKicked(PlayerLogic touchedPlayer, float blockingTimer)
+    public void IsKicked(PlayerLogic touchedPlayer, float chargingTimer)
     {
         Body.rotation = 0;
         ScaleByVelocity.SetActive(true, true);
@@ -172,7 +171,7 @@ public class Baseball : MonoBehaviour
         stateTime = 0;
         Body.velocity = Vector2.zero;
         Body.angularVelocity = 0;
-        Freeze(0.05f * (blockingTimer + 1));
+        Freeze(0.05f * (chargingTimer + 1));
     }
 
     public void Freeze(float freezeTime)

@@ -70,14 +70,14 @@ public class CameraManager : SingletonBehaviour<CameraManager>
 			return;
 		}
 
-		var groundTransform = transform;
+		var cameraTransform = transform;
 		var seq = DOTween.Sequence();
 		// Each tween yo-yos twice: it tilts to -2 degrees and back, then to +2 and back, and the
 		// whole sequence restarts forever.
-		seq.Append(groundTransform.DORotate(new Vector3(0, 0, -2f), 5)
+		seq.Append(cameraTransform.DORotate(new Vector3(0, 0, -2f), 5)
 			.SetEase(Ease.OutSine)
 			.SetLoops(2, LoopType.Yoyo));
-		seq.Append(groundTransform.DORotate(new Vector3(0, 0, 2f), 5)
+		seq.Append(cameraTransform.DORotate(new Vector3(0, 0, 2f), 5)
 			.SetEase(Ease.OutSine).SetLoops(2, LoopType.Yoyo));
 		seq.SetLoops(-1, LoopType.Restart).Play();
 	}
@@ -133,42 +133,42 @@ public class CameraManager : SingletonBehaviour<CameraManager>
 		{
 			// Mean horizontal velocity scaled by 1/8. Two bodies at 8 and 0 units/s give a lead of
 			// 0.5, eased in over frames.
-			var num = PredictedTargets.Aggregate(0f, (current, t) => current + (t.velocity.x / 8f));
+			var velocityLead = PredictedTargets.Aggregate(0f, (current, t) => current + (t.velocity.x / 8f));
 
-			num /= PredictedTargets.Count;
+			velocityLead /= PredictedTargets.Count;
 			targetVelocityOffset.x =
-				Mathf.Lerp(targetVelocityOffset.x, num, CameraFollowSpeed * Time.deltaTime);
+				Mathf.Lerp(targetVelocityOffset.x, velocityLead, CameraFollowSpeed * Time.deltaTime);
 		}
 
 		// Priority targets are not averaged in; each adds half its position on top. An average x
 		// of 4 plus one priority target at x 6 gives 7.
-		var a = Vector3.zero;
+		var targetPosition = Vector3.zero;
 		if (Targets.Count > 0)
 		{
 			foreach (var target in Targets)
 			{
-				a += target.position;
+				targetPosition += target.position;
 			}
 
-			a /= Targets.Count;
+			targetPosition /= Targets.Count;
 		}
 
 		if (PriorityTargets.Count > 0)
 		{
 			foreach (var target in PriorityTargets)
 			{
-				a += target.position / 2.0f;
+				targetPosition += target.position / 2.0f;
 			}
 		}
 
 		// Lerp clamps t, so a CameraFollowSpeed * deltaTime of 1 or more snaps straight to the
 		// target.
-		var vector =
-			Vector3.Lerp(position, a + TargetOffset + targetVelocityOffset, CameraFollowSpeed * Time.deltaTime);
-		vector.x = Mathf.Clamp(vector.x, minX, maxX);
-		vector.y = originalPos.y;
-		vector.z = originalPos.z;
-		MainCamera.transform.position = vector;
+		var newPosition =
+			Vector3.Lerp(position, targetPosition + TargetOffset + targetVelocityOffset, CameraFollowSpeed * Time.deltaTime);
+		newPosition.x = Mathf.Clamp(newPosition.x, minX, maxX);
+		newPosition.y = originalPos.y;
+		newPosition.z = originalPos.z;
+		MainCamera.transform.position = newPosition;
 	}
 
 	private Vector3 DoScreenShake(Vector3 camNewPos)

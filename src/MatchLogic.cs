@@ -137,8 +137,7 @@ public class MatchLogic : SingletonBehaviour<MatchLogic>
     /// </summary>
     private void OnEnable()
     {
-        var activeScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-        var activeSceneName = activeScene.name;
+        var activeSceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         var sceneSplit = activeSceneName.Split('_');
         if (activeSceneName.StartsWith("Level"))
         {

@@ -44,10 +44,10 @@ public class HeadHit : MonoBehaviour
 
         var ballBody = other.gameObject.GetComponent<Rigidbody2D>();
 
-        var ribPosition = transform.position;
+        var headPosition = transform.position;
         // If the ball sits exactly on this position, the distance is zero and the direction
         // divides by zero.
-        var direction = ballBody.position - new Vector2(ribPosition.x, ribPosition.y);
+        var direction = ballBody.position - new Vector2(headPosition.x, headPosition.y);
         var distance = direction.magnitude;
         var directionNormalized = direction / distance;
 

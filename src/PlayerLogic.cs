@@ -695,18 +695,17 @@ public class PlayerLogic : BaseCharacterLogic
             if ((left || right || !Approximately(pendingWallJump, 0f)) && !_controller.isGrounded && _velocity.y <= 1f)
             {
                 var clungToWall = true;
-                var x = 0f;
+                var wallPos = 0f;
                 // Six rays, 0.2 apart, span 1 unit down from the raycast point; all six must hit,
-                // so a ledge edge or a short wall does not count. x keeps the hit point of the
-                // lowest ray.
+                // so a ledge edge or a short wall does not count. wallPos keeps the hit point of
+                // the lowest ray.
                 for (var i = 0; i < 6; i += 1)
                 {
                     var pos = WallClimbRaycastPosition.position - new Vector3(0, (0.2f * i), 0);
-                    var m_WallClimbDistance = WallClimbDetectDistance;
-                    var hit = Physics2D.Raycast(pos, left ? Vector2.left : Vector2.right, m_WallClimbDistance, wallClimbMask);
-                    Debug.DrawRay(pos, (left ? Vector2.left : Vector2.right) * m_WallClimbDistance, Color.yellow);
+                    var hit = Physics2D.Raycast(pos, left ? Vector2.left : Vector2.right, WallClimbDetectDistance, wallClimbMask);
+                    Debug.DrawRay(pos, (left ? Vector2.left : Vector2.right) * WallClimbDetectDistance, Color.yellow);
 
-                    x = hit.point.x;
+                    wallPos = hit.point.x;
                     if (!hit)
                     {
                         clungToWall = false;
@@ -726,7 +725,6 @@ public class PlayerLogic : BaseCharacterLogic
                     // Wall climbing uses two thirds of the player's gravity, -20 for the normal -30;
                     // every way out of the wall state gives the whole back.
                     gravity /= 1.5f;
-                    var wallPos = x;
                     var pos = transform.position;
                     var handDist = wallPos - pos.x;
                     float moveTo = 0;
@@ -960,8 +958,8 @@ public class PlayerLogic : BaseCharacterLogic
             var timer = damageImmunityTimer.GetTimer();
             // Blinks during immunity: the sine of 30 × progress sets alpha between about -0.5 and
             // 1.5, which Unity clamps to 0–1.
-            var outPut = Mathf.Sin(Mathf.InverseLerp(0, damageImmunityTimer.value, timer) * 30);
-            sprite.color = new Color(1f, 1f, 1f, 0.5f + outPut);
+            var alphaOffset = Mathf.Sin(Mathf.InverseLerp(0, damageImmunityTimer.value, timer) * 30);
+            sprite.color = new Color(1f, 1f, 1f, 0.5f + alphaOffset);
             // Immunity switches the object to the "Player Immune" layer, and both layer names must
             // exist.
             gameObject.layer = LayerMask.NameToLayer("Player Immune");

@@ -82,10 +82,10 @@ public class PlayerObjectSpawner : ResetableObjectSpawner
 
         // SelectedHatIndex must be a valid index into HatSprites.
         HatSpriteRenderer.sprite = HatSprites[playerSlot.SelectedHatIndex];
-        StartCoroutine(StartRespawnnimation());
+        StartCoroutine(StartRespawnAnimation());
     }
 
-    private IEnumerator StartRespawnnimation()
+    private IEnumerator StartRespawnAnimation()
     {
         // Each spawner waits 0.1 s per registration index, so players appear one after another.
         yield return new WaitForSeconds(0.1f*registeredSpawnerIndex);

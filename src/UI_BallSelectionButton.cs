@@ -27,8 +27,8 @@ public class UI_BallSelectionButton : UI_MenuItem
         base.OnClickButton();
 
         selectedOption++;
-        // Values above 7 wrap back to Soccer.
-        if ((int) selectedOption > 7)
+        // Values past RandomEachRound wrap back to Soccer.
+        if (selectedOption > BallOption.RandomEachRound)
             selectedOption = BallOption.Soccer;
 
         // The random options show text in place of a ball sprite.

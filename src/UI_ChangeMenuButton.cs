@@ -80,7 +80,7 @@ public class UI_ChangeMenuButton : UI_MenuItem
         if (DelayFillImage != null)
             DelayFillImage.fillAmount = GetDelayPercentage();
 
-        var cond2 = false;
+        var holdCompleted = false;
 
         if (DelayEnabled)
         {
@@ -115,8 +115,8 @@ public class UI_ChangeMenuButton : UI_MenuItem
 
         // Only back buttons react: either a fresh kick press or, with a delay, a completed hold. A
         // hold that is exactly DelayLengthSeconds does not count as complete.
-        cond2 = timeHeld > DelayLengthSeconds;
-        if (BackButton && (player.GetButtonDown((int)CONTROLS.CONTROLS_KICK) || cond2))
+        holdCompleted = timeHeld > DelayLengthSeconds;
+        if (BackButton && (player.GetButtonDown((int)CONTROLS.CONTROLS_KICK) || holdCompleted))
         {
             // A completed hold clicks once; holding on starts a new hold.
             timeHeld = 0;

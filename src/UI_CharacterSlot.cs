@@ -204,8 +204,8 @@ public class UI_CharacterSlot : MonoBehaviour
     public void InitializeVisuals(UI_SelectTeamMenu.PlayerTeam playerTeam)
     {
         // The sheet name is "human", the team's integer value, then "_skeleton" during Halloween.
-        var ballAppearance = SingletonBehaviour<HolidayEventManager>.Instance.IsHalloween() ? "_skeleton" : "";
-        ReskinAnimation.SetSpriteSheetname("human" + (int) playerTeam + ballAppearance);
+        var specialization = SingletonBehaviour<HolidayEventManager>.Instance.IsHalloween() ? "_skeleton" : "";
+        ReskinAnimation.SetSpriteSheetname("human" + (int) playerTeam + specialization);
         
         switch (playerTeam)
         {

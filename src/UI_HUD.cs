@@ -85,11 +85,11 @@ public class UI_HUD : MonoBehaviour
             seconds = 0;
 
         // Hundredths of a second: 83.456 gives 83456 % 1000 = 456, / 10 = 45, shown as 01:23:45.
-        var ms = ((int)(timer * 1000) % 1000) / 10;
-        if (ms < 0)
-            ms = 0;
+        var hundredths = ((int)(timer * 1000) % 1000) / 10;
+        if (hundredths < 0)
+            hundredths = 0;
 
-        var text = string.Format("{0:D2}:{1:D2}:{2:D2}", minutes, seconds, ms);
+        var text = string.Format("{0:D2}:{1:D2}:{2:D2}", minutes, seconds, hundredths);
         // In the last three seconds the text turns red and the animator pulses once per whole
         // second.
         if (seconds <= 3 && minutes <= 0)
@@ -111,7 +111,7 @@ public class UI_HUD : MonoBehaviour
         var teamName = string.Empty;
         var color = string.Empty;
         // Used for an own goal, where the scorer is coloured in the other team's colour.
-        var loosingColor = string.Empty;
+        var losingColor = string.Empty;
 
         switch (scoredTeam)
         {
@@ -120,13 +120,13 @@ public class UI_HUD : MonoBehaviour
                 // "TeamRed" becomes "Red" for display.
                 teamName = PlayerTeam.TeamRed.ToString().Replace("Team", string.Empty);
                 color = "#" + ColorUtility.ToHtmlStringRGB(PlayerColorRed);
-                loosingColor = "#" + ColorUtility.ToHtmlStringRGB(PlayerColorBlue);
+                losingColor = "#" + ColorUtility.ToHtmlStringRGB(PlayerColorBlue);
                 break;
             case PlayerTeam.TeamBlue:
                 PlayerScoresBlue.UpdateScores(currentScore);
                 teamName = PlayerTeam.TeamBlue.ToString().Replace("Team", string.Empty);
                 color = "#" + ColorUtility.ToHtmlStringRGB(PlayerColorBlue);
-                loosingColor = "#" + ColorUtility.ToHtmlStringRGB(PlayerColorRed);
+                losingColor = "#" + ColorUtility.ToHtmlStringRGB(PlayerColorRed);
                 break;
         }
 
@@ -134,7 +134,7 @@ public class UI_HUD : MonoBehaviour
         var scoredText = string.Format("<color={0}>P{1}</color> SCORED!", color, playerIndex + 1);
 
         if (ownGoal)
-            scoredText = string.Format("<color={0}>P{1}</color> OWN GOAL!", loosingColor, playerIndex + 1);
+            scoredText = string.Format("<color={0}>P{1}</color> OWN GOAL!", losingColor, playerIndex + 1);
 
         RoundStatusWidget.SetupTexts("<color=" + color + ">" + teamName + "</color> GOAL!", scoredText);
         RoundStatusWidget.Animator.SetTrigger("Goal");

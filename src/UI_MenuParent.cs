@@ -23,13 +23,13 @@ public class UI_MenuParent : MonoBehaviour
 
         foreach (var p in MenuItemParents)
         {
-            var components = p.GetComponentsInChildren<UI_MenuItem>(true);
+            var childMenuItems = p.GetComponentsInChildren<UI_MenuItem>(true);
             // Staggers the items by 25 ms each within a parent; the offset starts again at zero
             // for each parent.
-            for (var i = 0; i < components.Length; i++)
-                components[i].TimeOffset = i * 0.025f;
+            for (var i = 0; i < childMenuItems.Length; i++)
+                childMenuItems[i].TimeOffset = i * 0.025f;
 
-            menuItems.AddRange(components);
+            menuItems.AddRange(childMenuItems);
         }
 
         player = ReInput.players.GetPlayer(0);

@@ -13,7 +13,6 @@ public class UI_ModifierButton_NumberOfBalls : UI_ModifierButton
     {
         // Shows the enum's underlying number, so it relies on NumberOfBalls values equalling their
         // counts.
-        string v = ((int)SingletonBehaviour<MatchSettingsCache>.Instance.MatchSettings.NumberOfBalls).ToString();
-        ToggleText.text = v;
+        ToggleText.text = ((int)SingletonBehaviour<MatchSettingsCache>.Instance.MatchSettings.NumberOfBalls).ToString();
     }
 }

@@ -20,8 +20,8 @@ public class UI_RoundTimeButton : UI_MenuItem
         if (selectedIndex == -1)
             selectedIndex = DefaultSettingIndex;
 
-        var selectedNumOfGoals = RoundTimeOptions[selectedIndex];
-        RoundTimeText.text = $"{selectedNumOfGoals}s";
+        var selectedTime = RoundTimeOptions[selectedIndex];
+        RoundTimeText.text = $"{selectedTime}s";
     }
 
     public override void OnClickButton()

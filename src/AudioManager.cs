@@ -83,10 +83,10 @@ public class AudioManager : SingletonBehaviour<AudioManager>
         var value = int.Parse(settingsValue);
 
         var maxDecibel = -50f;
-        var valueLerps = maxDecibel / 10f;
+        var decibelsPerLevel = maxDecibel / 10f;
         // A linear map in decibels: 10 gives 0 dB, 5 gives -25 dB and 1 gives -45 dB. 0 is forced
         // to -80 dB for silence. Non-numeric values throw.
-        var decibelValue = maxDecibel - value * valueLerps;
+        var decibelValue = maxDecibel - value * decibelsPerLevel;
 
         if (value == 0) decibelValue = -80f;
 

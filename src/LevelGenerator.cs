@@ -151,15 +151,15 @@ public class LevelGenerator : MonoBehaviour
                 dir.y = -1;
             }
 
-            var tposx = pos + dir;
+            var nextPos = pos + dir;
 
             // A step past either side wall becomes a step down instead.
-            if (tposx.x < 0)
+            if (nextPos.x < 0)
             {
                 dir.x = 0;
                 dir.y = -1;
             }
-            else if (tposx.x > width - 1)
+            else if (nextPos.x > width - 1)
             {
                 dir.x = 0;
                 dir.y = -1;

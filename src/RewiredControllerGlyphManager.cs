@@ -43,8 +43,8 @@ public class RewiredControllerGlyphManager : SingletonBehaviour<RewiredControlle
 
         // Only the first mapping with a key code is used; later bindings are ignored.
         // "KeypadEnter" with Shift becomes "KPEnter + Shift".
-        var actions = p.controllers.maps.ButtonMapsWithAction(ControllerType.Keyboard, actionName, true);
-        foreach (var actionElementMap in actions)
+        var actionElementMaps = p.controllers.maps.ButtonMapsWithAction(ControllerType.Keyboard, actionName, true);
+        foreach (var actionElementMap in actionElementMaps)
         {
             var action = ReInput.mapping.GetAction(actionElementMap.actionId);
             if (action == null)

@@ -205,9 +205,9 @@ public class Room : MonoBehaviour
         {
             for (var x = 0; x < width; ++x)
             {
-                char c = GetTile(x, y);
-                char c1 = GetTile(x, y - 1);
-                if (c == '0' && c1 == '1')
+                char tile = GetTile(x, y);
+                char tileBelow = GetTile(x, y - 1);
+                if (tile == '0' && tileBelow == '1')
                 {
                     if (!isNewStack)
                     {
@@ -250,20 +250,20 @@ public class Room : MonoBehaviour
                 {
                     if (GetTile(x, y) == '0' && GetTile(x, y - 1) == '1')
                     {
-                        var obj1 = levelData.GetTreasurePrefab();
-                        if (obj1 != null)
-                            Instantiate(obj1,
+                        var treasurePrefab = levelData.GetTreasurePrefab();
+                        if (treasurePrefab != null)
+                            Instantiate(treasurePrefab,
                                 transform.position + new Vector3(x, y), Quaternion.identity, transform);
-                        var obj2 = levelData.GetRockPrefab();
-                        if (obj2 != null)
-                            Instantiate(obj2,
+                        var rockPrefab = levelData.GetRockPrefab();
+                        if (rockPrefab != null)
+                            Instantiate(rockPrefab,
                                 transform.position + new Vector3(x, y), Quaternion.identity, transform);
                         // Every matching cell tries a floor enemy, but each one is placed at the
                         // start of the widest run. stacks is non-empty here because the same '0'
                         // over '1' test built it.
-                        var obj3 = levelData.GetFloorEnemy();
-                        if (obj3 != null)
-                            Instantiate(obj3,
+                        var floorEnemyPrefab = levelData.GetFloorEnemy();
+                        if (floorEnemyPrefab != null)
+                            Instantiate(floorEnemyPrefab,
                                 transform.position + new Vector3(stacks[0].startX, stacks[0].startY, 0),
                                 Quaternion.identity, transform);
                     }
@@ -272,11 +272,11 @@ public class Room : MonoBehaviour
                     if (y == height - 2 &&
                         GetTile(x, y) == '0' && GetTile(x, y - 1) == '0' && GetTile(x, y + 1) == '1')
                     {
-                        var obj = levelData.GetCeilingEnemyPrefab();
+                        var ceilingEnemyPrefab = levelData.GetCeilingEnemyPrefab();
                         // Parented with worldPositionStays false, so (x, y) becomes local to the
                         // room.
-                        if (obj != null)
-                            Instantiate(obj,
+                        if (ceilingEnemyPrefab != null)
+                            Instantiate(ceilingEnemyPrefab,
                                     new Vector3(x, y), Quaternion.identity)
                                 .transform.SetParent(transform, false);
                     }
@@ -310,8 +310,7 @@ public class Room : MonoBehaviour
             // Rows are stored top first, each width+1 chars long. With width 10 and height 8, (3,
             // 0) maps to 7*11 + 3 = 80.
             var i = (height - (y+1))*(width+1) + x;
-            var t = tiles[i];
-            return t;
+            return tiles[i];
         }
 
         // Outside the grid '_' is returned, which matches neither '0' nor '1'.

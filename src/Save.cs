@@ -25,12 +25,12 @@ public class Save : SingletonBehaviour<Save>
         // persistentDataPath is used.
         if (Application.platform == RuntimePlatform.Android)
         {
-            using (var androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                using (var androidJavaObject =
-                       androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity"))
+                using (var currentActivity =
+                       unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    return androidJavaObject.Call<AndroidJavaObject>("getFilesDir")
+                    return currentActivity.Call<AndroidJavaObject>("getFilesDir")
                                .Call<string>("getAbsolutePath") +
                            "/" + SAVE_FILE_NAME;
                 }

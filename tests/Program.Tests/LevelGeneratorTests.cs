@@ -281,15 +281,15 @@ namespace Program.Tests
         {
             var player = StartLevel();
             var variables = player.GetComponent<PlayerVariables>();
-            int scores = 0, bombs = 0;
-            Action scored = () => scores++, bombed = () => bombs++;
+            int scoreUpdates = 0, bombUpdates = 0;
+            Action scored = () => scoreUpdates++, bombed = () => bombUpdates++;
             GameEventManager.ScoreDidUpdate += scored;
             GameEventManager.BombAmountDidUpdate += bombed;
             try
             {
                 var treasure = Place(Data.TreasurePrefab, -55f, -29f);
                 Steps(5);
-                Assert.Equal((500, 1), (variables.Treasures, scores));
+                Assert.Equal((500, 1), (variables.Treasures, scoreUpdates));
                 Assert.True(treasure == null);
 
                 var rock = Place(Data.RockPrefab, -54.5f, -29.5f).GetComponent<PickUpable>();
@@ -310,12 +310,12 @@ namespace Program.Tests
 
                 Press(KeyCode.B, 1, 1);
                 var bomb = player.carryingItem;
-                Assert.Equal((4, 1), (variables.Bombs, bombs));
+                Assert.Equal((4, 1), (variables.Bombs, bombUpdates));
                 Assert.Same(player.transform, bomb.transform.parent);
                 Press(KeyCode.B, 1, 1);
                 Assert.True(player.carryingItem == null && bomb.transform.parent == null);
                 Assert.True(bomb.GetComponent<Rigidbody2D>().simulated);
-                Assert.Equal((4, 1), (variables.Bombs, bombs));
+                Assert.Equal((4, 1), (variables.Bombs, bombUpdates));
             }
             finally
             {
@@ -328,16 +328,16 @@ namespace Program.Tests
         public void AnEnemyHurtsThePlayerOnce()
         {
             var player = StartLevel();
-            var health = 0;
-            Action hurt = () => health++;
+            var healthUpdates = 0;
+            Action hurt = () => healthUpdates++;
             GameEventManager.HealthDidUpdate += hurt;
             try
             {
                 Place(Data.FloorEnemyPrefab, -55f, -29.5f);
                 Steps(10);
-                Assert.Equal((2, 1), (player.GetComponent<PlayerVariables>().Health, health));
+                Assert.Equal((2, 1), (player.GetComponent<PlayerVariables>().Health, healthUpdates));
                 Steps(30);
-                Assert.Equal((2, 1), (player.GetComponent<PlayerVariables>().Health, health));
+                Assert.Equal((2, 1), (player.GetComponent<PlayerVariables>().Health, healthUpdates));
             }
             finally
             {

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Application
     {
-        private static string dataPath =
+        private static string persistentDataFolder =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
 
         public static bool isEditor => false;
@@ -22,10 +22,10 @@ namespace UnityEngine
         {
             get
             {
-                Directory.CreateDirectory(dataPath);
-                return dataPath;
+                Directory.CreateDirectory(persistentDataFolder);
+                return persistentDataFolder;
             }
-            set => dataPath = value;
+            set => persistentDataFolder = value;
         }
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);

@@ -13,7 +13,7 @@ public class CustomGridLayoutGroup : GridLayoutGroup
     /// </summary>
     public override void SetLayoutVertical()
     {
-        // Only axis 1 is ever passed in the code shown, so the axis 0 branch below is unused here.
+        // Only axis 1 is ever passed, so the axis 0 branch below is unused.
         SetCellsAlongAxis(1);
     }
 

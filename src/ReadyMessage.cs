@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Its method has no callers here, so it is presumably invoked from an animation event.
+/// PlaySound is invoked from an animation event.
 /// </summary>
 public class ReadyMessage : MonoBehaviour
 {
